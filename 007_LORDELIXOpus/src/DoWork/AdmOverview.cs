@@ -1,0 +1,284 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Text;
+using System.Xml.Serialization;
+
+namespace LORDELIX.Opus.DoWork
+{
+    [Serializable]
+    public class AdmOverview : Base
+    {
+        #region Enums
+
+        public enum GetDataType
+        {
+            SinceLastGenerating = 1,
+
+            WholeTimeline = 2,
+
+            BetweenDates = 3,
+
+            SinceDate = 4,
+
+            CurrentData = 5
+        }
+
+        #endregion
+
+        #region Constructors/Destructors
+
+        public AdmOverview()
+        {
+            TypeOfWork = WorkType.AdmOverview;
+
+            Mail = null;
+
+            Data = null;
+            DataAsTable = null;
+
+            LanguageTexts = null;
+            LanguageTextsAsTable = null;
+
+            MailFrom = null;
+            MailServer = null;
+            MailServerPort = 587;
+            MailUseSSL = true;
+            MailUsername = null;
+            MailPassword = null;
+
+            MailBody = null;
+            MailSubject = null;
+        }
+
+        #endregion
+
+        #region Properties
+
+
+        public string Mail { get; set; }
+
+        public GetDataType TypeOfData { get; set; }
+
+        public string Data { get; set; }
+
+        [XmlIgnore()]
+        public DataTable DataAsTable
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(Data))
+                    return null;
+
+                try
+                {
+                    using (DataSet set = new DataSet())
+                    {
+                        byte[] data = Convert.FromBase64String(Compression.DecompressString(Data));
+                        using (MemoryStream stream = new MemoryStream(data))
+                        {
+                            set.ReadXml(stream);
+                            stream.Close();
+                            stream.Dispose();
+                        }
+
+                        if (set.Tables.Count == 0)
+                            return null;
+
+                        return set.Tables[0].Copy();
+                    }
+                }
+                catch (Exception)
+                {
+                    return null;
+                }
+
+            }
+            set
+            {
+                if (value == null)
+                {
+                    Data = null;
+                    return;
+                }
+
+                using (DataSet set = new DataSet())
+                {
+                    set.Tables.Add(value.Copy());
+
+                    using (System.IO.MemoryStream stream = new MemoryStream())
+                    {
+                        set.WriteXml(stream, XmlWriteMode.WriteSchema);
+                        Data = Compression.CompressString(Convert.ToBase64String(stream.GetBuffer()));
+                        stream.Close();
+                        stream.Dispose();
+                    }
+                }
+            }
+        }
+
+        public string LanguageTexts { get; set; }
+
+        [XmlIgnore()]
+        public DataTable LanguageTextsAsTable
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(LanguageTexts))
+                    return null;
+
+                try
+                {
+                    using (DataSet set = new DataSet())
+                    {
+                        byte[] data = Convert.FromBase64String(Compression.DecompressString(LanguageTexts));
+                        using (MemoryStream stream = new MemoryStream(data))
+                        {
+                            set.ReadXml(stream);
+                            stream.Close();
+                            stream.Dispose();
+                        }
+
+                        if (set.Tables.Count == 0)
+                            return null;
+
+                        return set.Tables[0].Copy();
+                    }
+                }
+                catch (Exception)
+                {
+                    return null;
+                }
+
+            }
+            set
+            {
+                if (value == null)
+                {
+                    LanguageTexts = null;
+                    return;
+                }
+
+                using (DataSet set = new DataSet())
+                {
+                    set.Tables.Add(value);
+
+                    String xml = set.GetXml();
+
+                    byte[] queryBytes = Encoding.UTF8.GetBytes(xml);
+
+                    LanguageTexts = Compression.CompressString(Convert.ToBase64String(queryBytes));
+                }
+            }
+        }
+
+        public string MailFrom { get; set; }
+
+        public string MailServer { get; set; }
+
+        public int MailServerPort { get; set; }
+
+        public bool MailUseSSL { get; set; }
+
+        public string MailUsername { get; set; }
+
+        public string MailPassword { get; set; }
+
+        public string MailSubject { get; set; }
+
+        public string MailBody { get; set; }
+
+        #endregion
+
+        #region Methods
+
+        public string Serialize()
+        {
+            return Serialize(typeof(AdmOverview));
+        }
+
+        public bool Save(string directory)
+        {
+            return Save(directory, typeof(AdmOverview));
+        }
+
+        public static AdmOverview ReadFile(string fileName)
+        {
+            object result = Deserialize(fileName, typeof(AdmOverview), true);
+
+            if (result == null)
+                return null;
+
+            return result as AdmOverview;
+
+        }
+
+        public static AdmOverview ReadXml(string xml)
+        {
+            object result = Deserialize(xml, typeof(AdmOverview), false);
+
+            if (result == null)
+                return null;
+
+            return result as AdmOverview;
+
+        }
+
+        #endregion
+    }
+
+    #region Helpers
+
+    class Compression
+    {
+
+        internal static string CompressString(string text)
+        {
+            byte[] buffer = Encoding.UTF8.GetBytes(text);
+
+            var memoryStream = new MemoryStream();
+
+            using (var gZipStream = new System.IO.Compression.GZipStream(memoryStream, System.IO.Compression.CompressionMode.Compress, true))
+            {
+                gZipStream.Write(buffer, 0, buffer.Length);
+            }
+
+            memoryStream.Position = 0;
+
+            byte[] compressedData = new byte[memoryStream.Length];
+            memoryStream.Read(compressedData, 0, compressedData.Length);
+
+            var gZipBuffer = new byte[compressedData.Length + 4];
+
+            System.Buffer.BlockCopy(compressedData, 0, gZipBuffer, 4, compressedData.Length);
+
+            System.Buffer.BlockCopy(BitConverter.GetBytes(buffer.Length), 0, gZipBuffer, 0, 4);
+
+            return Convert.ToBase64String(gZipBuffer);
+        }
+
+        internal static string DecompressString(string compressedText)
+        {
+            byte[] gZipBuffer = Convert.FromBase64String(compressedText);
+
+            using (var memoryStream = new MemoryStream())
+            {
+                int dataLength = BitConverter.ToInt32(gZipBuffer, 0);
+                memoryStream.Write(gZipBuffer, 4, gZipBuffer.Length - 4);
+
+                byte[] buffer = new byte[dataLength];
+
+                memoryStream.Position = 0;
+
+                using (var gZipStream = new System.IO.Compression.GZipStream(memoryStream, System.IO.Compression.CompressionMode.Decompress))
+                {
+                    gZipStream.Read(buffer, 0, buffer.Length);
+                }
+
+                return Encoding.UTF8.GetString(buffer);
+            }
+        }
+    }
+
+    #endregion
+}
