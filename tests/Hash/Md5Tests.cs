@@ -1,0 +1,50 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using LORDELIX.Hash;
+using Xunit;
+
+namespace LORDELIX.Tests.Hash
+{
+    public class Md5Tests
+    {
+        static string NewFolder()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "md5t_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "sub"));
+            File.WriteAllText(Path.Combine(dir, "a.txt"), "alpha");
+            File.WriteAllText(Path.Combine(dir, "b.log"), "beta");
+            File.WriteAllText(Path.Combine(dir, "sub", "c.txt"), "gamma");
+            return dir;
+        }
+
+        [Fact]
+        public void Md5Creator_writes_manifest_and_refuses_missing_arguments()
+        {
+            var dir = NewFolder();
+            var output = Path.Combine(dir, "..", Path.GetFileName(dir) + ".md5");
+            Assert.Equal(0, LORDELIX.Md5Creator.Program.Main("d=" + dir, "o=" + output, "f=b.log"));
+            var manifest = (Md5Result)Md5Result._Deserialze(File.ReadAllText(output));
+            Assert.Single(manifest.Files);
+            Assert.Equal("a.txt", manifest.Files[0].Name);
+            Assert.Equal("sub", Path.GetFileName(manifest.Directories[0].Name));
+            Assert.Equal(1, LORDELIX.Md5Creator.Program.Main());
+        }
+
+        [Fact]
+        public void CheckWith_counts_changed_and_deleted_entries()
+        {
+            var dir = NewFolder();
+            var old = new Md5 { Directory = dir, Recursive = true };
+            var before = (Md5Result)Md5Result._Deserialze(old.Generate());
+            File.WriteAllText(Path.Combine(dir, "a.txt"), "changed");
+            File.Delete(Path.Combine(dir, "b.log"));
+            var after = (Md5Result)Md5Result._Deserialze(new Md5 { Directory = dir, Recursive = true }.Generate());
+            Assert.Equal(0, after.CheckWith((Md5Result)Md5Result._Deserialze(after.Serialize())));
+            int count = after.CheckWith(before);
+            Assert.Equal(2, count);
+            Assert.True(after.Files.Find(f => f.Name == "a.txt").Changed);
+            Assert.True(after.Files.Find(f => f.Name == "b.log").Deleted);
+        }
+    }
+}
