@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Data;
 
-using LORDELIX.Opus.Nucleus.Core.Request;
 
 using LORDELIX.Service;
 using LORDELIX.Extensions;
@@ -24,6 +23,17 @@ namespace LORDELIX.Weltanix.UpdaterLib.Kernel
             get
             {
                 return AppDomain.CurrentDomain.BaseDirectory;
+            }
+        }
+
+        /// <summary>
+        /// True when the program runs on its own, without the updater beside it.
+        /// </summary>
+        public static bool IsRunAsPortable
+        {
+            get
+            {
+                return !File.Exists(_ApplicationPath.AppendPathSeperatorIfNeeded() + "LordelixWeltanixUpdater.exe");
             }
         }
 
@@ -401,7 +411,7 @@ namespace LORDELIX.Weltanix.UpdaterLib.Kernel
         /// <summary>
         /// Liest die Konfigurationsdatei
         /// </summary>
-        public static bool Read(out string err)
+        public static bool Read(ref string err)
         {
             XmlDocument doc = new XmlDocument();
             err = null;

@@ -7,10 +7,8 @@ using System.Net.NetworkInformation;
 using System.Diagnostics;
 using System.Drawing;
 
-using DevExpress.XtraEditors;
-
-using LORDELIX.Opus.Nucleus.Coding;
-using LORDELIX.Opus.Nucleus.Core.Request;
+using static LORDELIX.Opus.Nucleus.Coding;
+using static LORDELIX.Opus.Nucleus.Core.Request;
 using Error = LORDELIX.Opus.Nucleus.Core.Error;
 using LORDELIX.Opus.Nucleus.Data;
 

@@ -1,7 +1,7 @@
 using DevExpress.XtraEditors;
 using LORDELIX.Opus.Nucleus;
 using Lordelix.Weltanix.Updater.Tools;
-using LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
+using static LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
 using System;
 using System.Collections.Generic;

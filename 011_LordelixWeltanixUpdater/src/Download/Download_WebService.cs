@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Lordelix.Weltanix.Updater.Tools;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
-using LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
+using static LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
 using LORDELIX.Opus.Nucleus.FileTransfer;
 using LORDELIX.Opus.Nucleus.WebService;
 using Service = LORDELIX.Opus.Nucleus.WebService.Service;

@@ -9,7 +9,7 @@ using LORDELIX.Opus.Nucleus;
 using LORDELIX.Opus.Nucleus.Tools;
 using Lordelix.Weltanix.Updater.Tools;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
-using LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
+using static LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
 
 namespace Lordelix.Weltanix.Updater.Download
 {

@@ -9,7 +9,7 @@ using LORDELIX.Logging;
 using LORDELIX.Opus.Nucleus.Zip;
 using LORDELIX.Weltanix.Licensing;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
-using DH.ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace Lordelix.Weltanix.Updater.Tools
 {

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
-using LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
+using static LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
 using SevenZip = LORDELIX.SevenZip;
 using ToExe = LORDELIX.SevenZip.ToExe;
 

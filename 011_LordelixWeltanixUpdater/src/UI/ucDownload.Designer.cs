@@ -7,7 +7,6 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList.Nodes;
 using Lordelix.Weltanix.Updater;
 using Lordelix.Weltanix.Updater.Tools;
-using DH;
 using LORDELIX.IO;
 
 namespace Lordelix.Weltanix.Updater.UI

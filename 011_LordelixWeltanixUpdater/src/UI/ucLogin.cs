@@ -3,7 +3,7 @@ using LORDELIX.DHTable;
 using LORDELIX.Weltanix;
 using LORDELIX.Weltanix.Updater.UI;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
-using LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
+using static LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
 using LORDELIX.Opus.Nucleus.Core;
 using LORDELIX.Opus.Nucleus.Data;
 using LORDELIX.Opus.ServerCom;
@@ -162,7 +162,7 @@ namespace Lordelix.Weltanix.Updater.UI
 							string tmpStr = jdTablehandling.GetString(1, row, null);
 							txtKdnr.Text = tmpStr;
 
-							if (string.IsNullOrEmpty(jdTablehandling.GetString(row, 18, string.Empty)))
+							if (string.IsNullOrEmpty(jdTablehandling.GetString(18, row, string.Empty)))
 							{
 								loginAllowed = false;
 							}

@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 
-using DH;
 using LORDELIX.Cypher;
 using LORDELIX.Opus.ServerCom;
 using LORDELIX.Opus.ServerCom.Server_Requests;

@@ -1,10 +1,9 @@
 using Lordelix.Weltanix.Updater.Download;
 using Lordelix.Weltanix.Updater.Tools;
-using DH;
 using LORDELIX.DHTable;
 using LORDELIX.Weltanix;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
-using LORDELIX.Opus.Nucleus.Coding;
+using static LORDELIX.Opus.Nucleus.Coding;
 using LORDELIX.Opus.Transfer.Weltanix.Updater;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
