@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LORDELIX.Logging;
-using LORDELIX.Opus.DBRes;
 
 namespace LORDELIX.Opus
 {

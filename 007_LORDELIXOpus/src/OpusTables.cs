@@ -1,7 +1,7 @@
 using LORDELIX.Extensions;
 using LORDELIX.Logging;
-using LORDELIX.Opus.Nucleus.Coding;
-using LORDELIX.Opus.Nucleus.Core.Request;
+using static LORDELIX.Opus.Nucleus.Coding;
+using static LORDELIX.Opus.Nucleus.Core.Request;
 using LORDELIX.ZipLib;
 using System;
 using System.IO;

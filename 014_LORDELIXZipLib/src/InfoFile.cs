@@ -7,7 +7,7 @@ namespace LORDELIX.ZipLib
 	/// <summary>
 	/// Schreibt den Fortschritt in eine Datei auf der Festplatte.
 	/// </summary>
-	internal class InfoFile
+	internal class InfoFile : General.IInfoWriter
 	{
 		private string m_FilePath;
 

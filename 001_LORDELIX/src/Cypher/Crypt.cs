@@ -7,6 +7,12 @@ namespace LORDELIX.Cypher
 {
     public class Crypt
     {
+        /// <summary>
+        /// The ANSI code page that Encoding.Default is on Windows (1252 for German and English);
+        /// Mono's Encoding.Default is UTF-8, which cannot carry the encrypted bytes as a string.
+        /// </summary>
+        private static readonly Encoding AnsiEncoding = Encoding.Default.IsSingleByte ? Encoding.Default : Encoding.GetEncoding(1252);
+
         //###########################################################################################
         public static string AESEncrypt(string cipher_text, string pass, string iv = "poiuztgdewahvdly")
         {
@@ -68,14 +74,14 @@ namespace LORDELIX.Cypher
         public static string RSAEncryptToString(string encryptionString, string publicKey)
         {
             var encryptedBytes = RSAEncrypt(encryptionString, publicKey);
-            return Encoding.Default.GetString(encryptedBytes);
+            return AnsiEncoding.GetString(encryptedBytes);
         }
 
         //###########################################################################################
         public static byte[] RSAEncrypt(string encryptionString, string publicKey)
         {
 
-            byte[] bytesToBeEncrypted = Encoding.Default.GetBytes(encryptionString);
+            byte[] bytesToBeEncrypted = AnsiEncoding.GetBytes(encryptionString);
             byte[] encryptedBytes;
             CspParameters cp = new CspParameters();
             cp.KeyContainerName = "two";
@@ -90,7 +96,7 @@ namespace LORDELIX.Cypher
         //###########################################################################################
         public static string RSADecrypt(string decryptString, string privateKey)
         {
-            byte[] bytesToBeEncrypted = Encoding.Default.GetBytes(decryptString);
+            byte[] bytesToBeEncrypted = AnsiEncoding.GetBytes(decryptString);
             return RSADecrypt(bytesToBeEncrypted, privateKey);
 
         }
@@ -106,7 +112,7 @@ namespace LORDELIX.Cypher
                 provider.FromXmlString(privateKey);
                 decryptBytes = provider.Decrypt(dataToEncrypt, false);
             }
-            return Encoding.Default.GetString(decryptBytes);
+            return AnsiEncoding.GetString(decryptBytes);
         }
 
         //#######################################################################

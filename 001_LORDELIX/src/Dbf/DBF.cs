@@ -13,6 +13,12 @@ namespace LORDELIX.Dbf
     public class Dbf
     {
         /// <summary>
+        /// The ANSI code page the tables are written in, which Encoding.Default is on Windows
+        /// (1252 for German and English); Mono's Encoding.Default is UTF-8.
+        /// </summary>
+        internal static readonly Encoding Ansi = Encoding.Default.IsSingleByte ? Encoding.Default : Encoding.GetEncoding(1252);
+
+        /// <summary>
         /// Returns an empty table when the .dbf file is missing or its header is short; otherwise
         /// one column per supported field type and one row per record not marked deleted.
         /// </summary>
@@ -84,7 +90,7 @@ namespace LORDELIX.Dbf
                 {
                     // Field width is count * 256 + fieldLen, so count serves as a high byte; for
                     // example count 1 and fieldLen 4 give 260 bytes.
-                    value = Encoding.Default.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
+                    value = Dbf.Ansi.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
                     DataColumn dc;
                     switch (field.fieldType)
                     {
@@ -151,7 +157,7 @@ namespace LORDELIX.Dbf
                             switch (field.fieldType)
                             {
                                 case 'N':
-                                    value = Encoding.Default.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
+                                    value = Dbf.Ansi.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
                                     decimal dummy = 0;
                                     if (decimal.TryParse(value, out dummy))
                                     {
@@ -173,15 +179,15 @@ namespace LORDELIX.Dbf
                                     break;
 
                                 case 'C':
-                                    row[field.fieldName] = (string)(Encoding.Default.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen)));
+                                    row[field.fieldName] = (string)(Dbf.Ansi.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen)));
                                     break;
 
                                 case 'D':
                                     // Dates are stored as 8 ASCII digits in yyyyMMdd order, for
                                     // example "20240131".
-                                    string yyyy = Encoding.Default.GetString(sr.ReadBytes(4));
-                                    string MM = Encoding.Default.GetString(sr.ReadBytes(2));
-                                    string dd = Encoding.Default.GetString(sr.ReadBytes(2));
+                                    string yyyy = Dbf.Ansi.GetString(sr.ReadBytes(4));
+                                    string MM = Dbf.Ansi.GetString(sr.ReadBytes(2));
+                                    string dd = Dbf.Ansi.GetString(sr.ReadBytes(2));
                                     // The cell starts as DBNull and keeps it for blank, unparsable
                                     // or year-1900-or-earlier dates; the empty catch also covers
                                     // impossible dates such as month 13.
@@ -208,7 +214,7 @@ namespace LORDELIX.Dbf
                                     break;
 
                                 case 'F':
-                                    value = Encoding.Default.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
+                                    value = Dbf.Ansi.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
                                     if (decimal.TryParse(value, out dummy))
                                     {
                                         row[field.fieldName] = double.Parse(value);
@@ -220,7 +226,7 @@ namespace LORDELIX.Dbf
                                 case 'M':
                                     int memoValuePointer = -1;
 
-                                    value = Encoding.Default.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
+                                    value = Dbf.Ansi.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
                                     if (decimal.TryParse(value, out dummy))
                                     {
                                         // A memo pointer with a decimal point makes int.Parse
@@ -323,7 +329,7 @@ namespace LORDELIX.Dbf
                     }
                     b = sr.ReadBytes(iLen); // data
                     readpos += iLen;
-                    string s = Encoding.Default.GetString(b);
+                    string s = Dbf.Ansi.GetString(b);
                     MemoValues.Add(memoValueCount, new MemoValue(memoValueCount, type, b));
 
                     // Skips the rest of the block. Every entry is assumed to fit in one block of
@@ -409,7 +415,7 @@ namespace LORDELIX.Dbf
                     string ret = null;
                     try
                     {
-                        ret = Encoding.Default.GetString(_value);
+                        ret = Dbf.Ansi.GetString(_value);
                     }catch{}
                     
                     return ret;

@@ -382,7 +382,7 @@ namespace LORDELIX.DhCompile
 			object[] args = e.Argument as object[];
 			if (args == null || args.Length == 0)
 			{
-				lastExceptionMessage = "Asynchroner Aufruffehler: Es wurden 2 Parameter erwartet.";
+				lastExceptionMessage = "Asynchroner Aufruffehler: Es wurden 3 Parameter erwartet.";
 				e.Result = new object[] { false, lastExceptionMessage };
 				return;
 			}
@@ -399,11 +399,10 @@ namespace LORDELIX.DhCompile
 			string lastExceptionMessage = null;
 			string identifier = null;
 			bool success = false;
-			// Exactly 7 arguments are expected, in the order used by Compile_Project_Async. The
-			// text "6" in the message does not match that count.
+			// Exactly 7 arguments are expected, in the order used by Compile_Project_Async.
 			if (args == null || args.Length != 7)
 			{
-				lastExceptionMessage = "Asynchroner Aufruffehler: Es wurden 6 Parameter erwartet.";
+				lastExceptionMessage = "Asynchroner Aufruffehler: Es wurden 7 Parameter erwartet.";
 				e.Result = new object[] { success, lastExceptionMessage };
 				return;
 			}
@@ -433,7 +432,7 @@ namespace LORDELIX.DhCompile
 			// Exactly 6 arguments are expected, in the order used by Compile_Solution_Async.
 			if (args == null || args.Length != 6)
 			{
-				lastExceptionMessage = "Asynchroner Aufruffehler: Es wurden 5 Parameter erwartet.";
+				lastExceptionMessage = "Asynchroner Aufruffehler: Es wurden 6 Parameter erwartet.";
 				e.Result = new object[] { success, lastExceptionMessage };
 				return;
 			}
@@ -874,7 +873,7 @@ namespace LORDELIX.DhCompile
 
 					using (System.Diagnostics.Process p = new Process())
 					{
-						p.StartInfo.FileName = string.Format("\"{0}\"", vsDevenv);
+						p.StartInfo.FileName = vsDevenv;
 						// BuildType is formatted into the switch by its name, for example /Build
 						// or /Rebuild.
 						p.StartInfo.Arguments = string.Format("\"{0}\" /Out \"{1}\" /ProjectConfig \"{2}\" /{3}", solution.Project, _logFile, solution.Configuration, solution.BuildType);
@@ -920,7 +919,7 @@ namespace LORDELIX.DhCompile
 
 						using (System.Diagnostics.Process p = new Process())
 						{
-							p.StartInfo.FileName = string.Format("\"{0}\"", vsDevenv);
+							p.StartInfo.FileName = vsDevenv;
 							if (currentComp.UseSolution)
 							{
 								if (solution == null || string.IsNullOrEmpty(solution.Project))

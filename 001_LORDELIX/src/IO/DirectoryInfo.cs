@@ -32,7 +32,7 @@ namespace LORDELIX.IO
 
         public bool Delete(bool recursive)
         {
-            return Helpers.DeleteDirectory(_sFullName, true);
+            return Helpers.DeleteDirectory(_sFullName, recursive);
         }
 
         public DirectorySecurity GetAccessControl()

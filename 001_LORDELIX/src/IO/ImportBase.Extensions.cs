@@ -33,7 +33,7 @@ namespace LORDELIX.IO
         /// <remarks>While appends are atomic, this method does not ensure that data is flushed to disk.</remarks>
         public static void AppendAllText(string path, string contents, Encoding encoding)
         {
-            using (FileStream stream = new FileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.Read, Native.FileMode.Append), System.IO.FileAccess.Write))
+            using (FileStream stream = new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.Read, Native.FileMode.Append), System.IO.FileAccess.Write))
             {
                 // Encoding.UTF8 carries a byte order mark. StreamWriter leaves the mark out only
                 // when the stream is seekable and its position is already past 0.
@@ -65,7 +65,7 @@ namespace LORDELIX.IO
         {
             // The returned writer owns the stream and the native handle behind it. The caller must
             // dispose the writer to release the file.
-            return new StreamWriter(new FileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.Read, Native.FileMode.Append), System.IO.FileAccess.ReadWrite), Encoding.UTF8);
+            return new StreamWriter(new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.Read, Native.FileMode.Append), System.IO.FileAccess.ReadWrite), Encoding.UTF8);
         }
         #endregion
         #region File.Copy
@@ -97,7 +97,7 @@ namespace LORDELIX.IO
             // Once wrapped, the handle belongs to the stream, and disposing the returned
             // FileStream closes it. The FileStream constructor throws if it is given an invalid
             // handle.
-            return new FileStream(Helpers.CreateFile(path, Native.FileAccess.ReadWrite, Native.FileShare.None, Native.FileMode.OpenOrCreate), System.IO.FileAccess.ReadWrite);
+            return new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.ReadWrite, Native.FileShare.None, Native.FileMode.OpenOrCreate), System.IO.FileAccess.ReadWrite);
         }
 
 
@@ -112,7 +112,7 @@ namespace LORDELIX.IO
             // FileStream rejects a buffersize of zero or less with an exception. That check runs
             // only after Helpers.CreateFile has already opened the handle, because the arguments
             // are evaluated first.
-            return new FileStream(Helpers.CreateFile(path, Native.FileAccess.ReadWrite, Native.FileShare.None, Native.FileMode.OpenOrCreate), System.IO.FileAccess.ReadWrite, buffersize);
+            return new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.ReadWrite, Native.FileShare.None, Native.FileMode.OpenOrCreate), System.IO.FileAccess.ReadWrite, buffersize);
         }
 
 
@@ -127,7 +127,7 @@ namespace LORDELIX.IO
         {
             // options is passed to the helper as raw bits, so any combination of flag values
             // reaches it without a check here.
-            return new FileStream(Helpers.CreateFile(path, Native.FileAccess.ReadWrite, Native.FileShare.None, Native.FileMode.OpenOrCreate, (uint)options), System.IO.FileAccess.ReadWrite, buffersize);
+            return new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.ReadWrite, Native.FileShare.None, Native.FileMode.OpenOrCreate, (uint)options), System.IO.FileAccess.ReadWrite, buffersize);
         }
 
 
@@ -138,7 +138,7 @@ namespace LORDELIX.IO
         /// <returns>A StreamWriter that writes to the specified file using UTF-8 encoding.</returns>
         public static StreamWriter CreateText(string path)
         {
-            return new StreamWriter(new FileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.Read, Native.FileMode.OpenOrCreate), System.IO.FileAccess.Write), Encoding.UTF8);
+            return new StreamWriter(new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.Read, Native.FileMode.OpenOrCreate), System.IO.FileAccess.Write), Encoding.UTF8);
         }
         #endregion
         #region File.Decrypt
@@ -148,7 +148,7 @@ namespace LORDELIX.IO
         /// Decrypts a file that was encrypted by the current account using the System.IO.File.Encrypt method.
         /// </summary>
         /// <param name="path">The path to the file to decrypt.</param>
-        public void Decrypt(string path)
+        public static void Decrypt(string path)
         {
             Helpers.DecryptFile(path);
         }
@@ -173,7 +173,7 @@ namespace LORDELIX.IO
         /// Encrypts a file so that only the account used to encrypt the file can decrypt it.
         /// </summary>
         /// <param name="path">The path to the file to be encrypted.</param>
-        public void Encrypt(string path)
+        public static void Encrypt(string path)
         {
             Helpers.EncryptFile(path);
         }
@@ -201,7 +201,7 @@ namespace LORDELIX.IO
         /// </summary>
         /// <param name="path">The path to a file containing a System.Security.AccessControl.FileSecurity object that describes the file's access control list (ACL) information.</param>
         /// <returns>A System.Security.AccessControl.FileSecurity object that encapsulates the access control rules for the file described by the path parameter.</returns>
-        public FileSecurity GetAccessControl(string path)
+        public static FileSecurity GetAccessControl(string path)
         {
             throw new Exception("The method or operation is not implemented.");
         }
@@ -213,7 +213,7 @@ namespace LORDELIX.IO
         /// <param name="path"> The path to a file containing a System.Security.AccessControl.FileSecurity object that describes the file's access control list (ACL) information.</param>
         /// <param name="sections">One of the System.Security.AccessControl.AccessControlSections values that specifies the type of access control list (ACL) information to receive.</param>
         /// <returns> A System.Security.AccessControl.FileSecurity object that encapsulates the access control rules for the file described by the path parameter.</returns>
-        public FileSecurity GetAccessControl(string path, AccessControlSections sections)
+        public static FileSecurity GetAccessControl(string path, AccessControlSections sections)
         {
             throw new Exception("The method or operation is not implemented.");
         }
@@ -338,9 +338,9 @@ namespace LORDELIX.IO
         /// <returns>A <see cref="FileStream"/> object on the specified path.</returns>
         public static FileStream Open(string path, Native.FileMode mode)
         {
-            System.IO.FileAccess access = (System.IO.FileAccess)mode;
+            System.IO.FileAccess access = System.IO.FileAccess.ReadWrite;
 
-            FileStream fs = new FileStream(Helpers.CreateFile(path, Native.FileAccess.ReadWrite, Native.FileShare.Read, mode), access);
+            FileStream fs = new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.ReadWrite, Native.FileShare.Read, mode), access);
             return fs;
         }
 
@@ -354,7 +354,7 @@ namespace LORDELIX.IO
         /// <returns>A System.IO.FileStream object on the specified path.</returns>
         public static FileStream Open(string path, Native.FileMode mode, Native.FileAccess access)
         {
-            return new FileStream(Helpers.CreateFile(path, access, Native.FileShare.Read, mode), (System.IO.FileAccess)mode);
+            return new HandleFileStream(Helpers.CreateFile(path, access, Native.FileShare.Read, mode), (System.IO.FileAccess)access);
         }
 
 
@@ -368,7 +368,7 @@ namespace LORDELIX.IO
         /// <returns>An open <see cref="System.IO.FileStream"/> object on the specified path, having the specified mode and the specified share option.</returns>
         public static FileStream Open(string path, Native.FileMode mode, Native.FileAccess access, Native.FileShare share)
         {
-            return new FileStream(Helpers.CreateFile(path, access, share, mode), (System.IO.FileAccess)mode);
+            return new HandleFileStream(Helpers.CreateFile(path, access, share, mode), (System.IO.FileAccess)access);
         }
         #endregion
         #region File.OpenRead
@@ -381,7 +381,7 @@ namespace LORDELIX.IO
         /// <returns>A read-only <see cref="FileStream"/> on the specified path.</returns>
         public static FileStream OpenRead(string path)
         {
-            return new FileStream(Helpers.CreateFile(path, Native.FileAccess.Read, Native.FileShare.ReadWrite, Native.FileMode.Open), System.IO.FileAccess.Read);
+            return new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Read, Native.FileShare.ReadWrite, Native.FileMode.Open), System.IO.FileAccess.Read);
         }
         #endregion
         #region File.OpenText
@@ -396,7 +396,7 @@ namespace LORDELIX.IO
         {
             // Disposing the returned reader also closes its stream and handle. The reader detects
             // a byte order mark, with UTF-8 as the fallback.
-            return new StreamReader(new FileStream(Helpers.CreateFile(path, Native.FileAccess.Read, Native.FileShare.ReadWrite, Native.FileMode.Open), System.IO.FileAccess.Read), Encoding.UTF8);
+            return new StreamReader(new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Read, Native.FileShare.ReadWrite, Native.FileMode.Open), System.IO.FileAccess.Read), Encoding.UTF8);
         }
         #endregion
         #region File.OpenWrite
@@ -409,7 +409,7 @@ namespace LORDELIX.IO
         /// <returns>A <see cref="FileStream"/> object on the specified path with <see cref="System.IO.FileAccess.Write"/> access.</returns>
         public static FileStream OpenWrite(string path)
         {
-            return new FileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.Read, Native.FileMode.Create), System.IO.FileAccess.Write);
+            return new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.Read, Native.FileMode.Create), System.IO.FileAccess.Write);
         }
         #endregion
         #region File.ReadAllBytes
@@ -425,7 +425,7 @@ namespace LORDELIX.IO
             // The list grows block by block because the file length is never asked for up front.
             List<byte> rtn = new List<byte>();
 
-            using (FileStream fs = new FileStream(Helpers.CreateFile(path, Native.FileAccess.Read, Native.FileShare.ReadWrite, Native.FileMode.Open), System.IO.FileAccess.Read))
+            using (FileStream fs = new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Read, Native.FileShare.ReadWrite, Native.FileMode.Open), System.IO.FileAccess.Read))
             {
                 using (BinaryReader br = new BinaryReader(fs))
                 {
@@ -489,7 +489,7 @@ namespace LORDELIX.IO
         {
             List<string> rtn = new List<string>();
 
-            using (FileStream fs = new FileStream(Helpers.CreateFile(path, Native.FileAccess.Read, Native.FileShare.ReadWrite, Native.FileMode.Open), System.IO.FileAccess.Read))
+            using (FileStream fs = new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Read, Native.FileShare.ReadWrite, Native.FileMode.Open), System.IO.FileAccess.Read))
             {
                 // This StreamReader constructor also looks for a byte order mark. A file with a
                 // mark is decoded by that mark, and encoding applies only to content without one.
@@ -553,7 +553,7 @@ namespace LORDELIX.IO
         {
             string rtn = null;
 
-            using (FileStream fs = new FileStream(Helpers.CreateFile(path, Native.FileAccess.Read, Native.FileShare.ReadWrite, Native.FileMode.Open), System.IO.FileAccess.Read))
+            using (FileStream fs = new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Read, Native.FileShare.ReadWrite, Native.FileMode.Open), System.IO.FileAccess.Read))
             {
                 // With a null encoding the reader falls back to UTF-8 and still detects a byte
                 // order mark.
@@ -579,7 +579,7 @@ namespace LORDELIX.IO
         /// </summary>
         /// <param name="path">A file to add or remove access control list (ACL) entries from.</param>
         /// <param name="filesecurity">A System.Security.AccessControl.FileSecurity object that describes an ACL entry to apply to the file described by the path parameter.</param>
-        public void SetAccessControl(string path, FileSecurity filesecurity)
+        public static void SetAccessControl(string path, FileSecurity filesecurity)
         {
             throw new Exception("The method or operation is not implemented.");
         }
@@ -685,7 +685,7 @@ namespace LORDELIX.IO
         /// <param name="bytes">The bytes to write to the file.</param>
         public static void WriteAllBytes(string path, byte[] bytes)
         {
-            using (FileStream fs = new FileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.None, Native.FileMode.CreateNew), System.IO.FileAccess.Write))
+            using (FileStream fs = new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.None, Native.FileMode.CreateNew), System.IO.FileAccess.Write))
             {
                 using (BinaryWriter bw = new BinaryWriter(fs))
                 {
@@ -724,7 +724,7 @@ namespace LORDELIX.IO
         /// <param name="encoding">Character encoding to encode contents with.</param>
         public static void WriteAllLines(string path, string[] contents, Encoding encoding)
         {
-            using (FileStream fs = new FileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.None, Native.FileMode.CreateNew), System.IO.FileAccess.Write))
+            using (FileStream fs = new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.None, Native.FileMode.CreateNew), System.IO.FileAccess.Write))
             {
                 // With Encoding.UTF8 the writer puts a byte order mark at the start of the file
                 // because the stream begins at position 0. This happens even when contents is

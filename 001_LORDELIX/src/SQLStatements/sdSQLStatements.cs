@@ -196,7 +196,7 @@ namespace LORDELIX.SQLStatements
 			xmlString = xmlString.Replace("\0", null);
 			// Encrypt first, then compress; Read undoes these in reverse order, so both sequences
 			// must be changed together.
-			xmlString = Hash.EncryptMessage(xmlString, _pwd, Hash.HashAlgorithm.SHA256);
+			xmlString = Cypher.Hash.EncryptMessage(xmlString, _pwd, Cypher.Hash.HashAlgorithm.SHA256);
 			xmlString = Compression.CompressString(xmlString);
 
 			try
@@ -276,7 +276,7 @@ namespace LORDELIX.SQLStatements
 
 			// Mirror of Save: decompress before decrypting.
 			xmlString = Compression.DecompressString(xmlString);
-			xmlString = Hash.DecryptMessage(xmlString, _pwd, Hash.HashAlgorithm.SHA256);
+			xmlString = Cypher.Hash.DecryptMessage(xmlString, _pwd, Cypher.Hash.HashAlgorithm.SHA256);
 			
 			return Deserialize(xmlString);
 		}

@@ -4,7 +4,7 @@ namespace LORDELIX.Service
 
     public class OpusGeminum
     {
-        private LORDELIX.Service.Opus.OpusGeminum _webService = new LORDELIX.Service.Opus.OpusGeminum();
+        private service.Opus.OpusGeminum _webService = new service.Opus.OpusGeminum();
 
         /// <summary>
         /// Default request timeout in milliseconds (300000 ms is 5 minutes), used by every
@@ -124,7 +124,7 @@ namespace LORDELIX.Service
             }
         }
 
-        public LORDELIX.Service.Opus.OpusGeminum Service
+        public service.Opus.OpusGeminum Service
         {
             get
             {

@@ -5,7 +5,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Net.Sockets;
 
-using LORDELIX.Log;
 
 namespace LORDELIX.TCPCom
 {

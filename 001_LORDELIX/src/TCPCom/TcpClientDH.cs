@@ -5,7 +5,6 @@ using System.IO;
 using System.Net.Sockets;
 using System.Net;
 
-using LORDELIX.Log;
 
 namespace LORDELIX.TCPCom
 {

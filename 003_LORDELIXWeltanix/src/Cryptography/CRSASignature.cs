@@ -194,7 +194,7 @@ namespace LORDELIX.Weltanix.Cryptography
                 {
                     s = ex.Message + @" --> " + ex.InnerException.Message ;
                 }
-                DhTrace.Logger.Send(s + @" " + ex.StackTrace);
+                Logging.DhTrace.Logger.Send(s + @" " + ex.StackTrace);
 
                 MessageBox.Show(s);
             }

@@ -587,7 +587,7 @@ namespace LORDELIX.Weltanix.FactoryNetwork
                 bool success = false;
                 // Reads until either closing tag arrives, which covers both order messages and
                 // file lists. success reports only the read itself.
-                String receivedMessage = _client.Receive(ref success, new String[] { "</order>", "</files>" }, true, true);
+                String receivedMessage = _client.Receive(out success, new String[] { "</order>", "</files>" }, true, true);
                 
                 try
                 {

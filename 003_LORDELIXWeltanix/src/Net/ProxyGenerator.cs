@@ -22,7 +22,7 @@ namespace LORDELIX.Weltanix.Net
         public ProxyGenerator(string projectPath)
         {
             _ProjectPath = projectPath;
-            string globalsPath = Path.Combine(_ProjectPath, "config", "globals", "tables", "globals.dht");
+            string globalsPath = System.IO.Path.Combine(_ProjectPath, "config", "globals", "tables", "globals.dht");
             if (!File.Exists(globalsPath))
                 return;
             ReadProxyvalues(globalsPath);

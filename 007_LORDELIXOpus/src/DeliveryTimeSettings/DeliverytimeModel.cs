@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using LORDELIX.Opus.Model.DataAccess.DT;
 using LORDELIX.Opus.DeliveryTimeObjects;
 
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
+using Compression = LORDELIX.SQLStatements.Compression;
 
 namespace LORDELIX.Opus.DoWork
 {

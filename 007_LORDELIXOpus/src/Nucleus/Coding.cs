@@ -6,7 +6,6 @@ using System.IO.Compression;
 using System.Data;
 using System.Xml;
 using System.Linq;
-using LORDELIX.Opus.Core;
 using System.Xml.Serialization;
 
 namespace LORDELIX.Opus.Nucleus

@@ -15,7 +15,10 @@ namespace LORDELIX.Opus.Nucleus
         { 
             //----------
             public enum Type
-            { Standard = 1, Logic = 2, Individual = 3, DistributionStrang = 4, DistributionVersion = 5, Distribution = 6, CustomerComponent = 7, VirtualSvnComponent = 8 };
+            { Standard = 1, Logic = 2, Individual = 3, DistributionStrang = 4, DistributionVersion = 5, Distribution = 6, CustomerComponent = 7, VirtualSvnComponent = 8,
+              Type_Component_All = 9, Type_Component_Manufacturer = 10, Type_Component_Manufacturer_System = 11, Type_Component_Manufacturer_Additional = 12,
+              Type_Component_Manufacturer_Additional_Customer = 13, Type_Component_Manufacturer_Data = 14, Type_Component_Manufacturer_Data_SemiGlobal = 15,
+              Type_Component_Manufacturer_Weltanix = 16, Type_Component_Manufacturer_UserInerface = 17 };
             //----------
             
             public static Type GetType( string typeName )
@@ -43,7 +46,7 @@ namespace LORDELIX.Opus.Nucleus
 
             public static Type GetType( int type )
             {
-                // A number without a member, for example 0 or 9, also gives Standard.
+                // A number without a member, for example 0 or 18, also gives Standard.
                 Type tReturn = Type.Standard;
 
                 foreach( Type tType in Enum.GetValues( typeof( Type )))
@@ -354,7 +357,11 @@ namespace LORDELIX.Opus.Nucleus
                 ReceiveLogData      = 99,
                 GetWeltanixLicenseFileWS = 100,
                 GetOpusDealerInfoFileWS  = 101,
-                GetCompilerStatus       = 102
+                GetCompilerStatus       = 102,
+                Check = 103, PRINT = 104, Printporcess = 105, Request = 106, Rights = 107, Server = 108, ServerInformation = 109,
+                TALBUSS = 110, Type_Dealer_Function = 111, Type_Dealer_Statistic = 112, Type_License = 113, Type_Licensee = 114,
+                UPDATER = 115, Users = 116, _requestBI = 117, _requestByPass = 118, _requestDesktop = 119, _requestWeltanixUpdater = 120,
+                setting = 121
             };
 
             /// <summary>
@@ -411,7 +418,14 @@ namespace LORDELIX.Opus.Nucleus
                 CS_ServerIsRunning = 46,
                 CS_CompileHasFailed = 47,
                 CS_IsCompiling = 48,
-                CS_CompileComplete = 49
+                CS_CompileComplete = 49,
+                Check = 50, DOWNLOAD_FINISHED = 51, DealerStatisticTicke = 52, Dealer_Function_DealerVersionCheck = 53, DirectoryRights = 54,
+                GET_SETUP = 55, GET_UPDATES = 56, INSERT = 57, Language_GetTexts = 58, Licensee_CreateLicenseTicket = 59, Licensee_LogOff = 60,
+                Licensee_RestartTimer = 61, Loeschen = 62, Order_deletePosition = 63, PRINT_CONTAINER = 64, PRINT_PAYMENT = 65,
+                PrintChangeToPrintJobNoUser = 66, PrintCustomerLetter = 67, USER_ALIVE = 68, Unset = 69, UserLogon = 70, UserSettings = 71,
+                _requestTypeByPassKeepAlive = 72, _requestTypeDesktopCurrentAction = 73, _requestTypeDesktopCurrentActionEnd = 74,
+                _requestTypeUpdateDistributionVersionsGet = 75, _requestTypeUpdateDistributionsGet = 76, _requestTypeWeltanixUpdaterNewVersionGenerate = 77,
+                languageTexts = 78
             };
 
             public static MainType GetMainType(string type)
@@ -458,7 +472,7 @@ namespace LORDELIX.Opus.Nucleus
         {
             //----------
             public enum PrintType
-            { Correspondence = 0, Contract = 1, Bill = 2, Pay_Remind = 3 };
+            { Correspondence = 0, Contract = 1, Bill = 2, Pay_Remind = 3, Printer = Correspondence, CONTRACT = Contract, INVOICE = Bill, PAYMENT_REMINDER = Pay_Remind };
             //----------
             
             public static PrintType GetPrintType(string type)
@@ -503,7 +517,8 @@ namespace LORDELIX.Opus.Nucleus
         { 
           //----------
           public enum Action
-          { _None = 0, Upload = 1, Compile = 2, Download = 3, Burning = 4, SystemSuspend = 5, GenerateUpdate = 6, DownloadUpdate = 7 };
+          { _None = 0, Upload = 1, Compile = 2, Download = 3, Burning = 4, SystemSuspend = 5, GenerateUpdate = 6, DownloadUpdate = 7,
+            Untrusted = 8, Stream = 9, START = 10, UpdateGenerate = 11, UpdateDownload = 12 };
           //----------
 
           public static string GetActionAsText(string sAction, string sNormalProgress, string sUpdateProgress )
@@ -558,7 +573,7 @@ namespace LORDELIX.Opus.Nucleus
                             sRueck = " ---- ";
                             break;
 
-              // Reached only for a value outside the enum, such as (Action)9. It yields " --9-- ",
+              // Reached for a member without a case, such as Untrusted (8), or a value outside the enum. It yields " --8-- ",
               // so the raw number still shows.
               default: sRueck = " --" + Convert.ToInt32( ac ) + "-- "; 
                             break;
@@ -592,7 +607,7 @@ namespace LORDELIX.Opus.Nucleus
 
           public static Action GetAction( int reason )
           {
-            // Numbers outside 0 to 7 give _None.
+            // Numbers outside 0 to 12 give _None.
             Action AReturn = Action._None;
 
             foreach( Action ARes in Enum.GetValues( typeof( Action )))

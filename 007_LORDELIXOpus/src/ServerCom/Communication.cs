@@ -5,6 +5,7 @@ using LORDELIX.Cypher;
 
 namespace LORDELIX.Opus.ServerCom
 {
+    using Hash = LORDELIX.Cypher.Hash;
     public class Communication
     {
         public delegate void Delegate_OnResponseGet_Async(Server_Requests.ServerRequest sRequest);

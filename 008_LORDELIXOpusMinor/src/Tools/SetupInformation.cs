@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using System.Data;
-using LORDELIX.Opus.Nucleus.Coding;
+using static LORDELIX.Opus.Nucleus.Coding;
 namespace LORDELIX.Opus.Minor.Tools
 {
     public class SetupInformation

@@ -1,5 +1,4 @@
 using LORDELIX.IO;
-using LORDELIX.Xml;
 using LORDELIX.ZipLib.General;
 using LORDELIX.ZipLib.LZMA;
 using System;

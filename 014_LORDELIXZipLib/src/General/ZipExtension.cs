@@ -1,5 +1,3 @@
-using LORDELIX.IO.Interfaces;
-
 namespace LORDELIX.ZipLib.General
 {
 	public class ZipExtension

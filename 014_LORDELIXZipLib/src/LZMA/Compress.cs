@@ -276,8 +276,7 @@ namespace LORDELIX.ZipLib.LZMA
 						{
 						}
 
-						// File.Create returns an open stream that is not disposed here.
-						File.Create(file);
+						File.Create(file).Dispose();
 						result.Add(file);
 					}
 				}

@@ -549,6 +549,9 @@ namespace LORDELIX.ZipLib.General
         None,
         SevenZip,
         Zip,
+        LZMA = SevenZip,
+        ZIP = Zip,
+        Unknown = None,
     }
 
     public interface IInfoWriter

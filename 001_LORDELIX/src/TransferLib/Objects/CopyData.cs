@@ -4,7 +4,6 @@ namespace LORDELIX.TransferLib.Objects
     using System.Xml.Serialization;
     using LORDELIX.IO;
     using System.Collections.Generic;
-    using System.IO;
 
     /// <summary>
     /// One copy job: a source file or folder and a destination. Only the two paths are serialized.

@@ -83,11 +83,11 @@ namespace LORDELIX.TransferLib.Objects
         }
 
         /// <summary>
-        /// Parses the XML as a CopyData and returns that type.
+        /// Parses the XML as a DelFile.
         /// </summary>
-        public static CopyData Deserialize(string xmlString)
+        public static DelFile Deserialize(string xmlString)
         {
-            CopyData result = (CopyData)new BaseClass().Deserialize(typeof(CopyData), xmlString);
+            DelFile result = (DelFile)new BaseClass().Deserialize(typeof(DelFile), xmlString);
             return result;
         }
 

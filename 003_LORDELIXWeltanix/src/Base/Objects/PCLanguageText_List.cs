@@ -240,7 +240,7 @@ namespace LORDELIX.Weltanix.Base.Objects
             }
             catch (Exception ex)
             {
-                DhTrace.Logger.Send(ex);
+                Logging.DhTrace.Logger.Send(ex);
                 return false;
             }
 

@@ -430,7 +430,7 @@ namespace LORDELIX.Weltanix.Base.Objects
                         }
                         catch (Exception e)
                         {
-                            DhTrace.Logger.Send(e);
+                            Logging.DhTrace.Logger.Send(e);
                         }
                     }
                     else

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using LORDELIX.Base.Modules.Encoding;
 using LORDELIX.Weltanix.UserConfig.Objects;
 
 namespace LORDELIX.Weltanix.UserConfig.Interfaces

@@ -1,6 +1,5 @@
 using System;
 
-using LORDELIX.Base.Modules.XML;
 using LORDELIX.Weltanix.UserConfig.Objects;
 
 namespace LORDELIX.Weltanix.UserConfig.Interfaces

@@ -282,7 +282,7 @@ namespace LORDELIX.Weltanix.UserConfig.Objects
         {
             // Every new share gets a new Guid, the User sharing type, no admin context and an open
             // date range (both dates null).
-            _guid = Guid.NewGuid().ToString();
+            _guid = System.Guid.NewGuid().ToString();
             _shareType = ShareTypes.User;
             _fromAdmin = false;
             _guidFrom = string.Empty;

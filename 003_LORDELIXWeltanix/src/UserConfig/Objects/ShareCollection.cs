@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using LORDELIX.Extensions;
-using LORDELIX.Weltanix.UserConfig.Services;
 
 namespace LORDELIX.Weltanix.UserConfig.Objects
 {

@@ -485,7 +485,7 @@ namespace LORDELIX.Weltanix.UserConfig.Objects
 
     public Boolean ComparePassword(string password)
     {
-      string newPw = Hash.GetHashFromString(password, Hash.HashAlgorithm.Sha256);
+      string newPw = Cypher.Hash.GetHashFromString(password, Cypher.Hash.HashAlgorithm.SHA256);
       return string.Compare(newPw, this.Password) == 0;
     }
 
@@ -665,7 +665,7 @@ namespace LORDELIX.Weltanix.UserConfig.Objects
 
     public void SetPassword(string plainPassword)
     {
-      this.Password = Hash.GetHashFromString(plainPassword, Hash.HashAlgorithm.Sha256);
+      this.Password = Cypher.Hash.GetHashFromString(plainPassword, Cypher.Hash.HashAlgorithm.SHA256);
     }
 
     public bool HasRights()

@@ -373,7 +373,7 @@ namespace LORDELIX.Weltanix.UserConfig.Objects
 
       User user = this.Get(User.Guid);
       if (user == null) return false;
-      string oldPw = Hash.GetHashFromString(sOldPassword, Hash.HashAlgorithm.Sha256);
+      string oldPw = Cypher.Hash.GetHashFromString(sOldPassword, Cypher.Hash.HashAlgorithm.SHA256);
       if (oldPw != user.Password)
       {
         bWrongPass = true;

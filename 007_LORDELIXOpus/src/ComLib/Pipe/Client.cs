@@ -27,7 +27,7 @@ namespace LORDELIX.Opus.ComLib.Pipe
                 channel = new IpcClientChannel(pipeName, null);
                 // RegisterChannel throws when a channel with the same name is already registered,
                 // so a second Client with the same pipeName fails without notice.
-                ChannelServices.RegisterChannel(channel, true);
+                ChannelServices.RegisterChannel(channel, (object)channel is ISecurableChannel);
 
                 // Once registered, new ComObject() in this AppDomain creates a proxy to the server
                 // at this URL, not a local object.
@@ -47,7 +47,7 @@ namespace LORDELIX.Opus.ComLib.Pipe
             try
             {
                 channel = new IpcClientChannel(settings, null);
-                ChannelServices.RegisterChannel(channel, true);
+                ChannelServices.RegisterChannel(channel, (object)channel is ISecurableChannel);
 
                 RemotingConfiguration.RegisterWellKnownClientType(new WellKnownClientTypeEntry(typeof(ComObject),
                     "ipc://" + pipePortName + "/ComObject.rem"));

@@ -4,7 +4,7 @@ using System.Threading;
 
 namespace LORDELIX.Opus.ComLib.Pipe
 {
-	public class ComObject
+	public class ComObject : MarshalByRefObject
 	{
 		private static OnGetRequestDelegate _onGetRequest;
 		public delegate String OnGetRequestDelegate(String request);

@@ -12,7 +12,9 @@ namespace LORDELIX.Opus.ComLib.Pipe
 		{
 			BinaryServerFormatterSinkProvider provider = new BinaryServerFormatterSinkProvider();
 			IpcServerChannel channel = new IpcServerChannel(pipeName, pipePortName, provider);
-			ChannelServices.RegisterChannel(channel, true);
+			// Security is asked for where the channel can give it: Windows' named pipes can, Mono's
+			// Unix channel can't.
+			ChannelServices.RegisterChannel(channel, (object)channel is ISecurableChannel);
 			ChannelDataStore MyStore = (ChannelDataStore)channel.ChannelData;
 			RemotingConfiguration.RegisterWellKnownServiceType(typeof(ComObject), "ComObject.rem",WellKnownObjectMode.Singleton);
 		}
@@ -20,7 +22,7 @@ namespace LORDELIX.Opus.ComLib.Pipe
 		{
 			BinaryServerFormatterSinkProvider provider = new BinaryServerFormatterSinkProvider();
 			IpcServerChannel channel = new IpcServerChannel(settings, provider);
-			ChannelServices.RegisterChannel(channel, true);
+			ChannelServices.RegisterChannel(channel, (object)channel is ISecurableChannel);
 			ChannelDataStore MyStore = (ChannelDataStore)channel.ChannelData;
 			RemotingConfiguration.RegisterWellKnownServiceType(typeof(ComObject), "ComObject.rem",WellKnownObjectMode.Singleton);
 		}

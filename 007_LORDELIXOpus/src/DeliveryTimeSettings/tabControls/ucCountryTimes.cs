@@ -121,7 +121,7 @@ namespace LORDELIX.Opus.DeliveryTimeSettings.tabControls
         /// <param name="countryList"></param>
         private void DeliverytimeController_CountryChange(DeliveryTimeList<CountryData> countryList)
         {
-            dgvCountrys.DataList<CountryData>(countryList);
+            dgvCountrys.DataList(countryList);
 
             // Headers are set only when the grid has at least three columns. The third column gets
             // no header text.

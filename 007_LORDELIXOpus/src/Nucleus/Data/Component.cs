@@ -12,7 +12,7 @@ namespace LORDELIX.Opus.Nucleus.Data
 		private string _name;
 		private string _directory;
 		private bool _svn;
-		private LORDELIX.Opus.Core.ComponentTypes.Type _type = LORDELIX.Opus.Core.ComponentTypes.Type.Standard;
+		private LORDELIX.Opus.Nucleus.Core.ComponentTypes.Type _type = LORDELIX.Opus.Nucleus.Core.ComponentTypes.Type.Standard;
 		private DateTime _date_gen = new DateTime();
 
 
@@ -27,7 +27,7 @@ namespace LORDELIX.Opus.Nucleus.Data
 			_directory = row["directory"].ToString();
 			// The type column has no fallback; a DBNull value here throws before the guarded
 			// fields are read.
-			_type = LORDELIX.Opus.Core.ComponentTypes.GetType(Convert.ToInt32(row["type"]));
+			_type = LORDELIX.Opus.Nucleus.Core.ComponentTypes.GetType(Convert.ToInt32(row["type"]));
 			// A missing or unconvertible date_gen leaves the default DateTime in place.
 			try
 			{
@@ -49,7 +49,7 @@ namespace LORDELIX.Opus.Nucleus.Data
 		}
 
 		public int _Guid { get { return _guid; } }
-		public LORDELIX.Opus.Core.ComponentTypes.Type _Type { get { return _type; } }
+		public LORDELIX.Opus.Nucleus.Core.ComponentTypes.Type _Type { get { return _type; } }
 		public string _Name { get { return _name; } }
 		public string _Directory { get { return _directory; } }
 		public bool _SVN { get { return _svn; } }

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 
-using Coding;
+using static LORDELIX.Opus.Nucleus.Coding;
 
 
 namespace LORDELIX.Opus.Nucleus.Data

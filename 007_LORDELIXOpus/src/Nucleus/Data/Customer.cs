@@ -21,7 +21,7 @@ namespace LORDELIX.Opus.Nucleus.Data
 		private DateTime _licStart = new DateTime();
 		private DateTime _licEnd   = new DateTime();
 		private DateTime _billDate = new DateTime();
-		private LORDELIX.Opus.Core.CustomerDeliveryType _type;
+		private LORDELIX.Opus.Nucleus.Core.CustomerDeliveryType _type;
 		private bool _isbilldate;
 		private bool _fpclient;
 		private int _fpcount;
@@ -65,7 +65,7 @@ namespace LORDELIX.Opus.Nucleus.Data
 			// not already local.
 			_licStart = Convert.ToDateTime(row["lic_start"]).ToLocalTime();
 			_licEnd   = Convert.ToDateTime(row["lic_end"]).ToLocalTime();
-			_type = LORDELIX.Opus.Core.GetCustomerDeliveryType(Convert.ToInt32(row["type"]));
+			_type = LORDELIX.Opus.Nucleus.Core.GetCustomerDeliveryType(Convert.ToInt32(row["type"]));
 			// Without a billdate the field keeps the default DateTime; isbilldate decides whether
 			// it is used.
 			if (row["billdate"] != System.DBNull.Value)
@@ -86,7 +86,7 @@ namespace LORDELIX.Opus.Nucleus.Data
         public int _Administrator { get { return _admin; } }
         public int _Rechnungskontakt { get { return _bill; } }
         public int _Rechnungshändler { get { return _cdBill; } }
-        public LORDELIX.Opus.Core.CustomerDeliveryType _Typ { get { return _type; } }
+        public LORDELIX.Opus.Nucleus.Core.CustomerDeliveryType _Typ { get { return _type; } }
         public bool _RechnungAbDatum { get { return _isbilldate; } }
 		public DateTime _Rechnungsdatum { get { return _billDate; } }
         public DateTime _Lizenzbeginn { get { return _licStart; } }

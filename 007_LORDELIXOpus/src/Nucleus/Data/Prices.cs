@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using LORDELIX.Opus.Nucleus.Coding;
+using static LORDELIX.Opus.Nucleus.Coding;
 
 namespace LORDELIX.Opus.Nucleus.Data {
 	/// <summary>

@@ -2,7 +2,7 @@ namespace LORDELIX.Opus.Nucleus.Data {
 	using System;
 	using System.Data;
 	using System.Collections.Generic;
-	using LORDELIX.Opus.Nucleus.Coding;
+	using static LORDELIX.Opus.Nucleus.Coding;
 	using LORDELIX.Opus.Nucleus.Ressources;
 
 	/// <summary>

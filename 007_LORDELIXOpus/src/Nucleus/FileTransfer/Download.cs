@@ -4,6 +4,7 @@ using LORDELIX.Opus.Nucleus.WebService;
 
 namespace LORDELIX.Opus.Nucleus.FileTransfer
    {
+   using Service = LORDELIX.Opus.Nucleus.WebService.Service;
    /// <summary>
    /// Fetches one component through the wrapped web service; disposing this object also disposes
    /// that service.
@@ -30,7 +31,7 @@ namespace LORDELIX.Opus.Nucleus.FileTransfer
       /// <param name="parameter"></param>
       /// <param name="except"></param>
       /// <returns></returns>
-      public FileTransferInfo DownloadComponent( string userIdent, FileTransferInfo _transferInfo, string[] parameter, out Exception except )
+      public FileTransferInfo DownloadComponent( string userIdent, FileTransferInfo _transferInfo, string[] parameter, ref Exception except )
          {
          string request = null;
          except = null;

@@ -19,7 +19,9 @@ namespace LORDELIX.Opus.Nucleus.FileTransfer
          PathError = 3,
          FileAccessError= 4,
          NoPermisson=5,
-         UnknownError = 6
+         UnknownError = 6,
+         Ok = NoError,
+         Nothing = NoError
          }
 
       /// <summary>

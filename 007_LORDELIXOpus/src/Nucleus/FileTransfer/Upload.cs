@@ -4,6 +4,7 @@ using LORDELIX.Opus.Nucleus.WebService;
 
 namespace LORDELIX.Opus.Nucleus.FileTransfer
    {
+   using Service = LORDELIX.Opus.Nucleus.WebService.Service;
    /// <summary>
    /// Sends a file to the web service; disposing this object also disposes that service.
    /// </summary>
@@ -31,7 +32,7 @@ namespace LORDELIX.Opus.Nucleus.FileTransfer
       /// <param name="bytes"></param>
       /// <param name="except"></param>
       /// <returns></returns>
-      public FileTransferInfo UploadFile( string userIdent, FileTransferInfo _transferInfo, string[] parameter, byte[] bytes, out Exception except )
+      public FileTransferInfo UploadFile( string userIdent, FileTransferInfo _transferInfo, string[] parameter, byte[] bytes, ref Exception except )
          {
          string request = null;
          Errors.Codes returnCode = Errors.Codes.NoError;

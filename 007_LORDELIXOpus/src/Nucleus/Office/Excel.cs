@@ -65,7 +65,7 @@ namespace LORDELIX.Opus.Nucleus.Office
             {
             try
                {
-               Marshal.ReleaseComObject( _sheet );
+               if ( Marshal.IsComObject( _sheet ) ) Marshal.ReleaseComObject( _sheet );
                }
             catch {}
             _sheet = null;
@@ -78,7 +78,7 @@ namespace LORDELIX.Opus.Nucleus.Office
                this.Document_Close( false );
                try
                   {
-                  Marshal.ReleaseComObject( _book );
+                  if ( Marshal.IsComObject( _book ) ) Marshal.ReleaseComObject( _book );
                   }
                catch {}
                _book = null;
@@ -95,7 +95,7 @@ namespace LORDELIX.Opus.Nucleus.Office
                this.Stop();
                try
                   {
-                  Marshal.ReleaseComObject( _app );
+                  if ( Marshal.IsComObject( _app ) ) Marshal.ReleaseComObject( _app );
                   }
                catch {}
                _app = null;
@@ -157,7 +157,7 @@ namespace LORDELIX.Opus.Nucleus.Office
                   {
                   if ( _sheet != null )
                      {
-                     Marshal.ReleaseComObject( _sheet );
+                     if ( Marshal.IsComObject( _sheet ) ) Marshal.ReleaseComObject( _sheet );
                      }
                   }
                catch { }
@@ -165,13 +165,13 @@ namespace LORDELIX.Opus.Nucleus.Office
                   {
                   if ( _book != null )
                      {
-                     Marshal.ReleaseComObject( _book );
+                     if ( Marshal.IsComObject( _book ) ) Marshal.ReleaseComObject( _book );
                      }
                   }
                catch { }
                try
                   {
-                  Marshal.ReleaseComObject( _app );
+                  if ( Marshal.IsComObject( _app ) ) Marshal.ReleaseComObject( _app );
                   }
                catch { }
                // _sheet and _book keep their references after release; a later Document_Close on
@@ -260,12 +260,12 @@ namespace LORDELIX.Opus.Nucleus.Office
                // iworksheet loslassen
                if ( _sheet != null )
                   {
-                  Marshal.ReleaseComObject( _sheet );
+                  if ( Marshal.IsComObject( _sheet ) ) Marshal.ReleaseComObject( _sheet );
                   }
                // The sheet must be released before the workbook is closed.
                _sheet = null;
                _book.Close( saveChangesObj, _mis, _mis );
-               Marshal.ReleaseComObject( _book );
+               if ( Marshal.IsComObject( _book ) ) Marshal.ReleaseComObject( _book );
                _book = null;
                returnValue = true;
                }
@@ -364,7 +364,7 @@ namespace LORDELIX.Opus.Nucleus.Office
                {
                Microsoft.Office.Interop.Excel.Range r = (Microsoft.Office.Interop.Excel.Range)((Microsoft.Office.Interop.Excel._Worksheet)_book.Worksheets[sheetindex]).Cells[rowIndex, columnIndex];
                returnValue = r.Value2;
-               Marshal.ReleaseComObject( r );
+               if ( Marshal.IsComObject( r ) ) Marshal.ReleaseComObject( r );
                r = null;
                }
             catch { }
@@ -390,7 +390,7 @@ namespace LORDELIX.Opus.Nucleus.Office
             {
             Microsoft.Office.Interop.Excel.Range r = (Microsoft.Office.Interop.Excel.Range)_sheet.Cells[rowIndex, columnIndex];
             returnValue = r.Value2;
-            Marshal.ReleaseComObject( r );
+            if ( Marshal.IsComObject( r ) ) Marshal.ReleaseComObject( r );
             r = null;
             }
 
@@ -419,7 +419,7 @@ namespace LORDELIX.Opus.Nucleus.Office
                // The two corner cells from Cells are not released explicitly.
                Microsoft.Office.Interop.Excel.Range cells = _sheet.get_Range( _sheet.Cells[startRow, startColumn], _sheet.Cells[endRow, endColumn] );
                returnValue = (object[,])cells.Value2;
-               Marshal.ReleaseComObject( cells );
+               if ( Marshal.IsComObject( cells ) ) Marshal.ReleaseComObject( cells );
                cells = null;
                }
             catch

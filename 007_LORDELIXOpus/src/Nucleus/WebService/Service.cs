@@ -59,7 +59,7 @@ namespace LORDELIX.Opus.Nucleus.WebService
         /// The generated client is shared by every copy made with Clone, so disposing one copy
         /// disposes it for all of them.
         /// </summary>
-        private OpusGeminum.OpusGeminum _webService = new OpusGeminum.OpusGeminum();
+        private service.Opus.OpusGeminum _webService = new service.Opus.OpusGeminum();
         private ErrorList errors = new ErrorList();
         private WebProxy webProxy = null;
         /// <summary>

@@ -354,8 +354,8 @@ namespace LORDELIX.Opus.ServerCom.Server_Requests
             {
                 using (var s = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(ms))
                 {
-                    if (ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage == 1)
-                        ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage = 850;
+                    if (ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage == 1)
+                        ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage = 850;
 
                     s.SetLevel(9); //0 - store only to 9 - means best compression
 

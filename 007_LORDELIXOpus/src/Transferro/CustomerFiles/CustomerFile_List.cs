@@ -188,8 +188,8 @@ namespace LORDELIX.Opus.Transferro.CustomerFiles
 
             foreach (CustomerFile_KVP item in this)
             {
-                // Entries with ActionType.None are left out; a null Value throws.
-                if (item.Value.ObjectAction != ActionType.None)
+                // Entries with Flag._None are left out; a null Value throws.
+                if (item.Value.ObjectAction != BaseClass.Flag._None)
                 {
                     // Clones are added, so edits to the result do not reach this list.
                     changedItems.Add(item.Key, (CustomerFile)item.Value.Clone());

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using LORDELIX.Opus.Nucleus.Core.PrintTypes;
+using static LORDELIX.Opus.Nucleus.Core.PrintTypes;
 
 namespace LORDELIX.Opus.Transferro.Print
 {

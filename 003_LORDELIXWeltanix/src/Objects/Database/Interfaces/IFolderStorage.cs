@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using LORDELIX.Base.GenericTree;
-using LORDELIX.Base.Modules.BaseInfo;
 
 using LORDELIX.Weltanix.Base.Objects;
 using LORDELIX.Weltanix.FactoryNetwork;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
-using LORDELIX.Base.GenericTree;
 using LORDELIX.Weltanix.Base.Objects;
 using LORDELIX.Weltanix.FactoryNetwork;
 using LORDELIX.Weltanix.UserConfig.Interfaces;

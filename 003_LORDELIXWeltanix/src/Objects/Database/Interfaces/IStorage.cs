@@ -1,6 +1,5 @@
 using System;
 
-using LORDELIX.Weltanix.Base.Modules.Infrastructure.Reports;
 using LORDELIX.Weltanix.Base.Objects;
 
 namespace LORDELIX.Weltanix.Objects.Database.Interfaces

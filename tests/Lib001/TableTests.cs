@@ -1,0 +1,68 @@
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using LORDELIX.DHTable;
+using LORDELIX.TableConvLib;
+using Xunit;
+
+namespace LORDELIX.Tests.Lib001
+{
+    public class TableTests
+    {
+        [Fact]
+        public void TableEditorWritesSavesReadsDeletesAndEnumeratesRows()
+        {
+            using (var dir = new TestDir())
+            {
+                string file = dir["prices.dht"];
+                using (var table = new CSimpleTableEditor())
+                {
+                    table.SetValue(0, 0, "Artikel");
+                    table.SetValue(1, 0, "Preis");
+                    table.SetValue(0, 1, "Stuhl\tgrün");
+                    table.SetValue(1, 1, 125);
+                    table.SetValue(0, 2, "Tisch");
+                    table.SetValue(1, 2, "99.5");
+                    Assert.True(table.SaveFile(file));
+                }
+
+                using (var table = new CSimpleTableEditor(file))
+                {
+                    Assert.Equal(3, table.GetRowCount());
+                    Assert.Equal(2, table.GetColCount(1));
+                    Assert.Equal("Stuhl\tgrün", table.GetString(0, 1));
+                    Assert.Equal(125, table.GetLong(1, 1, -1));
+                    Assert.Equal(99.5, table.GetDouble(1, 2, -1));
+                    Assert.Equal(-1, table.GetLong(0, 2, -1));
+                    Assert.Equal("-", table.GetString(5, 5, "-"));
+
+                    Assert.True(table.DelRow(1));
+                    Assert.Equal(new[] { new[] { "Artikel", "Preis" }, new[] { "Tisch", "99.5" } }, table.ToArray());
+                    Assert.True(table.Reset());
+                    Assert.Equal(0, table.GetRowCount());
+                }
+            }
+        }
+
+        [Fact]
+        public void ConverterTakesCsvThroughDhtDataTableAndSpreadsheetBackToCsv()
+        {
+            using (var dir = new TestDir())
+            {
+                File.WriteAllText(dir["in.csv"], "Nr;Name\n1;Müller\n2;Schmidt\n", Encoding.UTF8);
+
+                Assert.True(new CTableConverter(new CReadCSV(dir["in.csv"], ';', Encoding.UTF8), new CWriteDHT(dir["t.dht"])).Convert());
+                var dt = new DataTable();
+                Assert.True(new CTableConverter(new CReadDHT(dir["t.dht"]), new CWriteDT(dt)).Convert());
+                Assert.Equal("Müller", dt.Rows[1][1]);
+                Assert.True(new CTableConverter(new CReadDT(dt), new CWriteExcel(dir["t.xlsx"])).Convert());
+                Assert.True(new CTableConverter(new CReadExcel(dir["t.xlsx"]), new CWriteCSV(dir["out.csv"], ';', Encoding.UTF8)).Convert());
+
+                Assert.Equal(new[] { "Nr;Name", "1;Müller", "2;Schmidt" }, File.ReadAllLines(dir["out.csv"]));
+                // Without a source the reader fails.
+                Assert.False(new CTableConverter(new CReadDHT(), new CWriteDT(dt)).Convert());
+            }
+        }
+    }
+}
