@@ -303,7 +303,7 @@ namespace LORDELIX.Weltanix
                 if (regKey == null)
                 {
                     regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(registrypath);
-                    regKey.SetValue("Projectmanager", 1, RegistryValueKind.String);
+                    regKey.SetValue("Projectmanager", "1", RegistryValueKind.String);
                     regKey.SetValue("LanguageLast", "de", RegistryValueKind.String);
                     regKey.SetValue("ManufacturerLast", string.Empty, RegistryValueKind.String);
                     regKey.SetValue("AdminLanguage", "de", RegistryValueKind.String);

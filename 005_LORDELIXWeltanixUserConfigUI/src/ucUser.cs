@@ -182,7 +182,7 @@ namespace LORDELIX.Weltanix.UserConfig.UI
             lblGuid.Text = Core.GetLanguageText(60134);
             gc_ShareGuid.Caption = Core.GetLanguageText(60133);
             gc_ShareRemove.Caption = Core.GetLanguageText(156);
-            chkActive.Properties.Caption = Core.GetLanguageText(20310);
+            chkActive.Properties.Caption = Core.GetLanguageText(20357);
             lblUserCreationDate.Text = Core.GetLanguageText(20482);
             lblLastLoginDate.Text = Core.GetLanguageText(20483);
             lblLastChangeDate.Text = Core.GetLanguageText(20484);
@@ -683,7 +683,7 @@ namespace LORDELIX.Weltanix.UserConfig.UI
                     // The sections offered are the ones picked on the sections tab plus every
                     // section that covers a store of one of the user's stored groups, with
                     // duplicates skipped.
-                    case Share.ShareTypes.StoreSection:
+                    case Share.ShareTypes.Section:
                         e.RepositoryItem = repItemUserSelect;
                         List<UserSection> sections = ucSettings_StoreSections.Get();
                         User orgUser = cUserConfig.User.Get(lblGuid.Text);
@@ -886,7 +886,7 @@ namespace LORDELIX.Weltanix.UserConfig.UI
                                 dr["UserName_To"] = ((Group)repUserToItems[userToInt]).Get_Name();
                                 dr["UserTo"] = repUserToItems[userToInt].Guid;
                                 break;
-                            case Share.ShareTypes.StoreSection:
+                            case Share.ShareTypes.Section:
                                 share.UserTo = repUserToItems[userToInt].Guid;
                                 dr["UserName_To"] = e.Value;
                                 dr["UserTo"] = share.UserTo;
@@ -1089,7 +1089,7 @@ namespace LORDELIX.Weltanix.UserConfig.UI
                     foreach (string g in orgUser.Groups) user.AddGroup(g);
                     foreach (string r in orgUser.Rights) user.AddRight(r);
                     foreach (Int32 s in orgUser.Stores) user.AddStore(s);
-                    foreach (UserSection s in orgUser.Sections) user.AddSection(s.Guid, s.Store);
+                    foreach (UserSection s in orgUser.Sections) user.AddSection(s.Section, s.Store);
                 }
             }
             else user = users[0];
@@ -1214,7 +1214,7 @@ namespace LORDELIX.Weltanix.UserConfig.UI
                 // replaced by its display text.
                 switch ((Share.ShareTypes)Convert.ToInt32(dr["ShareType"]))
                 {
-                    case Share.ShareTypes.StoreSection:
+                    case Share.ShareTypes.Section:
                         List<UserSection> sections = ucSettings_StoreSections.Get();
                         if (dr["UserTo"] != DBNull.Value)
                         { 

@@ -12,6 +12,7 @@ using LORDELIX.Cypher;
 using System.IO;
 using LORDELIX.Logging.DhTrace;
 using LORDELIX.Extensions;
+using Core = LORDELIX.Weltanix.UpdaterLib.Kernel.Core;
 
 namespace Lordelix.Weltanix.Updater
 {

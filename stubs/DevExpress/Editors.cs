@@ -257,7 +257,7 @@ namespace DevExpress.XtraEditors
                         }
                     }
                 }
-                MaxDropDownItems = Math.Max(1, _properties.DropDownRows);
+                MaxDropDownItems = Math.Max(1, Math.Min(100, _properties.DropDownRows));
                 SelectByValue();
             }
             finally

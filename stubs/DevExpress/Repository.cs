@@ -227,7 +227,7 @@ namespace DevExpress.XtraEditors.Repository
 
     public partial class RepositoryItemCheckEdit : RepositoryItem
     {
-        object _valueChecked = true, _valueUnchecked = false, _valueGrayed;
+        object _valueChecked = true, _valueUnchecked = false;
         string _caption = string.Empty;
         bool _autoWidth;
         StyleIndeterminate _nullStyle = StyleIndeterminate.Grayed;
@@ -245,7 +245,6 @@ namespace DevExpress.XtraEditors.Repository
         public object ValueChecked { get { return _valueChecked; } set { _valueChecked = value; OnPropertiesChanged(); } }
         /// <summary>The value an unchecked box stands for.</summary>
         public object ValueUnchecked { get { return _valueUnchecked; } set { _valueUnchecked = value; OnPropertiesChanged(); } }
-        public object ValueGrayed { get { return _valueGrayed; } set { _valueGrayed = value; OnPropertiesChanged(); } }
 
         /// <summary>The box state a stored value means.</summary>
         public CheckState CheckStateFromValue(object value)
@@ -264,7 +263,7 @@ namespace DevExpress.XtraEditors.Repository
             {
                 case CheckState.Checked: return _valueChecked;
                 case CheckState.Unchecked: return _valueUnchecked;
-                default: return _valueGrayed;
+                default: return null;
             }
         }
 
@@ -289,7 +288,6 @@ namespace DevExpress.XtraEditors.Repository
             _nullStyle = source.NullStyle;
             _valueChecked = source.ValueChecked;
             _valueUnchecked = source.ValueUnchecked;
-            _valueGrayed = source.ValueGrayed;
         }
 
         static bool ValuesEqual(object value, object expected)
@@ -335,16 +333,6 @@ namespace DevExpress.XtraEditors.Repository
             DataRowView row = GetRowByKeyValue(keyValue);
             if (row == null) return null;
             return DisplayMember.Length > 0 ? row[DisplayMember] : row[ValueMember];
-        }
-
-        public object GetKeyValueByDisplayValue(object displayValue)
-        {
-            DataView rows = GetRows();
-            if (rows == null || displayValue == null) return null;
-            string member = DisplayMember.Length > 0 ? DisplayMember : ValueMember;
-            foreach (DataRowView row in rows)
-                if (KeysEqual(row[member], displayValue)) return ValueMember.Length > 0 ? row[ValueMember] : row[member];
-            return null;
         }
 
         public override string GetDisplayText(object value)

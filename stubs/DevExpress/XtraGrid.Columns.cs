@@ -18,7 +18,7 @@ namespace DevExpress.XtraGrid.Columns
         string _fieldName = string.Empty, _caption = string.Empty, _name = string.Empty;
         bool _visible;
         int _visibleIndex = -1, _width = 75, _minWidth = 20, _maxWidth;
-        RepositoryItem _columnEdit;
+        RepositoryItem _columnEdit, _defaultEdit;
 
         public GridColumn()
         {
@@ -69,9 +69,10 @@ namespace DevExpress.XtraGrid.Columns
             {
                 if (_columnEdit != null) return _columnEdit;
                 Type type = View == null ? null : View.GetFieldType(_fieldName);
-                if (type == typeof(bool)) return new RepositoryItemCheckEdit();
-                if (type == typeof(DateTime)) return new RepositoryItemDateEdit();
-                return new RepositoryItemTextEdit();
+                Type kind = type == typeof(bool) ? typeof(RepositoryItemCheckEdit)
+                    : type == typeof(DateTime) ? typeof(RepositoryItemDateEdit) : typeof(RepositoryItemTextEdit);
+                if (_defaultEdit == null || _defaultEdit.GetType() != kind) _defaultEdit = (RepositoryItem)Activator.CreateInstance(kind);
+                return _defaultEdit;
             }
         }
 

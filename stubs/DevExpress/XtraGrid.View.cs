@@ -327,7 +327,14 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>The editor of one cell: the column's editor, as the CustomRowCellEdit handlers change it.</summary>
         internal RepositoryItem GetCellItem(int rowHandle, GridColumn column, bool forEditing)
         {
-            CustomRowCellEditEventArgs e = new CustomRowCellEditEventArgs(rowHandle, column, column.RealColumnEdit);
+            RepositoryItem item = column.RealColumnEdit;
+            if (item != column.ColumnEdit)
+            {
+                // the column's default editor starts every cell unchanged, whatever a handler set on it before
+                item.ReadOnly = false;
+                item.Enabled = true;
+            }
+            CustomRowCellEditEventArgs e = new CustomRowCellEditEventArgs(rowHandle, column, item);
             if (CustomRowCellEdit != null) CustomRowCellEdit(this, e);
             if (forEditing && CustomRowCellEditForEditing != null) CustomRowCellEditForEditing(this, e);
             return e.RepositoryItem ?? new RepositoryItemTextEdit();
@@ -477,7 +484,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             EndColumnUpdate();
         }
 
-        IEnumerable<GridColumn> VisibleColumns()
+        internal IEnumerable<GridColumn> VisibleColumns()
         {
             List<GridColumn> shown = new List<GridColumn>();
             foreach (GridColumn c in Columns) if (c.Visible) shown.Add(c);
@@ -946,7 +953,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         /// <summary>The entries of a drop-down: combo items (value = the item's value), or the lookup's rows
-        /// (value = ValueMember, text = the shown fields).</summary>
+        /// (value = ValueMember, text = the fields of the lookup's columns or grid view).</summary>
         static List<ListEntry> ListEntries(RepositoryItem item)
         {
             List<ListEntry> entries = new List<ListEntry>();
@@ -965,8 +972,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (rows == null) return entries;
             List<string> fields = new List<string>();
             RepositoryItemLookUpEdit plain = item as RepositoryItemLookUpEdit;
+            RepositoryItemGridLookUpEdit grid = item as RepositoryItemGridLookUpEdit;
             if (plain != null) foreach (LookUpColumnInfo c in plain.Columns) fields.Add(c.FieldName);
-            else foreach (DataColumn c in rows.Table.Columns) fields.Add(c.ColumnName);
+            else if (grid != null) foreach (GridColumn c in grid.View.VisibleColumns()) fields.Add(c.FieldName);
+            if (fields.Count == 0) foreach (DataColumn c in rows.Table.Columns) fields.Add(c.ColumnName);
             string display = lookup.DisplayMember.Length > 0 ? lookup.DisplayMember : lookup.ValueMember;
             fields.Remove(display);
             fields.Insert(0, display);

@@ -140,7 +140,7 @@ namespace DevExpress.XtraTab
     public class XtraTabControl : TabControl, ISupportInitialize
     {
         const int CloseSize = 9;
-        XtraTabPage _selectedPage;
+        XtraTabPage _selectedPage, _pendingPage;
         TabButtons _headerButtons = TabButtons.Default;
         TabButtonShowMode _headerButtonsShowMode = TabButtonShowMode.Default;
         TabHeaderLocation _headerLocation = TabHeaderLocation.Top;
@@ -175,7 +175,9 @@ namespace DevExpress.XtraTab
             }
             set
             {
-                if (value != null) SelectedTab = value;
+                // a page that is not added yet is selected once it is added
+                _pendingPage = value != null && !base.TabPages.Contains(value) ? value : null;
+                if (value != null && _pendingPage == null) SelectedTab = value;
                 CheckSelectedPage();
             }
         }
@@ -264,7 +266,14 @@ namespace DevExpress.XtraTab
         /// <summary>Raises SelectedPageChanged when the selected page is another one than last time.</summary>
         internal void CheckSelectedPage()
         {
-            if (_initLock > 0 || IsDisposed) return;
+            if (IsDisposed) return;
+            if (_pendingPage != null && base.TabPages.Contains(_pendingPage))
+            {
+                XtraTabPage pending = _pendingPage;
+                _pendingPage = null;
+                SelectedTab = pending;
+            }
+            if (_initLock > 0) return;
             XtraTabPage page = SelectedTabPage;
             if (page != null && (page.IsDisposed || !base.TabPages.Contains(page))) page = null;
             // while a page is being removed the tab control may have no valid selection for a moment

@@ -45,7 +45,7 @@ namespace SevenZip
         /// </summary>
         public bool IncludeEmptyDirectories { get; set; }
         /// <summary>
-        /// Entry names keep the name of the folder they are taken relative to.
+        /// CompressDirectory: entry names start with the folder's own name.
         /// </summary>
         public bool PreserveDirectoryRoot { get; set; }
         /// <summary>
@@ -142,17 +142,12 @@ namespace SevenZip
         }
 
         /// <summary>
-        /// Length of the files' common folder with its separator; with PreserveDirectoryRoot that
-        /// folder's own name stays in the entry names.
+        /// Length of the files' common folder with its separator.
         /// </summary>
         private int CommonRootLength(string[] files)
         {
             string root = Path.GetDirectoryName(files[0]);
             while (!string.IsNullOrEmpty(root) && !files.All(f => f.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.Ordinal)))
-            {
-                root = Path.GetDirectoryName(root);
-            }
-            if (PreserveDirectoryRoot && !string.IsNullOrEmpty(root))
             {
                 root = Path.GetDirectoryName(root);
             }

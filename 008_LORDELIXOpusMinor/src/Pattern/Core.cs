@@ -23,7 +23,7 @@ namespace LORDELIX.Opus.Minor.Pattern
         public delegate String Delegate_GetUserIdentity();
         public delegate Int32 Delegate_GetLoadedLanguage();
         public delegate Boolean Delegate_OnGetDebugMode();
-        public delegate Service Delegate_GetWebService();
+        public delegate LORDELIX.Opus.Nucleus.WebService.Service Delegate_GetWebService();
 
         public class Mail
         {
@@ -325,7 +325,7 @@ namespace LORDELIX.Opus.Minor.Pattern
         /// Hands out a clone of the host's client on every read, so callers get a separate instance
         /// each time. Null when no host handler is attached, so callers must check for it.
         /// </summary>
-        internal static Service WebService 
+        internal static LORDELIX.Opus.Nucleus.WebService.Service WebService 
         { 
             get 
             {

@@ -6,7 +6,7 @@ using LORDELIX.Opus.Nucleus;
 using LORDELIX.Opus.Nucleus.Controls;
 using LORDELIX.Opus.ServerCom;
 using LORDELIX.Opus.ServerCom.Server_Requests;
-using LORDELIX.Opus.Nucleus.Core;
+using static LORDELIX.Opus.Nucleus.Core;
 using DevExpress.XtraGrid.Views.Grid;
 namespace LORDELIX.Opus.Minor.Pattern
 {

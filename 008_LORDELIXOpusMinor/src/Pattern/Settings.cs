@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using LORDELIX.Opus.Nucleus.Core.Request;
+using static LORDELIX.Opus.Nucleus.Core.Request;
 using LORDELIX.Opus.ServerCom;
 using System.Data;
 using LORDELIX.Opus.ServerCom.Server_Requests;
-using LORDELIX.Opus.Nucleus.Core;
+using static LORDELIX.Opus.Nucleus.Core;
 using System.Drawing;
 using Request = LORDELIX.Opus.Nucleus.Core.Request;
 

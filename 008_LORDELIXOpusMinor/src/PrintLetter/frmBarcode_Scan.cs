@@ -2,7 +2,6 @@
 
 using System;
 using System.Windows.Forms;
-using LORDELIX.Opus.Common;
 using SourceGrid.Cells;
 using SourceGrid.Cells.Views;
 using Keys = System.Windows.Forms.Keys;

@@ -21,7 +21,7 @@ using Transferro = LORDELIX.Opus.Transferro;
 
 using Print = LORDELIX.Opus.Transferro.Print;
 
-using LORDELIX.Opus.Nucleus.Core;
+using static LORDELIX.Opus.Nucleus.Core;
 using LORDELIX.Opus.Minor.Tools;
 using LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar;
 

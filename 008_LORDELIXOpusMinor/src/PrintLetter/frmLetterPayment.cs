@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using LORDELIX.Opus.Minor.PrintLetter;
 using LORDELIX.Opus.Transferro.Print;
-using LORDELIX.Opus.Nucleus.Coding;
+using static LORDELIX.Opus.Nucleus.Coding;
 using LORDELIX.Opus.Minor.Pattern;
 using LORDELIX.Opus.Minor.Tools;
 using DevExpress.Utils;

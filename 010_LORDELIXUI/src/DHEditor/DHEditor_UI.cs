@@ -46,7 +46,7 @@ namespace LORDELIX.UI.DHEditor
         private List<KeyValuePair<int, GridColumn>> _cells = new List<KeyValuePair<int,GridColumn>>();
 
         private FileSystemWatcher _watcher;
-        private List<FileSystemWatcher> _watcherList;
+        private List<FileSystemWatcher> _watcherList = new List<FileSystemWatcher>();
         private int _saveCounter;
         public bool SelfSaveClicked
         {
@@ -100,7 +100,7 @@ namespace LORDELIX.UI.DHEditor
             // The file is read before its extension is checked, so an .xls path also passes
             // through LoadFile even though only the import result is shown.
             System.Data.DataTable tbl = this._controller.LoadFile(path);
-            int index = path.LastIndexOf('\\');
+            int index = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             // Strips the folder and a four-character extension: for "C:\data\table.dht", index is
             // 7, length 18, so the length taken is 18 - 7 - 5 = 6 and the result is "table". A
             // longer extension such as ".xlsx" leaves a trailing dot.
@@ -207,9 +207,10 @@ namespace LORDELIX.UI.DHEditor
 
                         if (visualTab != null)
                         {
-                            // Replaces the tab's source table, but ReloadCurrentGrid rebinds the
-                            // selected tab, which may not be the tab that was just updated.
+                            // Replaces the tab's source table and selects that tab, because
+                            // ReloadCurrentGrid rebinds the selected tab.
                             visualTab._tblCurrentData = this._controller.LoadFile(e.FullPath);
+                            ED.xtraTabPagefirst.SelectedTabPage = visualTab;
                             ReloadCurrentGrid();
                         }
                         else
@@ -497,7 +498,7 @@ namespace LORDELIX.UI.DHEditor
                             // The tab title and tooltip are updated after any non-cancelled
                             // dialog, even when the format was rejected; the title uses the same
                             // four-character extension cut as FillTable.
-                            var index = saveFileDialog.FileName.LastIndexOf('\\');
+                            var index = saveFileDialog.FileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                             var name2 = saveFileDialog.FileName.Substring(index + 1, saveFileDialog.FileName.Length - index - 5);
                             this.xtraTabPagefirst.SelectedTabPage.Text = name2;
                             xtraTabPagefirst.SelectedTabPage.Tooltip = saveFileDialog.FileName;

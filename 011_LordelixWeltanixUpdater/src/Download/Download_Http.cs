@@ -3,6 +3,7 @@ using LORDELIX.Opus.Nucleus;
 using Lordelix.Weltanix.Updater.Tools;
 using static LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
+using Core = LORDELIX.Weltanix.UpdaterLib.Kernel.Core;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

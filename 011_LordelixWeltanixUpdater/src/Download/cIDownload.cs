@@ -10,6 +10,7 @@ using LORDELIX.Opus.Nucleus.Tools;
 using Lordelix.Weltanix.Updater.Tools;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
 using static LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
+using Core = LORDELIX.Weltanix.UpdaterLib.Kernel.Core;
 
 namespace Lordelix.Weltanix.Updater.Download
 {
@@ -123,7 +124,7 @@ namespace Lordelix.Weltanix.Updater.Download
 
                 string tmp = String.Empty;
                 // extract
-                if (!LORDELIX.Opus.Nucleus.Zip.Decompress.ReadZip(tempDir + Path.DirectorySeparatorChar + dFile.FileName, updateDir, ref tmp))
+                if (!LORDELIX.Opus.Nucleus.Zip.Decompress.ReadZip(tempDir + Path.DirectorySeparatorChar + dFile.FileName, updateDir, out tmp))
                 {
                     Core.ShowError(LanguageTexts.GetText("err_decompresssetup"));
 

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Lordelix.Weltanix.Updater.Tools;
 using System.Resources;
-using LORDELIX.Opus.Content;
 using Lordelix.Weltanix.Updater.UI;
 
 namespace Lordelix.Weltanix.Updater.UI

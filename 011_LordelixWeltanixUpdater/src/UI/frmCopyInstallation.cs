@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
 using static LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
-using SevenZip = LORDELIX.SevenZip;
 using ToExe = LORDELIX.SevenZip.ToExe;
 
 namespace Lordelix.Weltanix.Updater.UI
@@ -164,10 +163,10 @@ namespace Lordelix.Weltanix.Updater.UI
 
             // The packing library shows these captions, so they are set here before any
             // compression starts.
-            SevenZip.LanguageTexts.StartCompression = LanguageTexts.GetText("compressingfiles", "Compressing files...");
-            SevenZip.LanguageTexts.CompressionReady = LanguageTexts.GetText("copressingcomplete", "Compression complete");
-            SevenZip.LanguageTexts.MakeExe = LanguageTexts.GetText("creatingexecutable", "Create executable file...");
-            SevenZip.LanguageTexts.MakeExeReady = LanguageTexts.GetText("creatingexecutableready", "Executable file generated");
+            LORDELIX.SevenZip.LanguageTexts.StartCompression = LanguageTexts.GetText("compressingfiles", "Compressing files...");
+            LORDELIX.SevenZip.LanguageTexts.CompressionReady = LanguageTexts.GetText("copressingcomplete", "Compression complete");
+            LORDELIX.SevenZip.LanguageTexts.MakeExe = LanguageTexts.GetText("creatingexecutable", "Create executable file...");
+            LORDELIX.SevenZip.LanguageTexts.MakeExeReady = LanguageTexts.GetText("creatingexecutableready", "Executable file generated");
         }
         #endregion
 

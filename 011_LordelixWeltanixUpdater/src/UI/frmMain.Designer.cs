@@ -57,7 +57,8 @@ namespace Lordelix.Weltanix.Updater.UI
             this.xtcUpdater.TabIndex = 0;
             this.xtcUpdater.TabPages.AddRange(new DevExpress.XtraTab.XtraTabPage[] {
             this.tpDownload,
-            this.tpInstall});
+            this.tpInstall,
+            this.tpUpdateDownload});
             this.xtcUpdater.SelectedPageChanged += new DevExpress.XtraTab.TabPageChangedEventHandler(this.xtcUpdater_SelectedPageChanged);
             // 
             // tpDownload

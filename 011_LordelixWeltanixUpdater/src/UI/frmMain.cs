@@ -73,6 +73,8 @@ namespace Lordelix.Weltanix.Updater.UI
 
             var login = new ucLogin() { Name = "__LOGIN__" };
             login.OnUserLoggedOn += new ucLogin.Delegate_OnUserLoggedOn(this.Login_OnUserLoggedOn);
+            login.OnLanguageChanged += new ucLogin.Delegate_OnLanguageChanged(this.Login_OnLanguageChanged);
+            this.pnlDownload.Controls.Add(login);
             login.AutoLogin(username, password);
         }
 

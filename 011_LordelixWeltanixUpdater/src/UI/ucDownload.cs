@@ -12,7 +12,7 @@ using DevExpress.XtraTreeList.Nodes;
 using Microsoft.Win32;
 using Lordelix.Weltanix.Updater.Tools;
 using LORDELIX.Opus;
-using LORDELIX.Opus.Minor.Tools;
+using LORDELIX.Opus.Minor.Forms.Controls;
 using static LORDELIX.Opus.Nucleus.Coding;
 using LORDELIX.Opus.Nucleus.Tools;
 using LORDELIX.Opus.Nucleus.WebService;

@@ -10,7 +10,6 @@ using LORDELIX.Opus.Nucleus.Zip;
 using LORDELIX.Opus.Minor;
 using LORDELIX.DHTable;
 
-using LORDELIX.Weltanix.CCC;
 
 using Lordelix.Weltanix.Updater.Tools;
 

@@ -1,10 +1,11 @@
 using LORDELIX.Cypher;
 using LORDELIX.DHTable;
 using LORDELIX.Weltanix;
-using LORDELIX.Weltanix.Updater.UI;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
 using static LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
-using LORDELIX.Opus.Nucleus.Core;
+using Configuration = LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
+using Core = LORDELIX.Weltanix.UpdaterLib.Kernel.Core;
+using Request = LORDELIX.Opus.Nucleus.Core.Request;
 using LORDELIX.Opus.Nucleus.Data;
 using LORDELIX.Opus.ServerCom;
 using LORDELIX.Opus.ServerCom.Server_Requests;

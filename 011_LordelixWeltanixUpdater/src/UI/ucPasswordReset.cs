@@ -9,8 +9,8 @@ using LORDELIX.Opus.ServerCom.Server_Requests;
 using LORDELIX.Weltanix;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
 
-using Excep = LORDELIX.Weltanix.UpdaterLib.Kernel.Exceptions;
 using Config = LORDELIX.Weltanix.UpdaterLib.Kernel.Configuration;
+using Core = LORDELIX.Weltanix.UpdaterLib.Kernel.Core;
 
 namespace Lordelix.Weltanix.Updater.UI
 {

@@ -4,6 +4,7 @@ using LORDELIX.DHTable;
 using LORDELIX.Weltanix;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
 using static LORDELIX.Opus.Nucleus.Coding;
+using Core = LORDELIX.Weltanix.UpdaterLib.Kernel.Core;
 using LORDELIX.Opus.Transfer.Weltanix.Updater;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;

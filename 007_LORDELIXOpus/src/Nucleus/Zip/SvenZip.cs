@@ -85,7 +85,7 @@ namespace LORDELIX.Opus.Nucleus.Zip
             {
                 StartInfo = new ProcessStartInfo
                 {
-                    FileName = @".\7za.exe",
+                    FileName = "." + Path.DirectorySeparatorChar + "7za.exe",
                     Arguments = sFormat,
                     UseShellExecute = false,
                     RedirectStandardOutput = false,
@@ -291,8 +291,9 @@ namespace LORDELIX.Opus.Nucleus.Zip
             {
                 while (!sr.EndOfStream)
                 {
-                    // Appends to the field, so a second call would repeat the patterns.
-                    filterlist = filterlist + sr.ReadLine() + Environment.NewLine;
+                    // Appends to the field, so a second call would repeat the patterns. Lines end
+                    // in CR LF on every system, since Filter cuts that last character off each pattern.
+                    filterlist = filterlist + sr.ReadLine() + "\r\n";
                 }
                 sr.Close();
             }

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Xml;
 using LORDELIX.Opus.Nucleus.WebService;
-using LORDELIX.Opus.Nucleus.Coding;
+using static LORDELIX.Opus.Nucleus.Coding;
 
 namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
 {
@@ -21,7 +21,7 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
         /// <summary>
         /// WebService.
         /// </summary>
-        private Service _webService;
+        private LORDELIX.Opus.Nucleus.WebService.Service _webService;
         /// <summary>
         /// Liste der Serververzeichnisse.
         /// </summary>
@@ -107,7 +107,7 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
         /// Ueberladener Konstruktor.
         /// </summary>
         /// <param name="webService)">WebService-Objekt.</param>
-        public ucServerExplorer(Service webService)
+        public ucServerExplorer(LORDELIX.Opus.Nucleus.WebService.Service webService)
         {
             InitializeComponent();
 
@@ -121,7 +121,7 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
         /// </summary>
         /// <param name="webService)">WebService-Objekt.</param>
         /// <param name="loadShares">Flag, ob die Freigaben geladen werden sollen.</param>
-        public ucServerExplorer(Service webService, bool loadShares)
+        public ucServerExplorer(LORDELIX.Opus.Nucleus.WebService.Service webService, bool loadShares)
         {
             InitializeComponent();
 
@@ -164,7 +164,7 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
         /// WebService-Objekt für die Kommunikation mit dem Server.
         /// </summary>
         [Description("WebService-Objekt für die Kommunikation mit dem Server.")]
-        public Service _WebService
+        public LORDELIX.Opus.Nucleus.WebService.Service _WebService
         {
             set { _webService = value; }
         }

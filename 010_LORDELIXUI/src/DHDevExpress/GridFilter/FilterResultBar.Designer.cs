@@ -42,8 +42,8 @@ namespace LORDELIX.UI.DHDevExpress.GridFilter
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this.tableLayoutPanel1.Controls.Add(this.lblAll_Count, 0, 0);
-            this.tableLayoutPanel1.Controls.Add(this.lblFilter_Text, 1, 0);
+            this.tableLayoutPanel1.Controls.Add(this.lblAll_Count, 1, 0);
+            this.tableLayoutPanel1.Controls.Add(this.lblFilter_Text, 2, 0);
             this.tableLayoutPanel1.Controls.Add(this.lblAll_Text, 0, 0);
             this.tableLayoutPanel1.Controls.Add(this.lblFilter_Count, 3, 0);
             this.tableLayoutPanel1.Controls.Add(this.lblView_Text, 4, 0);
