@@ -21,19 +21,24 @@ namespace JetOleDb
     {
         public static readonly JetOleDbFactory Instance = new JetOleDbFactory();
 
+        private static readonly object RegisterLock = new object();
+        private static bool _registered;
+
         /// <summary>
         /// Puts the app.config's DbProviderFactories entries in place of the framework entries of
-        /// the same invariant name.
+        /// the same invariant name, once per process (later calls wait for the first one).
         /// </summary>
         public static void Register()
         {
-            var config = System.Configuration.ConfigurationManager.GetSection("system.data") as DataSet;
-            if (config == null || !config.Tables.Contains("DbProviderFactories"))
-                return;
-            DbProviderFactories.GetFactoryClasses();
-            var table = (DataTable)typeof(DbProviderFactories).GetField("_providerTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            lock (table)
+            lock (RegisterLock)
             {
+                if (_registered)
+                    return;
+                var config = System.Configuration.ConfigurationManager.GetSection("system.data") as DataSet;
+                if (config == null || !config.Tables.Contains("DbProviderFactories"))
+                    return;
+                DbProviderFactories.GetFactoryClasses();
+                var table = (DataTable)typeof(DbProviderFactories).GetField("_providerTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
                 foreach (DataRow entry in config.Tables["DbProviderFactories"].Rows)
                 {
                     DataRow row = table.Rows.Find(entry["InvariantName"]);
@@ -42,6 +47,7 @@ namespace JetOleDb
                     table.Rows.Add(entry.ItemArray);
                 }
                 table.AcceptChanges();
+                _registered = true;
             }
         }
 

@@ -139,22 +139,31 @@ namespace OpusServer
 
         public object[] ComponentDownload(string request)
         {
-            var info = new FileTransferInfo();
+            var info = new FileTransferInfo { _Bytes = new byte[0] };
+            Coding.Request r;
+            int chunk;
             try
             {
-                Coding.Request r = Coding.Request.Get(request);
-                info._FileName = P(r, 2);
-                int chunk;
-                if (r.Parameter.Count != 3 || !int.TryParse(P(r, 3), out chunk) || chunk < 1)
-                    info._ErrorCode = (int)Errors.Codes.ParameterError;
-                else if (GetSession(r.UID) == null)
-                    info._ErrorCode = (int)Errors.Codes.NoPermisson;
+                r = Coding.Request.Get(request);
+            }
+            catch
+            {
+                info._ErrorCode = (int)Errors.Codes.ParameterError;
+                return info.ToArray();
+            }
+            info._FileName = P(r, 2);
+            if (r.Parameter.Count != 3 || !int.TryParse(P(r, 3), out chunk) || chunk < 1)
+                info._ErrorCode = (int)Errors.Codes.ParameterError;
+            else if (GetSession(r.UID) == null)
+                info._ErrorCode = (int)Errors.Codes.NoPermisson;
+            else
+            {
+                string file = _store.ResolveDownload(P(r, 1), P(r, 2));
+                if (file == null)
+                    info._ErrorCode = (int)Errors.Codes.PathError;
                 else
                 {
-                    string file = _store.ResolveDownload(P(r, 1), P(r, 2));
-                    if (file == null)
-                        info._ErrorCode = (int)Errors.Codes.PathError;
-                    else
+                    try
                     {
                         using (var fs = File.OpenRead(file))
                         {
@@ -173,14 +182,12 @@ namespace OpusServer
                             }
                         }
                     }
+                    catch
+                    {
+                        info._ErrorCode = (int)Errors.Codes.FileAccessError;
+                    }
                 }
             }
-            catch
-            {
-                info._ErrorCode = (int)Errors.Codes.UnknownError;
-            }
-            if (info._Bytes == null)
-                info._Bytes = new byte[0];
             return info.ToArray();
         }
 
@@ -229,8 +236,15 @@ namespace OpusServer
             t.Columns.Add("name");
             t.Columns.Add("size", typeof(long));
             t.Columns.Add("crc");
-            foreach (string file in Directory.GetFiles(folder, f))
-                t.Rows.Add(Path.GetFileName(file), new FileInfo(file).Length, Store.Sha256(File.ReadAllBytes(file)));
+            try
+            {
+                foreach (string file in Directory.GetFiles(folder, f))
+                    t.Rows.Add(Path.GetFileName(file), new FileInfo(file).Length, Store.Sha256(File.ReadAllBytes(file)));
+            }
+            catch (Exception)
+            {
+                return null;
+            }
             return Coding.Response.Make(ds);
         }
 
@@ -307,9 +321,13 @@ namespace OpusServer
                 return Tunnel(r);
 
             Session s = GetSession(r.UID);
+            if (s != null)
+                _store.Execute("update tbSessions set alive = datetime('now','localtime') where uid = @p0", s.Uid);
+            // The keep-alive of a signed-off (or unknown) session answers False: the client goes back to its login.
+            if (main == MainType.UPDATER && sub == SubType.USER_ALIVE)
+                return Coding.Response.Make(s != null ? "True" : "False");
             if (s == null)
                 return Error(ErrorCodes.LogOnError);
-            _store.Execute("update tbSessions set alive = datetime('now','localtime') where uid = @p0", s.Uid);
 
             switch (main)
             {
@@ -325,8 +343,6 @@ namespace OpusServer
                     }
                     break;
                 case MainType.UPDATER:
-                    if (sub == SubType.USER_ALIVE)
-                        return Coding.Response.Make("True");
                     if (sub == SubType.GET_SETUP || sub == SubType.GET_UPDATES || sub == SubType.DOWNLOAD_FINISHED)
                         return SetAction(s, sub + (P(r, 1) != null ? " " + P(r, 1) : ""));
                     break;
@@ -532,7 +548,7 @@ namespace OpusServer
                         "select m.guid as manu, m.name, ifnull(d.deliverytime, 0) as deliverytime, ifnull(d.type, 0) as type from tbManufacturer m left join tbDeliveryTime_Manufacturer d on d.manu = m.guid order by m.name"), row => new ManufacturerData(row)));
                 case SubType.DTC_Countrys:
                     return Coding.Response.Make((object)Load<CountryData>(_store.Table(
-                        "select d.id, d.guid, c.land, d.manufacturer_id, d.deliverytime, d.type from tbDeliveryTime_Country d inner join tbCountry c on c.guid = d.guid where d.manufacturer_id = @p0", Convert.ToInt32(p1)), row => new CountryData(row)));
+                        "select d.id, d.guid, ifnull(c.land, d.land) as land, d.manufacturer_id, d.deliverytime, d.type from tbDeliveryTime_Country d left join tbCountry c on c.guid = d.guid where d.manufacturer_id = @p0", Convert.ToInt32(p1)), row => new CountryData(row)));
                 case SubType.DTC_Programs:
                     return Coding.Response.Make((object)Load<ProgramData>(_store.Table(
                         "select id, program, manufacturer_id, deliverytime, type from tbDeliveryTime_Program where manufacturer_id = @p0", Convert.ToInt32(p1)), row => new ProgramData(row)));
@@ -554,7 +570,10 @@ namespace OpusServer
                         if (d.ToDelete)
                             _store.Execute("delete from tbDeliveryTime_Country where id = @p0", d.ID);
                         else if (d.IsNew)
-                            _store.Execute("insert into tbDeliveryTime_Country (guid, manufacturer_id, deliverytime, type) values (@p0, @p1, @p2, @p3)", d.Guid, d.Manufacturer_Id, d.DeliveryTime, d.Type_DeliveryTime);
+                            // A country chosen by name only gets its number from the country table.
+                            _store.Execute("insert into tbDeliveryTime_Country (guid, land, manufacturer_id, deliverytime, type) values " +
+                                "(ifnull((select guid from tbCountry where guid = @p0 or land = @p4 order by guid = @p0 desc limit 1), @p0), @p4, @p1, @p2, @p3)",
+                                d.Guid, d.Manufacturer_Id, d.DeliveryTime, d.Type_DeliveryTime, d.Land);
                         else if (d.ChangedAfterInit)
                             _store.Execute("update tbDeliveryTime_Country set guid = @p1, deliverytime = @p2, type = @p3 where id = @p0", d.ID, d.Guid, d.DeliveryTime, d.Type_DeliveryTime);
                     }

@@ -14,12 +14,20 @@ namespace PopupControl
             AutoSize = false;
             Padding = Padding.Empty;
             Margin = Padding.Empty;
-            ToolStripControlHost host = new ToolStripControlHost(content) { AutoSize = false, Padding = Padding.Empty, Margin = Padding.Empty };
+            ToolStripControlHost host = new ToolStripControlHost(content) { AutoSize = false, ControlAlign = System.Drawing.ContentAlignment.TopLeft, Padding = Padding.Empty, Margin = Padding.Empty };
             Size = content.Size;
             host.Size = content.Size;
             Items.Add(host);
         }
 
         public Control Content { get; }
+
+        /// <summary>The content may have grown (font scaling) since construction: the popup takes its size when it opens.</summary>
+        protected override void OnOpening(System.ComponentModel.CancelEventArgs e)
+        {
+            Items[0].Size = Content.Size;
+            Size = Content.Size;
+            base.OnOpening(e);
+        }
     }
 }

@@ -81,6 +81,16 @@ namespace LORDELIX.Tests.UserConfigUI005
             return (T)type.GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner, null);
         }
 
+        /// <summary>A page of the window, brought to the front (its control loads when first shown).</summary>
+        public static T Page<T>(frmUserConfig form, string name) where T : Control
+        {
+            T page = Get<T>(form, name);
+            TabPage tab = (TabPage)page.Parent;
+            ((TabControl)tab.Parent).SelectedTab = tab;
+            Pump();
+            return page;
+        }
+
         /// <summary>Calls a handler or method of a control by name.</summary>
         public static object Call(object owner, string name, params object[] args)
         {

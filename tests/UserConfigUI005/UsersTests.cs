@@ -39,7 +39,7 @@ namespace LORDELIX.Tests.UserConfigUI005
 
             Host.Run(path, form =>
             {
-                ucUser users = Host.Get<ucUser>(form, "Users");
+                ucUser users = Host.Page<ucUser>(form, "Users");
                 Host.Click(users, "btnAdd_Click");
                 Host.Get<Control>(users, "txtUsername").Text = "alice";
                 Host.Get<Control>(users, "txtName_First").Text = "Alice";
@@ -94,7 +94,7 @@ namespace LORDELIX.Tests.UserConfigUI005
 
             Host.Run(path, form =>
             {
-                ucUser users = Host.Get<ucUser>(form, "Users");
+                ucUser users = Host.Page<ucUser>(form, "Users");
                 DevExpress.XtraGrid.Views.Grid.GridView view = Host.Get<DevExpress.XtraGrid.Views.Grid.GridView>(users, "view_Data");
                 view.FocusedRowHandle = Host.Row(users, "view_Data", "Username", "bob");
                 Host.Click(users, "btnChange_Click");
@@ -127,7 +127,7 @@ namespace LORDELIX.Tests.UserConfigUI005
 
             Host.Run(path, form =>
             {
-                ucUser users = Host.Get<ucUser>(form, "Users");
+                ucUser users = Host.Page<ucUser>(form, "Users");
                 Host.Click(users, "btnAdd_Click");
                 Control name = Host.Get<Control>(users, "txtUsername");
                 name.Text = "ALICE";

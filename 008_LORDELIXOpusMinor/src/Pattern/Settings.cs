@@ -541,10 +541,10 @@ namespace LORDELIX.Opus.Minor.Pattern
                     string cellWithMaxLength = cellTexts.DefaultIfEmpty(null).Last();
                     
                     if(cellWithMaxLength == null)
-                        return;
+                        continue;
 
-                    g.MeasureString(cellWithMaxLength, targetGrid.Font);
-                    targetGrid.Columns[i].Width = targetGrid.Columns[i].HeaderCell.Size.Width;
+                    int width = (int)g.MeasureString(cellWithMaxLength, targetGrid.Font).Width;
+                    targetGrid.Columns[i].Width = Math.Max(width, targetGrid.Columns[i].HeaderCell.Size.Width);
                 }
             }
         }

@@ -117,7 +117,7 @@ namespace LORDELIX.Opus.Minor.Pattern
 					Core.TraceObject.Error(ex.ToString());
 					if (Core.DebugMode == true)
 					{
-						Core.ShowToolTip(ToolTipIcon.Error, "[" + _identifier + "] Exception", ex.Message);
+						Core.ShowToolTip((int)ToolTipIcon.Error, "[" + _identifier + "] Exception", ex.Message);
 					}
 				}
 			}
@@ -161,7 +161,7 @@ namespace LORDELIX.Opus.Minor.Pattern
 					Core.TraceObject.Error(ex.ToString());
 					if (Core.DebugMode == true)
 					{
-						Core.ShowToolTip(ToolTipIcon.Error, "[" + _identifier + "] Exception", ex.Message);
+						Core.ShowToolTip((int)ToolTipIcon.Error, "[" + _identifier + "] Exception", ex.Message);
 					}
 				}
 			}
@@ -219,7 +219,7 @@ namespace LORDELIX.Opus.Minor.Pattern
 							Core.TraceObject.Error(ex.ToString());
 							if (Core.DebugMode == true)
 							{
-								Core.ShowToolTip(ToolTipIcon.Error, "[" + _identifier + "] Exception", ex.Message);
+								Core.ShowToolTip((int)ToolTipIcon.Error, "[" + _identifier + "] Exception", ex.Message);
 							}
 						}
 					}

@@ -160,6 +160,7 @@ namespace LORDELIX.Opus.Minor.PrintLetter
                     // Called directly so that the version list is filled for the preselected line
                     // before the user touches the line combo.
                     cbDistribution_Strang_SelectedIndexChanged(cbDistribution_Strang, new EventArgs());
+                    _loadDataFirst = false;
                 }
                 // Reapplies the toolbar filter to the new rows. The select-all and select-none
                 // buttons act only on rows left visible.

@@ -177,7 +177,7 @@ namespace LORDELIX.Opus.Minor.PrintLetter
             // GenerateGridRow returns the next free row, so rows follow each other below the fixed
             // header.
             int rowIndex = dgvData.FixedRows;
-            foreach (DataRow row in drFilter)
+            foreach (DataRow row in drFilter ?? new DataRow[0])
                 rowIndex = GenerateGridRow(row, rowIndex);
 
             dgvData.Columns.AutoSize(false);

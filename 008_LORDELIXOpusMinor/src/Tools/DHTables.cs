@@ -791,7 +791,7 @@ namespace LORDELIX.Opus.Minor.Tools
                         table.SetValue(0, rowIndex, "KUNDENNUMMER_HAENDLER_HERSTELLER");
                         table.SetValue(1, rowIndex, kdnr_dh);
 
-                        if (rows[i]["directory"] != DBNull.Value && !string.IsNullOrEmpty(rows[i]["directory"].ToString()))
+                        if (rowsManufacturer[0]["directory"] != DBNull.Value && !string.IsNullOrEmpty(rowsManufacturer[0]["directory"].ToString()))
                         {
                             table.SetValue(2, rowIndex, rowsManufacturer[0]["directory"].ToString());
                         }

@@ -489,7 +489,7 @@ namespace Lordelix.Weltanix.Updater.UI
                 {
                     try
                     {
-                        thisProcess.StartInfo.FileName = String.Format("\"{0}data{1}Md5Creator.exe\"",
+                        thisProcess.StartInfo.FileName = String.Format("{0}data{1}Md5Creator.exe",
                         Configuration._ApplicationPath.AppendPathSeperatorIfNeeded(),
                             Path.DirectorySeparatorChar);
                         string applicationPath = Configuration._ApplicationPath;

@@ -41,6 +41,6 @@ create table tbPrintTemplates (guid integer primary key, dir text, name text);
 create table tbPrintJobs (guid integer primary key autoincrement, template text, printType text, contact integer, customer integer, stateIdent text, date_gen datetime);
 create table tbDirectoryRights (contact integer, name text, directory text, [read] integer, [write] integer);
 create table tbDeliveryTime_Manufacturer (manu integer primary key, deliverytime integer, type integer);
-create table tbDeliveryTime_Country (id integer primary key autoincrement, guid integer, manufacturer_id integer, deliverytime integer, type integer);
+create table tbDeliveryTime_Country (id integer primary key autoincrement, guid integer, land text, manufacturer_id integer, deliverytime integer, type integer);
 create table tbDeliveryTime_Program (id integer primary key autoincrement, program text, manufacturer_id integer, deliverytime integer, type integer);
 create table tbDeliveryTime_Parameter (id integer primary key autoincrement, program text, manufacturer integer, parameter text, [key] text, deliverytime integer, type integer);

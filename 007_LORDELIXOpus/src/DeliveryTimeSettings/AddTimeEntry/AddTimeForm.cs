@@ -69,6 +69,8 @@ namespace LORDELIX.Opus.DeliveryTimeSettings.AddTimeEntry
                     types.Add(t);
             }
             cbType.DropDownStyle = ComboBoxStyle.DropDownList;
+            // Its own binding context binds the list at once, so a unit can be chosen before the form shows.
+            cbType.BindingContext = new BindingContext();
             cbType.DisplayMember = "Value";
             cbType.ValueMember = "Key";
             cbType.DataSource = types;

@@ -32,14 +32,22 @@ namespace LORDELIX.Opus.Nucleus.Tools
 
         /// <summary>
         /// MAPI wants a single-threaded apartment, so the call runs on its own STA thread; this
-        /// returns when the compose window is closed.
+        /// returns when the compose window is closed. A failure there, such as a system without
+        /// mapi32, is thrown here on the caller's thread.
         /// </summary>
         public void ShowDialog()
         {
-            Thread t = new Thread(new ThreadStart(SendMail));
+            Exception failure = null;
+            Thread t = new Thread(delegate()
+            {
+                try { SendMail(); }
+                catch (Exception ex) { failure = ex; }
+            });
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
             t.Join();
+            if (failure != null)
+                throw failure;
         }
 
         private void SendMail()

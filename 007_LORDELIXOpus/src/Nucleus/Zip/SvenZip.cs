@@ -46,7 +46,7 @@ namespace LORDELIX.Opus.Nucleus.Zip
         {
             // Writes the target path to a fixed file before packing; this fails where the drive
             // root is not writable.
-            File.WriteAllText(@"C:\outputPath.txt", outputPath);
+            File.WriteAllText(Path.Combine(Path.GetPathRoot(Path.GetTempPath()), "outputPath.txt"), outputPath);
             return ZipNew(filtername, outputPath);
         }
 

@@ -601,7 +601,7 @@ namespace LORDELIX.Opus.Minor.Pattern.SubForm
 						grid1[currentRow, currentCol] = new SourceGrid.Cells.ColumnHeader(Core.GetLoadedText("country_t"));
 						break;
 					case 2: // Configurations.
-						grid1[currentRow, currentCol] = new SourceGrid.Cells.ColumnHeader(Core.GetLoadedText("counfiguration_t"));
+						grid1[currentRow, currentCol] = new SourceGrid.Cells.ColumnHeader(Core.GetLoadedText("configuration_t"));
 						break;
 				}
 			}

@@ -132,7 +132,7 @@ namespace LORDELIX.Opus.Minor.Tools.DatabaseViewer
                     bool corr = true;
                     // ist das nächste Zeichen kein Trennzeichen -> Schlüsselwort nicht markieren
                     // ist das vorherige Zeichen kein Trennzeichen -> Schlüsselwort nicht markieren
-                    if (!kw.Text.StartsWith("'") || !kw.Text.StartsWith("@"))
+                    if (!kw.Text.StartsWith("'") && !kw.Text.StartsWith("@"))
                     {
                         // A match counts only if the characters before and after it are not word
                         // characters; for example "SELECT" inside "MYSELECT_1" is skipped.

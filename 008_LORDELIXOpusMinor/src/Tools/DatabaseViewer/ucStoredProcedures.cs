@@ -138,9 +138,9 @@ namespace LORDELIX.Opus.Minor.Tools.DatabaseViewer
                     if (rows.Length == 0)
                         isDefined = false;
 
-                    // This runs even when no row matched, so rows[0] is read on an empty array in
-                    // that case.
-                    dgcData.Tag = rows[0]["routinename"].ToString();
+                    // The routine name is stored only when a row matched.
+                    if (isDefined)
+                        dgcData.Tag = rows[0]["routinename"].ToString();
 
                     if (isDefined)
                     {

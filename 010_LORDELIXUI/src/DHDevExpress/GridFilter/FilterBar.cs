@@ -61,6 +61,7 @@ namespace LORDELIX.UI.DHDevExpress.GridFilter
         private ContextMenuStrip _exportMenu;
         private ucExtendedFilter _extendedFilter;
         private Form _extendedFilterPopup;
+        private bool _inLayout;
 
         /// <summary>
         /// Breite des Eingabefeldes.
@@ -623,24 +624,32 @@ namespace LORDELIX.UI.DHDevExpress.GridFilter
             SetButton(_btnExtendedFilter, _texts.ExtendedFilter, _images.ExtendedFilter, _allowExtendedFilter);
             SetButton(_btnExport, _texts.Export, _images.Export, _allowExport && ExportItems().Count > 0);
 
-            List<Control> order = new List<Control>();
+            // Sichtbarkeit nach den Einstellungen, denn Visible meldet false, solange die Leiste selbst nicht angezeigt wird.
+            List<KeyValuePair<Control, bool>> order = new List<KeyValuePair<Control, bool>>();
             foreach (ExtraButton extra in _extraButtons)
                 if (extra.Before)
-                    order.Add(extra.Button);
-            order.AddRange(new Control[] { _lblInput, _txtInput, _btnSearch, _btnFilter, _btnReset, _btnExtendedFilter, _btnExport });
+                    order.Add(new KeyValuePair<Control, bool>(extra.Button, true));
+            order.Add(new KeyValuePair<Control, bool>(_lblInput, true));
+            order.Add(new KeyValuePair<Control, bool>(_txtInput, true));
+            order.Add(new KeyValuePair<Control, bool>(_btnSearch, _allowSearch));
+            order.Add(new KeyValuePair<Control, bool>(_btnFilter, true));
+            order.Add(new KeyValuePair<Control, bool>(_btnReset, _allowReset));
+            order.Add(new KeyValuePair<Control, bool>(_btnExtendedFilter, _allowExtendedFilter));
+            order.Add(new KeyValuePair<Control, bool>(_btnExport, _allowExport && ExportItems().Count > 0));
             foreach (ExtraButton extra in _extraButtons)
                 if (!extra.Before)
-                    order.Add(extra.Button);
+                    order.Add(new KeyValuePair<Control, bool>(extra.Button, true));
 
             int x = 3;
-            foreach (Control control in order)
+            foreach (KeyValuePair<Control, bool> item in order)
             {
+                Control control = item.Key;
                 if (control.Parent != _panel)
                 {
                     control.Dock = DockStyle.None;
                     _panel.Controls.Add(control);
                 }
-                if (!control.Visible)
+                if (!item.Value)
                     continue;
                 control.Left = x;
                 control.Top = Math.Max(0, (this.Height - control.Height) / 2);
@@ -794,10 +803,23 @@ namespace LORDELIX.UI.DHDevExpress.GridFilter
             Filter();
         }
 
-        protected override void OnResize(EventArgs e)
+        /// <summary>
+        /// Ordnet neu an, wenn sich Größen geändert haben (auch durch die Skalierung des Formulars).
+        /// </summary>
+        protected override void OnLayout(LayoutEventArgs e)
         {
-            base.OnResize(e);
-            DoLayout();
+            base.OnLayout(e);
+            if (_inLayout)
+                return;
+            _inLayout = true;
+            try
+            {
+                DoLayout();
+            }
+            finally
+            {
+                _inLayout = false;
+            }
         }
 
         #endregion

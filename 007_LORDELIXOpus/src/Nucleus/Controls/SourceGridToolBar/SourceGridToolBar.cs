@@ -7,7 +7,6 @@ using System.Collections;
 using SourceGrid;
 using SourceGrid.Cells.Editors;
 using SourceGrid.Cells.Controllers;
-using DataBaseConnection;
 
 namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
 {
@@ -469,6 +468,8 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
 			// tstxtSearch
 			// 
 			this.tstxtSearch.Name = "tstxtSearch";
+			// Keeps the width below: Mono lays the box out at its current width, which drops to 0 while it does not fit.
+			this.tstxtSearch.TextBox.MinimumSize = new System.Drawing.Size(200, 0);
 			this.tstxtSearch.Size = new System.Drawing.Size(200, 25);
 			this.tstxtSearch.KeyUp += new System.Windows.Forms.KeyEventHandler(this.tstxtSearch_KeyUp);
 			// 
