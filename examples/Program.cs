@@ -13,6 +13,7 @@ namespace LORDELIX.Examples
         {
             { "tableeditor", TableEditor.Run },
             { "userconfig", UserConfig.Run },
+            { "deliverytime", DeliveryTime.Run },
         };
 
         [STAThread]

@@ -1103,9 +1103,10 @@ namespace LORDELIX.Weltanix.UserConfig.UI
             chkChangePass.Checked = user.ChangePwOnNextLogin;
             ShowGroups(user);
             ShowRights(user);
-            ShowShares(user);
             ucSettings_Stores.ShowStores(user.Stores);
             ucSettings_StoreSections.ShowSections(cUserConfig.Sections, user);
+            // After the sections tab: ShowShares reads this user's picked sections from it.
+            ShowShares(user);
         }
 
         private long GetLongValue(string stringValue)

@@ -52,7 +52,7 @@ namespace DevExpress.XtraGrid.Views.Base
 namespace DevExpress.XtraGrid.Views.Grid
 {
     /// <summary>A table view: rows of the bound table, one cell per shown column.</summary>
-    public class GridView : BaseView
+    public partial class GridView : BaseView
     {
         internal const int InvalidRowHandle = int.MinValue;
 
@@ -149,6 +149,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 foreach (GridColumn c in VisibleColumns()) return c;
                 return Columns.Count > 0 ? Columns[0] : null;
             }
+            set { SetFocusedColumn(value); }
         }
 
         /// <summary>The bound row of a row handle, or null for a handle without a data row.</summary>
@@ -616,6 +617,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (_data != null) _data.ListChanged -= Data_ListChanged;
             _table = table;
             _data = table == null ? null : new DataView(table);
+            if (_data != null && !string.IsNullOrEmpty(_activeFilter)) _data.RowFilter = _activeFilter;
             if (table != null && Columns.Count == 0 && OptionsBehavior.AutoPopulateColumns) PopulateColumns(table);
             else BuildGridColumns();
             // subscribed after the grid bound the view, so the grid has its rows when the focus is checked

@@ -20,7 +20,7 @@ using NPOI.SS.UserModel;
 
 namespace DevExpress.XtraGrid
 {
-    public class GridControl : Control, ISupportInitialize
+    public partial class GridControl : Control, ISupportInitialize
     {
         readonly DataGridView _grid;
         object _dataSource;

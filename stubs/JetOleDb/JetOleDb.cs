@@ -13,6 +13,7 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Xml;
 using Mono.Data.Sqlite;
 
 namespace JetOleDb
@@ -26,7 +27,8 @@ namespace JetOleDb
 
         /// <summary>
         /// Puts the app.config's DbProviderFactories entries in place of the framework entries of
-        /// the same invariant name, once per process (later calls wait for the first one).
+        /// the same invariant name, once per process (later calls wait for the first one). The
+        /// entries are read from the configuration file itself.
         /// </summary>
         public static void Register()
         {
@@ -34,17 +36,24 @@ namespace JetOleDb
             {
                 if (_registered)
                     return;
-                var config = System.Configuration.ConfigurationManager.GetSection("system.data") as DataSet;
-                if (config == null || !config.Tables.Contains("DbProviderFactories"))
+                string file = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+                if (!File.Exists(file))
                     return;
+                var config = new XmlDocument();
+                config.Load(file);
                 DbProviderFactories.GetFactoryClasses();
                 var table = (DataTable)typeof(DbProviderFactories).GetField("_providerTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                foreach (DataRow entry in config.Tables["DbProviderFactories"].Rows)
+                foreach (XmlElement entry in config.SelectNodes("/configuration/system.data/DbProviderFactories/add"))
                 {
-                    DataRow row = table.Rows.Find(entry["InvariantName"]);
+                    DataRow row = table.Rows.Find(entry.GetAttribute("invariant"));
                     if (row != null)
                         table.Rows.Remove(row);
-                    table.Rows.Add(entry.ItemArray);
+                    row = table.NewRow();
+                    row["Name"] = entry.GetAttribute("name");
+                    row["Description"] = entry.GetAttribute("description");
+                    row["InvariantName"] = entry.GetAttribute("invariant");
+                    row["AssemblyQualifiedName"] = entry.GetAttribute("type");
+                    table.Rows.Add(row);
                 }
                 table.AcceptChanges();
                 _registered = true;

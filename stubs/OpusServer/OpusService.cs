@@ -325,7 +325,7 @@ namespace OpusServer
                 _store.Execute("update tbSessions set alive = datetime('now','localtime') where uid = @p0", s.Uid);
             // The keep-alive of a signed-off (or unknown) session answers False: the client goes back to its login.
             if (main == MainType.UPDATER && sub == SubType.USER_ALIVE)
-                return Coding.Response.Make(s != null ? "True" : "False");
+                return Alive(s);
             if (s == null)
                 return Error(ErrorCodes.LogOnError);
 
@@ -334,6 +334,10 @@ namespace OpusServer
                 case MainType.User:
                     if (sub == SubType.UserSettings)
                         return UserSettings(s, PInt(r, 1));
+                    break;
+                case MainType.fChangeOwnData:
+                    if (sub == SubType.Set)
+                        return OwnData(s, r.ExtendedParams);
                     break;
                 case MainType.Users:
                     if (sub == SubType.LogOff)
@@ -465,6 +469,48 @@ namespace OpusServer
             return Coding.Response.Make(_store.Query(
                 "select guid, firma, firma_alter, anrede, vorname, nachname, telefon, mail, plz, strasse_haus, ort, onlinename, language, country, manufacturer, " +
                 "downloadWeltanixHomeVersion, newsletter, disableDownload, enableFurnview from tbContact where guid = @p0", new Dictionary<string, object> { { "@p0", contact } }));
+        }
+
+        /// <summary>
+        /// A10: False for a session that is gone; "shutdown" with the time and text key of the next
+        /// announced shutdown (tbServerShutdown) while one is ahead; else True.
+        /// </summary>
+        private string Alive(Session s)
+        {
+            if (s == null)
+                return Coding.Response.Make("False");
+            DataTable t = _store.Table("select shutdown, textKey from tbServerShutdown where shutdown > datetime('now','localtime') order by shutdown limit 1");
+            if (t.Rows.Count == 0)
+                return Coding.Response.Make("True");
+            return Coding.Response.Make("shutdown", Convert.ToDateTime(t.Rows[0]["shutdown"]).ToString("HH:mm"), t.Rows[0]["textKey"].ToString());
+        }
+
+        private static readonly string[] OwnDataColumns = { "anrede", "vorname", "nachname", "firma", "strasse_haus", "plz", "ort", "telefon", "mail", "newsletter" };
+
+        /// <summary>fChangeOwnData/Set: params_ex {guid, tbContact column = value}; a user changes only his own contact.</summary>
+        private string OwnData(Session s, IDictionary<string, string> values)
+        {
+            string guid;
+            int contact;
+            if (!values.TryGetValue("guid", out guid) || !int.TryParse(guid, out contact))
+                return Error(ErrorCodes.ParameterError);
+            if (contact != s.Contact)
+                return Error(ErrorCodes.AccessDenied);
+            var set = new List<string>();
+            var parameters = new List<object> { contact };
+            foreach (var v in values.Where(v => v.Key != "guid"))
+            {
+                // Column names only from the list, values as parameters.
+                string column = OwnDataColumns.FirstOrDefault(c => c == v.Key);
+                if (column == null)
+                    return Error(ErrorCodes.ParameterError);
+                set.Add(column + " = @p" + parameters.Count);
+                parameters.Add(v.Value);
+            }
+            if (set.Count == 0)
+                return Error(ErrorCodes.InsufficiendData);
+            _store.Execute("update tbContact set " + string.Join(", ", set) + " where guid = @p0", parameters.ToArray());
+            return Coding.Response.Make("True");
         }
 
         private string Ticket(string kind, string ident, int kdnr, int contact, string text)

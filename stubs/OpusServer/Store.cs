@@ -168,7 +168,7 @@ namespace OpusServer
                     folder = Path.Combine(Files, "components", parts[parts.Length - 1]);
                     break;
                 case 17: // Type_Component_Manufacturer_UserInerface: "17_<m>_<vs>_<v>_<c>[_<configuration>]"
-                    folder = parts.Length > 5 ? Path.Combine(Files, "components", parts[5]) : null;
+                    folder = parts.Length > 4 ? Path.Combine(Files, "components", parts[4]) : null;
                     break;
             }
             if (folder == null)

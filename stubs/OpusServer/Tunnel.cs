@@ -331,14 +331,15 @@ namespace OpusServer
             return Tables(Select("select guid, template, printType, customer, stateIdent from tbPrintJobs where guid >= @p0", first));
         }
 
-        /// <summary>E5: one row per dealer and letter ident, and the contract/bill/reminder templates.</summary>
+        /// <summary>E5: one row per dealer due for a letter ident (tbPaymentDue), and the contract/bill/reminder templates.</summary>
         private DataSet PaymentData(List<string> idents)
         {
             DataTable rows = null;
             foreach (string ident in idents)
             {
-                DataTable t = Select("select @p0 as ident, cd.kdnr_dh, c.firma, co.land, c.plz, c.ort, c.strasse_haus, cd.fpclient from tbCustomerDelivery cd " +
-                    "inner join tbContact c on cd.adress = c.guid inner join tbCountry co on c.country = co.guid where cd.adm = 0 order by cd.kdnr_dh", ident);
+                DataTable t = Select("select pd.ident, cd.kdnr_dh, c.firma, co.land, c.plz, c.ort, c.strasse_haus, cd.fpclient from tbPaymentDue pd " +
+                    "inner join tbCustomerDelivery cd on cd.kdnr_dh = pd.customer inner join tbContact c on cd.adress = c.guid inner join tbCountry co on c.country = co.guid " +
+                    "where cd.adm = 0 and pd.ident = @p0 order by cd.kdnr_dh", ident);
                 if (rows == null)
                     rows = t;
                 else
@@ -471,6 +472,9 @@ namespace OpusServer
             Func<int, string> path = i =>
             {
                 string rel = (P(r, i) ?? "").Replace('\\', '/').Trim('/');
+                // The explorer's root node names the share itself as its folder (C2).
+                if (code == 2 && rel == share.Replace('\\', '/').Trim('/'))
+                    rel = "";
                 if (rel.Split('/').Contains(".."))
                     throw new ArgumentException(ErrorCodes.ParameterError.ToString());
                 return rel.Length == 0 ? root : Path.Combine(root, rel);

@@ -12,6 +12,30 @@ namespace LORDELIX.Tests.Opus007
     public class ZipTests
     {
         [Fact]
+        public void Compress_CreateZip_IsReadBackByDecompress()
+        {
+            using (TempDir dir = new TempDir())
+            {
+                string a = dir.File("src/setup.ini", "[setup]");
+                string b = dir.File("src/data/table.dht", "1\t2");
+                foreach (bool useZip in new[] { true, false })
+                {
+                    Compress compress = new Compress(useZip);
+                    compress.SetCommonRootFolder(Path.Combine(dir.Path, "src"));
+                    string archive = Path.Combine(dir.Path, (useZip ? "zip" : "lzma") + compress.ZipfileExtension);
+                    Assert.True(compress.CreateZip(new[] { a, b }, archive));
+
+                    string target = Path.Combine(dir.Path, "out" + useZip);
+                    string error;
+                    Assert.True(Decompress.ReadZip(archive, target, out error), error);
+                    Assert.Equal("1\t2", File.ReadAllText(Path.Combine(target, "data", "table.dht")));
+                }
+                string[,] entries = Decompress.ReadZip(Path.Combine(dir.Path, "zip" + new Compress(true).ZipfileExtension));
+                Assert.Contains("setup.ini", Enumerable.Range(0, entries.GetLength(0)).Select(i => entries[i, 0]));
+            }
+        }
+
+        [Fact]
         public void SvenZip_PacksTheManufacturerFolderByItsFilter()
         {
             // The filter file is looked up beside the program and 7za.exe is started from the

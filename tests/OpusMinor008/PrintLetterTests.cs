@@ -44,7 +44,7 @@ namespace LORDELIX.Tests.OpusMinor008
         }
 
         [Fact]
-        public void LetterPayment_SendsAnInvoiceJobWithTheBillTemplate()
+        public void LetterPayment_SendsAContractJobWithTheContractTemplate()
         {
             Host.Ui(() =>
             {
@@ -52,17 +52,17 @@ namespace LORDELIX.Tests.OpusMinor008
                 form.Show();
                 var grid = Host.Field<SourceGrid.Grid>(form, "dgvData");
                 Assert.True(Host.Pump(() => grid.RowsCount > 1));
-                Host.Field<ComboBox>(form, "cbPaymentprintType").SelectedValue = "2";
-                Assert.True(Host.Pump(() => Host.Field<ComboBox>(form, "cbPrintTemplate").Text == "Rechnung.docx"));
+                Assert.Equal("Vertrag.docx", Host.Field<ComboBox>(form, "cbPrintTemplate").Text);
 
                 new frmLetterPayment.CheckBoxCell_ValueChangedEvent(form).OnClick(new SourceGrid.CellContext(grid, new SourceGrid.Position(1, 7), grid[1, 7]), EventArgs.Empty);
                 Host.Call(form, "btnSave_Click", form, EventArgs.Empty);
                 form.Close();
             });
 
-            DataTable jobs = Host.Sql("select customer, template from tbPrintJobs where stateIdent = '97ddb5fb-e16d-44ae-b5ca-f060035f127b'");
-            Assert.Equal("Rechnung.docx", jobs.Rows.Cast<DataRow>().Select(r => r["template"].ToString()).Distinct().Single());
-            Assert.Contains(Host.ToolTips, t => t.StartsWith("1 Drucken der Rechnung Rechnung.docx"));
+            DataTable jobs = Host.Sql("select customer, template, printType from tbPrintJobs where stateIdent = 'e3892c5d-1de9-4bd0-9e24-6e6febf1026a'");
+            Assert.Equal("Vertrag.docx", jobs.Rows.Cast<DataRow>().Select(r => r["template"].ToString()).Distinct().Single());
+            Assert.Equal("CONTRACT", jobs.Rows.Cast<DataRow>().Select(r => r["printType"].ToString()).Distinct().Single());
+            Assert.Contains(Host.ToolTips, t => t.StartsWith("1 Drucken des Vertrages Vertrag.docx"));
         }
 
         [Fact]

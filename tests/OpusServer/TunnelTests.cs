@@ -111,8 +111,12 @@ namespace LORDELIX.Tests.OpusServer
             Assert.Equal("AccessDenied", error.Message);
         }
 
-        [Fact]
-        public void TransferPage_ServesTheComponentWithTheChecksumOfTheDownloadData()
+        // t3 manufacturer (Weltanix), t4 user-interface, t5 configuration components, each with the client's dirSpec form.
+        [Theory]
+        [InlineData(3, "BETA", "16_{dversion}_{manufacturer}_{versionsstrang}_{version}_{component}")]
+        [InlineData(4, "ALPHA", "17_{manufacturer}_{versionsstrang}_{version}_{component}")]
+        [InlineData(5, "BETA", "17_{manufacturer}_{versionsstrang}_{version}_{component}_{configuration}")]
+        public void TransferPage_ServesTheComponentWithTheChecksumOfTheDownloadData(int table, string manufacturer, string dirSpec)
         {
             string uid = _server.Logon("dealer", "secret-dealer", 10001);
             Communication com = Connect(uid, true);
@@ -122,9 +126,8 @@ namespace LORDELIX.Tests.OpusServer
                 new List<object> { "True", "1", "10001", "101" });
             sr.AddRequestObject(specific);
             DataSet download = com.Response_Get(sr).RequestObjects[0].SpecificRequest.ResultData;
-            DataRow weltanix = download.Tables[3].Select("key_intern = 'BETA'").Single();
-            string d = string.Format("{0}_{1}_{2}_{3}_{4}_{5}", (int)Core.ComponentTypes.Type.Type_Component_Manufacturer_Weltanix,
-                weltanix["dversion"], weltanix["manufacturer"], weltanix["versionsstrang"], weltanix["version"], weltanix["component"]);
+            DataRow weltanix = download.Tables[table].Select("key_intern = '" + manufacturer + "'").Single();
+            string d = System.Text.RegularExpressions.Regex.Replace(dirSpec, "{(\\w+)}", m => weltanix[m.Groups[1].Value].ToString());
 
             string file = System.IO.Path.Combine(_server.Work, "fetched.zip");
             new WebClient().DownloadFile(_server.Url.Replace("OpusGeminum.asmx", "transfer.aspx") + "?id=" + uid + "&d=" + d + "&f=" + weltanix["name"], file);

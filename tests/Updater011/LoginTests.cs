@@ -45,7 +45,6 @@ namespace LORDELIX.Tests.Updater011
             using (frmMain main = LogOn("dealer", "secret-dealer", 10001))
             {
                 ucDownload page = DownloadPage(main);
-                Assert.True(false, string.Join("|", _dialogs.Texts) + " uid=" + (Core.UserIdentity == null));
                 Assert.Null(Find<ucLogin>(main, "__LOGIN__"));
                 Assert.EndsWith("Berger, Berta", ((Control)Field(page, "lblLoginUser")).Text);
                 Assert.Equal(10001, Core.Kdnr_dh);

@@ -74,21 +74,52 @@ namespace LORDELIX.Tests.Updater011
     /// <summary>Closes the updater's message windows as they appear and keeps their texts.</summary>
     public sealed class Dialogs : IDisposable
     {
-        private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 150 };
-        public List<string> Texts { get; } = new List<string>();
+        private volatile bool _stop;
+        private readonly List<string> _texts = new List<string>();
 
         public Dialogs()
         {
-            _timer.Tick += (s, e) =>
+            new Thread(Watch) { IsBackground = true }.Start();
+        }
+
+        public List<string> Texts
+        {
+            get { lock (_texts) return _texts.ToList(); }
+        }
+
+        private void Watch()
+        {
+            while (!_stop)
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                Thread.Sleep(150);
+                List<Form> forms;
+                try
                 {
-                    var label = UpdaterHost.Field(form, "lblMessage") as Control;
-                    Texts.Add(label != null ? label.Text : form.Text + ": " + Describe(form));
-                    form.DialogResult = DialogResult.OK;
+                    forms = Application.OpenForms.Cast<Form>().Where(f => f is BetterDialog || f.GetType().Name == "MessageBoxForm").ToList();
                 }
-            };
-            _timer.Start();
+                catch (Exception)
+                {
+                    continue;
+                }
+                foreach (Form form in forms)
+                {
+                    try
+                    {
+                        form.BeginInvoke(new Action(() =>
+                        {
+                            if (form.IsDisposed || !form.Visible)
+                                return;
+                            var label = UpdaterHost.Field(form, "lblMessage") as Control;
+                            lock (_texts)
+                                _texts.Add(label != null ? label.Text : form.Text + ": " + Describe(form));
+                            form.DialogResult = DialogResult.OK;
+                        }));
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
         }
 
         private static string Describe(Form form)
@@ -104,8 +135,7 @@ namespace LORDELIX.Tests.Updater011
 
         public void Dispose()
         {
-            _timer.Stop();
-            _timer.Dispose();
+            _stop = true;
         }
     }
 
@@ -180,7 +210,7 @@ namespace LORDELIX.Tests.Updater011
         public static ucDownload DownloadPage(frmMain main)
         {
             ucDownload page = null;
-            PumpUntil(() => (page = Find<ucDownload>(main, "__DOWNLOAD__")) != null
+            PumpUntil(() => (page = Find<ucDownload>(main, "__DOWNLOAD__")) != null && (bool)Field(page, "_initialized")
                             && ((Control)Field(page, "btnDownload")).Enabled);
             return page;
         }

@@ -84,18 +84,30 @@ namespace LORDELIX.Tests.UserConfigUI005
         {
             User alice = new User(null, "Alice", "Meyer", "alice", null, null, null, false);
             User bob = new User(null, "Bob", "Kern", "bob", null, null, null, false);
+            Section kitchen = new Section { Name = "Kitchen" };
             string path = Host.NewConfig(config =>
             {
+                kitchen.Add_Store(5);
+                kitchen.SetStateNew();
+                config.Sections.Add(kitchen);
+                alice.AddStore(5);
+                alice.AddSection(kitchen.Guid, 5);
                 alice.SetStateNew();
                 bob.SetStateNew();
                 config.User.Add(alice);
                 config.User.Add(bob);
+                Share share = new Share(alice.Guid, kitchen.Guid + " - 5") { ShareType = Share.ShareTypes.Section };
+                share.SetStateNew();
+                config.Shares.Add(share);
             });
 
             Host.Run(path, form =>
             {
                 ucUser users = Host.Page<ucUser>(form, "Users");
                 DevExpress.XtraGrid.Views.Grid.GridView view = Host.Get<DevExpress.XtraGrid.Views.Grid.GridView>(users, "view_Data");
+                // alice's section share is shown by the section she has picked
+                view.FocusedRowHandle = Host.Row(users, "view_Data", "Username", "alice");
+                Assert.Equal(0, Host.Row(users, "view_Shares", "UserName_To", "Kitchen - 5"));
                 view.FocusedRowHandle = Host.Row(users, "view_Data", "Username", "bob");
                 Host.Click(users, "btnChange_Click");
                 Host.Get<Control>(users, "txtName_First").Text = "Robert";

@@ -91,10 +91,12 @@ namespace LORDELIX.LoadAssembly
 
         /// <summary>
         /// Built from the first module of the entry assembly, e.g. "App.exe" gives
-        /// "App.exe.config".
+        /// "App.exe.config"; in a domain not started from a program, the domain's own config file.
         /// </summary>
         private static string GetConfigFileName()
         {
+            if (Assembly.GetEntryAssembly() == null)
+                return System.IO.Path.GetFileName(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
             Module[] modules = Assembly.GetEntryAssembly().GetModules();
             string moduleName = modules[0].Name;
 

@@ -17,7 +17,9 @@ namespace LORDELIX.Texts
         public TextLoader(string languageKey, string path)
         {
             _languageKey = languageKey;
-            _path = path;
+            // The native table reader gets the path as it is, so a path written with backslashes
+            // is turned to this system's separator.
+            _path = path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
         }
 
         /// <summary>

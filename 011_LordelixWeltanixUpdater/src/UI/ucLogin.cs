@@ -474,7 +474,7 @@ namespace Lordelix.Weltanix.Updater.UI
             string u = txtUserName.Text;
             string p = txtPassword.Text;
             
-            if (al.GetAutoLogin("WeltaNixUpdaterAL.Config", ref k, ref u, ref p))
+            if (al.GetAutoLogin("WeltanixUpdaterAL.config", ref k, ref u, ref p))
             {
                 txtKdnr.Text = k;
                 txtUserName.Text = u;

@@ -44,3 +44,5 @@ create table tbDeliveryTime_Manufacturer (manu integer primary key, deliverytime
 create table tbDeliveryTime_Country (id integer primary key autoincrement, guid integer, land text, manufacturer_id integer, deliverytime integer, type integer);
 create table tbDeliveryTime_Program (id integer primary key autoincrement, program text, manufacturer_id integer, deliverytime integer, type integer);
 create table tbDeliveryTime_Parameter (id integer primary key autoincrement, program text, manufacturer integer, parameter text, [key] text, deliverytime integer, type integer);
+create table tbServerShutdown (guid integer primary key autoincrement, shutdown datetime, textKey text);
+create table tbPaymentDue (customer integer, ident text);

@@ -9,7 +9,10 @@ insert into tbLanguageText values
  ('MethodNotImplemented', 'Not available', 'Nicht verfuegbar'),
  ('Err116', 'The download failed', 'Der Download ist fehlgeschlagen'),
  ('fpu_mailsubject_passreset', 'Password reset', 'Passwort zuruecksetzen'),
- ('fpu_mailbody_passreset', 'Open #1 to set a new password.', 'Oeffnen Sie #1, um ein neues Passwort zu setzen.');
+ ('fpu_mailbody_passreset', 'Open #1 to set a new password.', 'Oeffnen Sie #1, um ein neues Passwort zu setzen.'),
+ ('servershutdown_t', 'Server shutdown at #1: #2', 'Der Server wird um #1 beendet: #2'),
+ ('shutdown_maintenance', 'maintenance', 'Wartung'),
+ ('inf_syslogoff', 'You have been logged off by the system.', 'Sie wurden vom System abgemeldet.');
 -- secret-admin, secret-dealer, secret-home
 insert into tbContact (guid, onlinename, password, mail, anrede, vorname, nachname, kurzzeichen, firma, firma_alter, strasse_haus, plz, ort, country, telefon, language, manufacturer, downloadWeltanixHomeVersion) values
  (1, 'admin', '7F26B79D1D37A3FCFCA244C291E572A0B03FD05BF1B821F5D01E7701A9A38B18F10DC2D5D7EBB920676D71250B118E11F63EA4B48A3EDC20166BBC8A5E4EA671', 'admin@opus.invalid', 'Herr', 'Anton', 'Adler', 'AA', 'Opus Zentrale', null, 'Hauptstr. 1', '10115', 'Berlin', 1, '030 100', 2, 1, 0),
@@ -60,7 +63,19 @@ insert into tbSettings_Dialog_Keys values (1, 1, 1, 1), (2, 1, 2, 1), (3, 1, 3, 
 insert into tbSettings_Values values (1, 1, 'fpclient|print'), (3, 1, 'True');
 insert into tbPrintTemplates values (1, 'letter', 'Anschreiben.docx'), (2, 'contract', 'Vertrag.docx'), (3, 'bill', 'Rechnung.docx'), (4, 'payremind', 'Mahnung.docx');
 insert into tbDirectoryRights values (1, 'Vorlagen', 'templates', 1, 1), (1, 'Upload', 'upload', 1, 1), (2, 'Vorlagen', 'templates', 1, 0), (2, 'Upload', 'upload', 1, 1);
-insert into tbDeliveryTime_Manufacturer values (1, 14, 0), (2, 21, 1);
-insert into tbDeliveryTime_Country (guid, manufacturer_id, deliverytime, type) values (1, 1, 10, 0), (2, 1, 17, 0), (2, 2, 24, 1);
-insert into tbDeliveryTime_Program (program, manufacturer_id, deliverytime, type) values ('Wohnen', 1, 12, 0), ('Kueche', 2, 28, 1);
-insert into tbDeliveryTime_Parameter (program, manufacturer, parameter, [key], deliverytime, type) values ('Wohnen', 1, 'Farbe', 'eiche', 16, 0);
+-- Delivery times; type = unit: 1 day, 2 week, 3 month.
+insert into tbDeliveryTime_Manufacturer values (1, 14, 1), (2, 3, 2);
+insert into tbDeliveryTime_Country (guid, manufacturer_id, deliverytime, type) values (1, 1, 10, 1), (2, 1, 17, 1), (2, 2, 4, 2);
+insert into tbDeliveryTime_Program (program, manufacturer_id, deliverytime, type) values ('Wohnen', 1, 12, 1), ('Kueche', 2, 2, 3);
+insert into tbDeliveryTime_Parameter (program, manufacturer, parameter, [key], deliverytime, type) values ('Wohnen', 1, 'Farbe', 'eiche', 16, 1);
+-- Texts of the delivery-time editor.
+insert into tbLanguageText values
+ ('save', 'Save', 'Speichern'), ('reset_t', 'Reset', 'Zuruecksetzen'), ('country_t', 'Country', 'Land'), ('manufacturer_t', 'Manufacturer', 'Hersteller'),
+ ('day', 'day(s)', 'Tag(e)'), ('week', 'week(s)', 'Woche(n)'), ('Month', 'month(s)', 'Monat(e)'), ('program', 'Program', 'Programm'),
+ ('deliverytime', 'Delivery time', 'Lieferzeit'), ('enterdeliverytime', 'Please enter a name and a delivery time.', 'Bitte Namen und Lieferzeit eingeben.'),
+ ('add', 'Add', 'Hinzufuegen'), ('delete', 'Delete', 'Loeschen'), ('configsaved_t', 'The configuration has been saved.', 'Die Konfiguration wurde gespeichert.'),
+ ('error_t', 'The configuration could not be saved.', 'Die Konfiguration konnte nicht gespeichert werden.'),
+ ('wantLoadPrograms', 'Create the program list from a manufacturer folder?', 'Programmliste aus einem Herstellerverzeichnis erstellen?'),
+ ('ProgramCreate', 'Create programs', 'Programme erstellen'), ('selectManufacturer', 'Select the manufacturer folder', 'Herstellerverzeichnis auswaehlen');
+-- Letters a dealer is due for (PRINT_PAYMENT idents: contract, bill, payment reminder).
+insert into tbPaymentDue values (10001, 'c3e216c6-b6fa-4397-9e54-fbb65ce81a04'), (10002, '1591bc1b-bc61-4a4a-a88e-b5661c0cc9f2');

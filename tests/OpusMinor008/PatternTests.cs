@@ -1,0 +1,64 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using LORDELIX.Opus.Minor.Pattern;
+using LORDELIX.Tests.OpusServer;
+using Xunit;
+
+namespace LORDELIX.Tests.OpusMinor008
+{
+    [Collection("OpusServer")]
+    public class PatternTests
+    {
+        public PatternTests(OpusServerFixture server)
+        {
+            Host.SignIn(server, "admin", "secret-admin", 10000, 1, true);
+        }
+
+        [Fact]
+        public void DialogSettings_WrittenForTheUserAreReadBackFromTheServer()
+        {
+            var settings = new DialogSettings("frmLetterCustomer");
+            Assert.True(settings.Read());
+            Assert.True(settings.Write("columnsorder", "kdnr_dh|firma|print"));
+            settings.Set("showpreview", "0");
+            Assert.True(settings.Write());
+
+            var again = new DialogSettings("frmLetterCustomer");
+            Assert.True(again.Read());
+            Assert.Equal(1, again.GetVisibleIndex("firma"));
+            Assert.False(again.GetAsBoolean("showpreview", true));
+            Assert.Equal(DialogSettings.ColumnDataTypes.Boolean, again.Get_DataType("showpreview"));
+        }
+
+        [Fact]
+        public void ViewDialogSettings_InItsPopup_ShowsAColumnAgainAndCloses()
+        {
+            Host.Ui(() =>
+            {
+                var settings = new DialogSettings("frmLetterCustomer");
+                Assert.True(settings.Read());
+                settings.Column_MakeInvisible("fpclient", true, false);
+                settings.Column_Add("fpclient", "Kunde");
+                var view = new ucViewDialogSettings(settings);
+                var owner = new Form();
+                owner.Show();
+                var popup = new PopupControl.Popup(view);
+                popup.Show(owner, Point.Empty);
+                Assert.True(Host.Pump(() => popup.Visible));
+
+                Host.Field<DevExpress.XtraGrid.Views.Grid.GridView>(view, "dgvColumns").FocusedRowHandle = 0;
+                Host.Call(view, "repItemColumnVisible_CheckedChanged", new CheckEdit { Checked = true }, EventArgs.Empty);
+                Host.Call(view, "btnClose_Click", view, EventArgs.Empty);
+                Assert.True(Host.Pump(() => !popup.Visible));
+                owner.Close();
+            });
+
+            var again = new DialogSettings("frmLetterCustomer");
+            again.Read();
+            again.Column_Add("fpclient", "Kunde");
+            Assert.True(again.Column_IsVisible("fpclient"));
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ICSharpCode.SharpZipLib.Zip;
+using Lordelix.Weltanix.Updater.Download;
+using Lordelix.Weltanix.Updater.Tools;
+using Lordelix.Weltanix.Updater.UI;
+using LORDELIX.Weltanix.UpdaterLib.Kernel;
+using Xunit;
+using static LORDELIX.Tests.Updater011.UpdaterHost;
+
+namespace LORDELIX.Tests.Updater011
+{
+    [Collection("UpdaterConfiguration")]
+    public class DownloadTests : IClassFixture<UpdaterServer>, IDisposable
+    {
+        private readonly UpdaterServer _server;
+        private readonly Dialogs _dialogs = new Dialogs();
+
+        public DownloadTests(UpdaterServer server)
+        {
+            _server = server;
+            UpdaterServer.PointAt(server.Server.Url);
+        }
+
+        public void Dispose()
+        {
+            _dialogs.Dispose();
+            Core.UserIdentity = null;
+            if (Directory.Exists(Configuration.GetUpdatesDirectory()))
+                Directory.Delete(Configuration.GetUpdatesDirectory(), true);
+        }
+
+        /// <summary>
+        /// Asks for the download of a version as the Download button does; the licence stand-in refuses
+        /// the ticket, so the updater stops there. Then the steps behind the ticket run through the
+        /// page's own methods: the queue, its transport, the control files and setup.ini.
+        /// </summary>
+        internal static string DownloadBehindTheTicket(ucDownload page, int dversion, bool webService)
+        {
+            ((DevExpress.XtraEditors.LookUpEdit)Field(page, "leVersion")).EditValue = dversion;
+            Call(page, "BWDownload_DoWork", null, new DoWorkEventArgs(null));
+
+            var dirs = new object[] { Configuration.GetUpdatesDirectory(), Path.Combine(Environment.GetEnvironmentVariable("temp"), "FP_Updater") };
+            var queue = (Queue<DownloadFile>)Call(page, "Download_Prepare", dirs);
+            string updateDir = (string)dirs[0], tempDir = (string)dirs[1];
+            cIDownload transport = webService ? (cIDownload)new Download_WebService() : new Download_Http();
+            transport.OnGetCancelDownload += () => false;
+            transport.OnGetProgressValue += name => 0;
+            transport.OnSetProgressValue += (name, value) => { };
+            transport.OnSetProgressMax += (name, value) => { };
+            transport.OnSetText += (name, text) => { };
+            Assert.False(transport.Download_Do(queue, ref updateDir, ref tempDir));
+            Call(page, "Download_GenerateControlFiles", new object[] { updateDir });
+            return updateDir;
+        }
+
+        [Fact]
+        public void The_download_page_loads_distributions_versions_and_licence()
+        {
+            using (frmMain main = LogOn("dealer", "secret-dealer", 10001))
+            {
+                ucDownload page = DownloadPage(main);
+                Assert.Equal("Weltanix Standard", ((Control)Field(page, "leDistribution")).Text);
+                Assert.Equal("1.0.0", ((Control)Field(page, "leVersion")).Text);
+                Assert.Equal(0, Convert.ToInt32(((DevExpress.XtraEditors.LookUpEdit)Field(page, "leLicense")).EditValue));
+            }
+        }
+
+        [Fact]
+        public void Download_stops_at_the_refused_licence_ticket_with_the_clients_message()
+        {
+            using (frmMain main = LogOn("dealer", "secret-dealer", 10001))
+            {
+                ucDownload page = DownloadPage(main);
+                Call(page, "BWDownload_DoWork", null, new DoWorkEventArgs(null));
+                Assert.True(_dialogs.Saw(Configuration.LanguageTexts.GetText("AccessDenied")));
+                Assert.True(_dialogs.Saw("Err116"));
+                Assert.False(Directory.Exists(Configuration.GetUpdatesDirectory())
+                             && Directory.GetFiles(Configuration.GetUpdatesDirectory(), "setup.ini", SearchOption.AllDirectories).Any());
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Behind_the_ticket_the_queue_comes_over_both_transports_with_control_files_and_setup_starts(bool webService)
+        {
+            using (frmMain main = LogOn("dealer", "secret-dealer", 10001))
+            {
+                string updateDir = DownloadBehindTheTicket(DownloadPage(main), 101, webService);
+
+                Assert.True(File.Exists(Path.Combine(updateDir, "WeltanixSetup.exe")));
+                Assert.NotEmpty(Directory.GetFiles(Path.Combine(updateDir, "data", "distribution"), "*.zip"));
+                Assert.NotEmpty(Directory.GetFiles(Path.Combine(updateDir, "data", "manufacturer"), "*.zip"));
+                Assert.True(File.Exists(Path.Combine(updateDir, "data", "tools", "ManufacturerDependencies.dat")));
+                using (var zip = new ZipFile(Path.Combine(updateDir, "data", "manufacturer", "opus_dealerdata.zip")))
+                {
+                    Assert.NotNull(zip.GetEntry("opus_dealerinfo.dht"));
+                    Assert.NotNull(zip.GetEntry("opus_dversion.dht"));
+                    Assert.Equal(0, zip.GetEntry("weltanix.dhlic").Size);
+                }
+                Assert.Contains("[Version]", File.ReadAllText(Path.Combine(updateDir, "setup.ini")));
+
+                Call(main, "Download_OnStartSetup", updateDir);
+                Assert.True(PumpUntil(() => File.Exists(Path.Combine(updateDir, "WeltanixSetup.calls.log"))));
+            }
+        }
+    }
+}
