@@ -14,6 +14,7 @@ namespace LORDELIX.Examples
             { "tableeditor", TableEditor.Run },
             { "userconfig", UserConfig.Run },
             { "deliverytime", DeliveryTime.Run },
+            { "opusminor", OpusMinor.Run },
         };
 
         [STAThread]

@@ -343,7 +343,8 @@ namespace OpusServer
                 if (rows == null)
                     rows = t;
                 else
-                    rows.Merge(t);
+                    foreach (DataRow row in t.Rows)
+                        rows.ImportRow(row);
             }
             rows = rows ?? Empty("ident", "kdnr_dh");
             rows.Columns.Add("print", typeof(bool));

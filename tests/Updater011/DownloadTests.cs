@@ -42,7 +42,7 @@ namespace LORDELIX.Tests.Updater011
         internal static string DownloadBehindTheTicket(ucDownload page, int dversion, bool webService)
         {
             ((DevExpress.XtraEditors.LookUpEdit)Field(page, "leVersion")).EditValue = dversion;
-            Call(page, "BWDownload_DoWork", null, new DoWorkEventArgs(null));
+            Assert.Throws<ArgumentNullException>(() => Call(page, "Download_ReadData"));
 
             var dirs = new object[] { Configuration.GetUpdatesDirectory(), Path.Combine(Environment.GetEnvironmentVariable("temp"), "FP_Updater") };
             var queue = (Queue<DownloadFile>)Call(page, "Download_Prepare", dirs);
@@ -53,7 +53,12 @@ namespace LORDELIX.Tests.Updater011
             transport.OnSetProgressValue += (name, value) => { };
             transport.OnSetProgressMax += (name, value) => { };
             transport.OnSetText += (name, text) => { };
-            Assert.False(transport.Download_Do(queue, ref updateDir, ref tempDir));
+            // As in the updater, the transport runs on a worker thread while the window goes on.
+            bool error = true;
+            var worker = new System.Threading.Thread(() => error = transport.Download_Do(queue, ref updateDir, ref tempDir));
+            worker.Start();
+            Assert.True(PumpUntil(() => !worker.IsAlive, 120));
+            Assert.False(error);
             Call(page, "Download_GenerateControlFiles", new object[] { updateDir });
             return updateDir;
         }

@@ -61,7 +61,10 @@ namespace LORDELIX.Tests.Updater011
                 ro.AddSQLParameter((string)nameValue[i], nameValue[i + 1] is int ? DbType.Int32 : DbType.String, nameValue[i + 1]);
             request.AddRequestObject(ro);
             request = com.Response_Get(request);
-            return request.RequestObjects[0].HasError || request.RequestObjects[0].Result == null ? null : request.RequestObjects[0].Result.Tables[0];
+            RequestObject done = request.RequestObjects[0];
+            if (done.HasError)
+                throw new InvalidOperationException(done.Error);
+            return done.Result == null || done.Result.Tables.Count == 0 ? null : done.Result.Tables[0];
         }
 
         public void Dispose()

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Lordelix.Weltanix.Updater.UI;
+using LORDELIX.Weltanix.UpdaterLib.Kernel;
+using Xunit;
+using static LORDELIX.Tests.Updater011.UpdaterHost;
+
+namespace LORDELIX.Tests.Updater011
+{
+    [Collection("UpdaterConfiguration")]
+    public class UpdateDownloadTests : IClassFixture<UpdaterServer>, IDisposable
+    {
+        private readonly Dialogs _dialogs = new Dialogs();
+
+        public UpdateDownloadTests(UpdaterServer server)
+        {
+            UpdaterServer.PointAt(server.Server.Url);
+        }
+
+        public void Dispose()
+        {
+            _dialogs.Dispose();
+            Core.UserIdentity = null;
+            if (Directory.Exists(Configuration.GetUpdatesDirectory()))
+                Directory.Delete(Configuration.GetUpdatesDirectory(), true);
+        }
+
+        [Fact]
+        public void The_update_page_lists_the_servers_versions_generates_the_update_downloads_and_starts_it()
+        {
+            using (frmMain main = LogOn("dealer", "secret-dealer", 10001))
+            {
+                DownloadPage(main);
+                var tabs = (DevExpress.XtraTab.XtraTabControl)Field(main, "xtcUpdater");
+                tabs.SelectedTabPage = (DevExpress.XtraTab.XtraTabPage)Field(main, "tpUpdateDownload");
+                ucUpdateDownload page = null;
+                Assert.True(PumpUntil(() => (page = Find<ucUpdateDownload>(main, "__UPDATEDOWNLOAD__")) != null
+                                            && Find<Control>(page, "m_cbUpdToVersion").Text == "1.1.0"));
+                Assert.Equal("Weltanix Standard", Find<Control>(page, "m_cbUpdDistribution").Text);
+                Assert.Equal("1.0.0", Find<Control>(page, "m_cbUpdFromVersion").Text);
+
+                Call(page, "m_btnDownload_Click", null, EventArgs.Empty);
+                string log = null;
+                Assert.True(PumpUntil(() => (log = Directory.GetFiles(Configuration.GetUpdatesDirectory(), "*.calls.log", SearchOption.AllDirectories).FirstOrDefault()) != null, 60));
+                Assert.StartsWith("Weltanix-Update", Path.GetFileName(Path.GetDirectoryName(log)));
+                Assert.True(File.Exists(Path.ChangeExtension(log, ".exe")));
+            }
+        }
+    }
+}
