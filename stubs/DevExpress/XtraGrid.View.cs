@@ -675,7 +675,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     ? DataGridViewColumnSortMode.Automatic : DataGridViewColumnSortMode.NotSortable;
             }
             _grid.ScrollBars = _vertScrollVisibility == ScrollVisibility.Never ? ScrollBars.Horizontal : ScrollBars.Both;
-            if (_rowHeight > 0) _grid.RowTemplate.Height = Math.Max(_rowHeight, _grid.Font.Height + 4);
+            if (_rowHeight > 0) _grid.RowTemplate.Height = Math.Max(_rowHeight, _grid.Font.Height + 6);
             _grid.DefaultCellStyle.BackColor = Appearance.Row.Options.UseBackColor && !Appearance.Row.BackColor.IsEmpty
                 ? Appearance.Row.BackColor : SystemColors.Window;
             _grid.AlternatingRowsDefaultCellStyle.BackColor = OptionsView.EnableAppearanceEvenRow || OptionsView.EnableAppearanceOddRow

@@ -203,11 +203,14 @@ namespace OpusServer
                     throw new InvalidOperationException(r.Errors[0].ToString());
             }
 
-            // Setup package (setup.zip with the setup program, setup_exe.zip with the updater).
+            // Setup package (setup.zip with the setup program and the data folders the components and
+            // control files go into, VersionChecker.exe marking a full version; setup_exe.zip with the updater).
             string setup = Path.Combine(Files, "setup");
             Directory.CreateDirectory(setup);
             Zip(Path.Combine(setup, "setup.zip"), new Dictionary<string, byte[]> {
-                { "WeltanixSetup.exe", File.ReadAllBytes(Path.Combine(programs, "WeltanixSetup.exe")) } });
+                { "WeltanixSetup.exe", File.ReadAllBytes(Path.Combine(programs, "WeltanixSetup.exe")) },
+                { "data/distribution/", null }, { "data/manufacturer/", null },
+                { "data/tools/VersionChecker.exe", File.ReadAllBytes(Path.Combine(programs, "WeltanixSetup.exe")) } });
             Zip(Path.Combine(setup, "setup_exe.zip"), new Dictionary<string, byte[]> {
                 { "OpusUpdater.exe", File.ReadAllBytes(Path.Combine(programs, "OpusUpdater.exe")) } });
             AddChecksum("setup", "setup.zip", Path.Combine(setup, "setup.zip"), 10);
@@ -270,8 +273,10 @@ namespace OpusServer
             {
                 foreach (var e in entries)
                 {
-                    zip.PutNextEntry(new ZipEntry(e.Key) { DateTime = DateTime.Now, Size = e.Value.Length });
-                    zip.Write(e.Value, 0, e.Value.Length);
+                    // A name ending in "/" without bytes is a folder entry.
+                    zip.PutNextEntry(new ZipEntry(e.Key) { DateTime = DateTime.Now, Size = e.Value == null ? 0 : e.Value.Length });
+                    if (e.Value != null)
+                        zip.Write(e.Value, 0, e.Value.Length);
                 }
             }
         }

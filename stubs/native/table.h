@@ -108,10 +108,22 @@ static inline void table_add_cell(table *t, int row, const char *s, size_t n)
     t->rows[row].cells[col] = cell;
 }
 
+/* Opens a file named as the Windows library accepts it: '\\' separates folders as '/' does. */
+static inline FILE *table_fopen(const char *filename, const char *mode)
+{
+    char *name = table_strdup(filename);
+    for (char *c = name; *c; c++)
+        if (*c == '\\')
+            *c = '/';
+    FILE *f = fopen(name, mode);
+    free(name);
+    return f;
+}
+
 /* Replaces the table by the file's rows; returns 0 when the file can't be read. */
 static inline int table_read(table *t, const char *filename)
 {
-    FILE *f = fopen(filename, "rb");
+    FILE *f = table_fopen(filename, "rb");
     if (!f)
         return 0;
     table_clear(t);
@@ -146,7 +158,7 @@ static inline int table_read(table *t, const char *filename)
 /* Writes the table; `cols` > 0 writes every row with that many cells (a rectangular sheet). */
 static inline int table_write(const table *t, const char *filename, int cols)
 {
-    FILE *f = fopen(filename, "wb");
+    FILE *f = table_fopen(filename, "wb");
     if (!f)
         return 0;
     for (int r = 0; r < t->count; r++)

@@ -19,6 +19,9 @@ namespace LORDELIX.Tests.UI010
             {
                 try { body(); }
                 catch (Exception e) { error = e; }
+                // Windows this thread left open (a notification, a popup) are closed with it.
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.IsHandleCreated && !f.InvokeRequired).ToList())
+                    form.Dispose();
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
@@ -106,7 +109,7 @@ namespace LORDELIX.Tests.UI010
     }
 
     /// <summary>
-    /// While alive, answers each modal dialog of its thread: a message box with the button Answer
+    /// While alive, answers each modal dialog of its own thread: a message box with the button Answer
     /// (or OK), a file dialog with the next of the given file names.
     /// </summary>
     internal sealed class Dialogs : IDisposable
@@ -129,7 +132,7 @@ namespace LORDELIX.Tests.UI010
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
-                if (!form.Modal || !form.Visible || _handled.Contains(form))
+                if (form.InvokeRequired || !form.Modal || !form.Visible || _handled.Contains(form))
                     continue;
                 _handled.Add(form);
                 List<Button> buttons = Ui.All(form).OfType<Button>().Where(b => b.Visible).ToList();

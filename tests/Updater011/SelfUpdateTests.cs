@@ -61,8 +61,8 @@ namespace LORDELIX.Tests.Updater011
             Assert.True(Program.CloseProgram);
             Assert.Equal(File.ReadAllBytes(Path.Combine(_serverUpdate, "OpusUpdater.exe")), File.ReadAllBytes(Path.Combine(_app, "OpusUpdater.exe")));
             string log = Path.Combine(_app, "OpusUpdater.calls.log");
-            Assert.True(PumpUntil(() => File.Exists(log), 30));
-            string differenceFile = File.ReadAllText(log).Split('\t').Last().Trim().Trim('"');
+            string differenceFile = null;
+            Assert.True(PumpUntil(() => File.Exists(log) && (differenceFile = File.ReadAllText(log).Split('\t').Last().Trim()).Length > 0, 30));
             Assert.Contains("LordelixWeltanixUpdater.exe", File.ReadAllText(differenceFile));
         }
 

@@ -65,11 +65,13 @@ namespace LORDELIX.Tests.Updater011
         }
 
         [Fact]
-        public void Keep_alive_answered_False_returns_to_the_login()
+        public void Keep_alive_shows_the_servers_shutdown_notice_and_an_answer_False_returns_to_the_login()
         {
             using (frmMain main = LogOn("dealer", "secret-dealer", 10001))
             {
                 DownloadPage(main);
+                _server.Sql("insert into tbServerShutdown (shutdown, textKey) values (@t, @k)", "@t", DateTime.Now.AddMinutes(15).ToString("yyyy-MM-dd HH:mm:ss"), "@k", "shutdown_maintenance");
+                Assert.True(PumpUntil(() => _dialogs.Saw(Configuration.LanguageTexts.GetText("shutdown_maintenance")), 45));
                 // The server ends the session (as a forced log-off does); the next USER_ALIVE answers False.
                 _server.Sql("delete from tbSessions where uid = @u", "@u", Core.UserIdentity.UserIdentity);
                 Assert.True(PumpUntil(() => Find<ucLogin>(main, "__LOGIN__") != null, 45));

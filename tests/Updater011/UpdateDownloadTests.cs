@@ -43,9 +43,10 @@ namespace LORDELIX.Tests.Updater011
 
                 Call(page, "m_btnDownload_Click", null, EventArgs.Empty);
                 string log = null;
-                Assert.True(PumpUntil(() => (log = Directory.GetFiles(Configuration.GetUpdatesDirectory(), "*.calls.log", SearchOption.AllDirectories).FirstOrDefault()) != null, 60));
+                Assert.True(PumpUntil(() => Directory.Exists(Configuration.GetUpdatesDirectory()) && (log = Directory.GetFiles(Configuration.GetUpdatesDirectory(), "*.calls.log", SearchOption.AllDirectories).FirstOrDefault()) != null, 60));
                 Assert.StartsWith("Weltanix-Update", Path.GetFileName(Path.GetDirectoryName(log)));
-                Assert.True(File.Exists(Path.ChangeExtension(log, ".exe")));
+                Assert.True(File.Exists(log.Replace(".calls.log", ".exe")));
+                Assert.True(PumpUntil(() => _dialogs.Saw("Download successful."), 30));
             }
         }
     }

@@ -192,6 +192,8 @@ namespace LORDELIX.Tests.Updater011
         /// <summary>Opens the main window and signs in on its login, as the user does; gives the main window.</summary>
         public static frmMain LogOn(string user, string password, int kdnr, bool keepLoggedIn = false)
         {
+            // A start without a kept log-in.
+            File.Delete(LORDELIX.AutoLogin.Login.GetAutologinFile("WeltanixUpdaterAL.config"));
             var main = new frmMain(true);
             Lordelix.Weltanix.Updater.Program._MainFrame = main;
             main.Show();

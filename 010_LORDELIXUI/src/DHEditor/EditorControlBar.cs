@@ -162,6 +162,8 @@ namespace LORDELIX.UI.DHEditor
             this._imglist.Images.Add("paste", Resources.paste);
             this.bar1.DockStyle = BarDockStyle.Top;
             this.bar1.DockRow = 0;
+            // A second call (DHEditor_UI with a language key) replaces the items of the first.
+            this.bar1.ClearLinks();
 
             // Any key other than "standalone" reads captions from data\texts.dht next to the entry
             // executable; "standalone" uses the fixed English captions below.
