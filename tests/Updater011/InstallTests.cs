@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Lordelix.Weltanix.Updater.UI;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
