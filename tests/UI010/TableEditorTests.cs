@@ -250,7 +250,7 @@ namespace LORDELIX.Tests.UI010
                             Func<int, int, Color> center = (r, c) =>
                             {
                                 Rectangle cell = grid.GetCellDisplayRectangle(c, r, false);
-                                return shot.GetPixel(cell.X + 3, cell.Y + cell.Height / 2);
+                                return shot.GetPixel(cell.Right - 4, cell.Y + cell.Height / 2);
                             };
                             Assert.Equal(Color.Salmon.ToArgb(), center(0, 1).ToArgb());
                             Assert.NotEqual(Color.Salmon.ToArgb(), center(1, 1).ToArgb());
