@@ -18,6 +18,8 @@ namespace OpusServer
     {
         private readonly SqliteConnection _db;
         private readonly object _lock = new object();
+        // The page control's GUID in the shipped start page (the search part of the seed's ReplaceGuid_PageControl).
+        private const string PageControlGuid = "0c3f8a4e-5d21-4b7a-9e61-2f0d5c7b1a94";
 
         public string Files { get; private set; }
 
@@ -210,6 +212,7 @@ namespace OpusServer
             Zip(Path.Combine(setup, "setup.zip"), new Dictionary<string, byte[]> {
                 { "WeltanixSetup.exe", File.ReadAllBytes(Path.Combine(programs, "WeltanixSetup.exe")) },
                 { "data/distribution/", null }, { "data/manufacturer/", null },
+                { "base/", null }, { "license/", null }, { "manual/", null }, { "setup/", null },
                 { "data/tools/VersionChecker.exe", File.ReadAllBytes(Path.Combine(programs, "WeltanixSetup.exe")) } });
             Zip(Path.Combine(setup, "setup_exe.zip"), new Dictionary<string, byte[]> {
                 { "OpusUpdater.exe", File.ReadAllBytes(Path.Combine(programs, "OpusUpdater.exe")) } });
@@ -231,8 +234,13 @@ namespace OpusServer
                 string folder = Path.Combine(Files, "components", row["component"].ToString());
                 Directory.CreateDirectory(folder);
                 string file = Path.Combine(folder, row["name"].ToString());
-                Zip(file, new Dictionary<string, byte[]> {
-                    { row["compid"] + ".txt", Encoding.UTF8.GetBytes("component " + row["component"] + " " + row["name"] + " " + row["compid"]) } });
+                var entries = new Dictionary<string, byte[]> {
+                    { row["compid"] + ".txt", Encoding.UTF8.GetBytes("component " + row["component"] + " " + row["name"] + " " + row["compid"]) } };
+                // A distribution version's additional files carry the start page with the page control's GUID,
+                // which the setup key ReplaceGuid_PageControl of the seed swaps in a single-zip update.
+                if (Convert.ToInt32(row["component"]) == 3)
+                    entries.Add(@"_global\html\h\app.html", Encoding.UTF8.GetBytes("<html><body><object classid=\"clsid:" + PageControlGuid + "\"></object>" + row["name"] + "</body></html>"));
+                Zip(file, entries);
                 AddChecksum(row["compid"].ToString(), row["name"].ToString(), file, Convert.ToInt32(row["type"]));
                 Execute("update tbComponentFiles set manufacturer = @p1, key_intern = @p2, directory = @p3 where compid = @p0",
                     row["compid"], row["manufacturer"], row["key_intern"], row["directory"]);
@@ -269,7 +277,8 @@ namespace OpusServer
 
         private static void Zip(string file, Dictionary<string, byte[]> entries)
         {
-            using (var zip = new ZipOutputStream(File.Create(file)))
+            // Names as given: the shipped archives keep Windows' backslashes.
+            using (var zip = new ZipOutputStream(File.Create(file)) { NameTransform = null })
             {
                 foreach (var e in entries)
                 {

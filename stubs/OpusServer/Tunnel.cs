@@ -279,9 +279,12 @@ namespace OpusServer
             // Packet size: the setup and every component the dealer gets.
             var compids = new HashSet<string>(new[] { t0, t1, t2, t3, t4, t5, t18 }.SelectMany(t => t.Rows.Cast<DataRow>().Select(row => row["compid"].ToString())));
             compids.Add("setup");
+            // The checksums of this download only: the updater takes every listed file it already has locally.
+            foreach (DataRow row in t12.Rows.Cast<DataRow>().Where(row => !compids.Contains(row["guid"].ToString())).ToList())
+                t12.Rows.Remove(row);
             DataTable t9 = Empty("type");
             t9.Columns.Add("size", typeof(long));
-            t9.Rows.Add("all", t12.Rows.Cast<DataRow>().Where(row => compids.Contains(row["guid"].ToString())).Sum(row => Convert.ToInt64(row["size"])));
+            t9.Rows.Add("all", t12.Rows.Cast<DataRow>().Sum(row => Convert.ToInt64(row["size"])));
             t9.Rows.Add("customerComponent", 0L);
 
             DataTable t19 = Select("select setup, [key], keyValue, dht from tbSetupKeys where dstrang = @p0", dstrang);

@@ -2,7 +2,10 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using ICSharpCode.SharpZipLib.Zip;
+using Lordelix.Weltanix.Updater.Tools;
 using Lordelix.Weltanix.Updater.UI;
 using LORDELIX.Weltanix.UpdaterLib.Kernel;
 using Xunit;
@@ -115,6 +118,66 @@ namespace LORDELIX.Tests.Updater011
                     Assert.True(File.Exists(Path.Combine(_target, name + ".exe")));
                 else
                     Assert.True(File.Exists(Path.Combine(_target, name, "WeltanixSetup.exe")));
+            }
+        }
+
+        /// <summary>Both buttons of the page's update section over two versions of one distribution, through the progress dialog.</summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Create_update_builds_the_update_folder_or_the_single_zip_from_two_versions(bool oneZip)
+        {
+            string[] dirs = Download(101, 102);
+            // One install page listens for created updates, as in the updater; the pages of earlier tests' windows leave.
+            typeof(CreateFPUpdate).GetField("_updateHandler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            using (var main = new frmMain(true))
+            {
+                main.Show();
+                ucInstall page = InstallPage(main);
+                ((DevExpress.XtraEditors.LookUpEdit)Field(page, "le_UpdateSource")).EditValue = dirs[0];
+                ((DevExpress.XtraEditors.LookUpEdit)Field(page, "le_UpdateTarget")).EditValue = dirs[1];
+                var answer = new System.Windows.Forms.Timer { Interval = 200 };
+                answer.Tick += (s, e) =>
+                {
+                    foreach (CreateUpdateDialog dialog in Application.OpenForms.OfType<CreateUpdateDialog>().ToList())
+                    {
+                        // The dialog starts its work when it is activated; Xvfb has no window manager that activates it.
+                        if (!(bool)Field(dialog, "_bIsStarted"))
+                            Call(dialog, "OnActivated", EventArgs.Empty);
+                        else if (((Control)Field(dialog, "_btn_CancelCreateUpdate")).Text == "Close")
+                            Call(dialog, "btn_CancelCreateUpdate_Click", null, EventArgs.Empty);
+                    }
+                };
+                answer.Start();
+                Call(page, oneZip ? "btn_CreateSingleZipFile_Click" : "btn_CreateUpdate_Click", null, EventArgs.Empty);
+                answer.Stop();
+
+                string update = Directory.GetDirectories(Configuration.GetUpdatesDirectory(), "Update-10001-*").Single();
+                string deleted = "manufacturer\\alpha\\6f1c2a10-0111-4000-8000-000000000005.txt";
+                if (oneZip)
+                {
+                    Assert.Contains(deleted, File.ReadAllLines(Path.Combine(update, "FilesToDelete.dat")));
+                    using (var zip = new ZipFile(Directory.GetFiles(update, "*.zip").Single()))
+                    {
+                        ZipEntry start = zip.Cast<ZipEntry>().Single(entry => entry.Name.EndsWith("app.html"));
+                        string html = new StreamReader(zip.GetInputStream(start)).ReadToEnd();
+                        Assert.Contains("clsid:6f1c2a10-0041-4000-8000-00000000a941", html);
+                        Assert.Contains("add102.zip", html);
+                        Assert.NotNull(zip.GetEntry("projects/tables/opus_dversion.dht"));
+                    }
+                    return;
+                }
+                string[] component = File.ReadAllLines(Path.Combine(update, "data", "manufacturer", "components.txt")).Single().Split(' ');
+                Assert.Equal("alpha", component[0]);
+                using (var zip = new ZipFile(Path.Combine(update, "data", "manufacturer", component[1] + ".zip")))
+                    Assert.Equal("6f1c2a10-0112-4000-8000-000000000005.txt", zip.Cast<ZipEntry>().Single().Name);
+                Assert.Contains(deleted, File.ReadAllLines(Path.Combine(update, "data", "tools", "FilesToDelete.dat")));
+                Assert.Equal(new[] { "Weltanix Standard 1.0.0", "10001" }, File.ReadAllLines(Path.Combine(update, "data", "tools", "UpdateFromVersion.dat")));
+                Assert.True(File.Exists(Path.Combine(update, "data", "manufacturer", "opus_dealerdata.zip")));
+                Assert.True(File.Exists(Path.Combine(update, "setup.ini")));
+                // The page lists the new update among the installable ones.
+                var rows = (DataTable)((DevExpress.XtraEditors.LookUpEdit)Field(page, "leInstall")).Properties.DataSource;
+                Assert.Contains(rows.Rows.Cast<DataRow>(), r => r["name"].ToString().StartsWith("Update (KdNr: 10001) Weltanix Standard 1.0.0-> "));
             }
         }
     }

@@ -41,6 +41,7 @@ insert into tbVersion_Component (version, component, name, inherit, compid, conf
  (111, 4, 'alpha_wx_111.zip', 0, '6f1c2a10-0111-4000-8000-000000000004', null, 'alpha_logic'),
  (112, 4, 'alpha_wx_111.zip', 1, '6f1c2a10-0112-4000-8000-000000000004', null, 'alpha_logic'),
  (111, 5, 'alpha_ui.zip', 0, '6f1c2a10-0111-4000-8000-000000000005', null, null),
+ (112, 5, 'alpha_ui_2026.zip', 0, '6f1c2a10-0112-4000-8000-000000000005', null, null),
  (111, 6, 'alpha_conf.zip', 0, '6f1c2a10-0111-4000-8000-000000000006', 1, null),
  (111, 7, 'alpha_sg.zip', 0, '6f1c2a10-0111-4000-8000-000000000007', null, null),
  (112, 7, 'alpha_sg.zip', 1, '6f1c2a10-0112-4000-8000-000000000007', null, null),
@@ -55,7 +56,7 @@ insert into tbDistribution_Component values
  (41, 102, 3, 'add102.zip', '6f1c2a10-d102-4000-8000-000000000003'),
  (42, 201, 3, 'add201.zip', '6f1c2a10-d201-4000-8000-000000000003');
 insert into tbDistribution_Registry values (41, 'InstallDir', 'C:\Weltanix'), (41, 'Edition', 'Standard'), (42, 'InstallDir', 'C:\WeltanixHome'), (42, 'Edition', 'Home');
-insert into tbSetupKeys values (41, 'productname', 'Weltanix Standard', 1, 1), (41, 'applicationicon', 'weltanix.ico', 1, 0), (41, 'supportmail', 'support@opus.invalid', 0, 1), (42, 'productname', 'Weltanix Home', 1, 1);
+insert into tbSetupKeys values (41, 'productname', 'Weltanix Standard', 1, 1), (41, 'applicationicon', 'weltanix.ico', 1, 0), (41, 'supportmail', 'support@opus.invalid', 0, 1), (41, 'ReplaceGuid_PageControl', '0c3f8a4e-5d21-4b7a-9e61-2f0d5c7b1a94;6f1c2a10-0041-4000-8000-00000000a941', 1, 0), (42, 'productname', 'Weltanix Home', 1, 1);
 insert into tbVarField values (10001, 1, 'Verband:Moebelring|Rabatt:12');
 insert into tbSettings_Dialogs values (1, 'frmLetterCustomer'), (2, 'ucServerExplorer');
 insert into tbSettings_Keys values (1, 'notvisiblecolumns'), (2, 'columnsorder'), (3, 'showpreview');
