@@ -180,5 +180,21 @@ namespace LORDELIX.Tests.Updater011
                 Assert.Contains(rows.Rows.Cast<DataRow>(), r => r["name"].ToString().StartsWith("Update (KdNr: 10001) Weltanix Standard 1.0.0-> "));
             }
         }
+
+        [Fact]
+        public void Create_update_refuses_a_target_that_is_not_a_higher_version()
+        {
+            string dir = Download(101).Single();
+            using (var main = new frmMain(true))
+            {
+                main.Show();
+                ucInstall page = InstallPage(main);
+                ((DevExpress.XtraEditors.LookUpEdit)Field(page, "le_UpdateSource")).EditValue = dir;
+                ((DevExpress.XtraEditors.LookUpEdit)Field(page, "le_UpdateTarget")).EditValue = dir;
+                Call(page, "btn_CreateUpdate_Click", null, EventArgs.Empty);
+                Assert.True(_dialogs.Saw("An Update has to be created with a higher Version."));
+                Assert.Empty(Directory.GetDirectories(Configuration.GetUpdatesDirectory(), "Update-*"));
+            }
+        }
     }
 }
