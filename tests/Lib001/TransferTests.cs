@@ -48,8 +48,8 @@ namespace LORDELIX.Tests.Lib001
                     Assert.Equal("c", File.ReadAllText(dir["single/c.txt"]));
                     Assert.Equal(3, messages.FindAll(m => m == TransferMessage.CopyFile).Count);
                     Assert.Equal(TransferMessage.Finished, messages[messages.Count - 1]);
-                    Assert.Equal(0, progress[0]);
-                    Assert.Equal(100, progress[progress.Count - 1]);
+                    // Progress reports come through the thread pool: in any order, and possibly after the end.
+                    Assert.True(SpinWait.SpinUntil(() => { lock (progress) return progress.Contains(0) && progress.Contains(100); }, 5000));
 
                     var copy = transfer._TransferObject;
                     Assert.True(copy.GetFile(dir["c.txt"], dir["d.txt"], true));
