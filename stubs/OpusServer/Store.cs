@@ -18,8 +18,6 @@ namespace OpusServer
     {
         private readonly SqliteConnection _db;
         private readonly object _lock = new object();
-        // The page control's GUID in the shipped start page (the search part of the seed's ReplaceGuid_PageControl).
-        private const string PageControlGuid = "0c3f8a4e-5d21-4b7a-9e61-2f0d5c7b1a94";
 
         public string Files { get; private set; }
 
@@ -229,6 +227,9 @@ namespace OpusServer
                 "inner join tbComponents c on vc.component = c.guid inner join tbVersion v on vc.version = v.guid " +
                 "inner join tbVersionsstrang vs on v.versionsstrang = vs.guid inner join tbManufacturer m on vs.manufacturer = m.guid where vc.inherit = 0 " +
                 "union all select dc.component, dc.name, dc.compid, c.type, null, null, null from tbDistribution_Component dc inner join tbComponents c on dc.component = c.guid");
+            // A distribution version's additional files carry the start page with the page control's GUID, the search
+            // part of the seed's setup key ReplaceGuid_PageControl, which swaps it in a single-zip update.
+            string pageControl = Scalar("select keyValue from tbSetupKeys where [key] = 'ReplaceGuid_PageControl'").ToString().Split(';')[0];
             foreach (DataRow row in comps.Rows)
             {
                 string folder = Path.Combine(Files, "components", row["component"].ToString());
@@ -236,10 +237,8 @@ namespace OpusServer
                 string file = Path.Combine(folder, row["name"].ToString());
                 var entries = new Dictionary<string, byte[]> {
                     { row["compid"] + ".txt", Encoding.UTF8.GetBytes("component " + row["component"] + " " + row["name"] + " " + row["compid"]) } };
-                // A distribution version's additional files carry the start page with the page control's GUID,
-                // which the setup key ReplaceGuid_PageControl of the seed swaps in a single-zip update.
                 if (Convert.ToInt32(row["component"]) == 3)
-                    entries.Add(@"_global\html\h\app.html", Encoding.UTF8.GetBytes("<html><body><object classid=\"clsid:" + PageControlGuid + "\"></object>" + row["name"] + "</body></html>"));
+                    entries.Add(@"_global\html\h\app.html", Encoding.UTF8.GetBytes("<html><body><object classid=\"clsid:" + pageControl + "\"></object>" + row["name"] + "</body></html>"));
                 Zip(file, entries);
                 AddChecksum(row["compid"].ToString(), row["name"].ToString(), file, Convert.ToInt32(row["type"]));
                 Execute("update tbComponentFiles set manufacturer = @p1, key_intern = @p2, directory = @p3 where compid = @p0",
