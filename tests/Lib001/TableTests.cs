@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using LORDELIX.DHTable;
 using LORDELIX.TableConvLib;
+using NPOI.HSSF.UserModel;
 using Xunit;
 
 namespace LORDELIX.Tests.Lib001
@@ -46,7 +47,7 @@ namespace LORDELIX.Tests.Lib001
         }
 
         [Fact]
-        public void ConverterTakesCsvThroughDhtDataTableAndSpreadsheetBackToCsv()
+        public void ConverterTakesCsvThroughDhtDataTableAndSpreadsheetBackToCsvAndReadsAWorkbook()
         {
             using (var dir = new TestDir())
             {
@@ -60,6 +61,15 @@ namespace LORDELIX.Tests.Lib001
                 Assert.True(new CTableConverter(new CReadExcel(dir["t.xlsx"]), new CWriteCSV(dir["out.csv"], ';', Encoding.UTF8)).Convert());
 
                 Assert.Equal(new[] { "Nr;Name", "1;Müller", "2;Schmidt" }, File.ReadAllLines(dir["out.csv"]));
+
+                // A workbook of a spreadsheet program (.xls), with an umlaut in its name.
+                var book = new HSSFWorkbook();
+                book.CreateSheet("Tabelle1").CreateRow(1).CreateCell(1).SetCellValue("Größe");
+                using (var stream = File.Create(dir["Liste-ä.xls"]))
+                    book.Write(stream);
+                var sheet = new DataTable();
+                Assert.True(new CTableConverter(new CReadExcel(dir["Liste-ä.xls"]), new CWriteDT(sheet)).Convert());
+                Assert.Equal("Größe", sheet.Rows[1][1]);
                 // Without a source the reader fails.
                 Assert.False(new CTableConverter(new CReadDHT(), new CWriteDT(dt)).Convert());
             }

@@ -10,6 +10,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
 using LORDELIX.DHTable;
+using LORDELIX.TableConvLib;
 using LORDELIX.Texts;
 using LORDELIX.UI.DHEditor;
 using Xunit;
@@ -164,7 +165,9 @@ namespace LORDELIX.Tests.UI010
         [Fact]
         public void ImportSpreadsheet_LeavesOutCommentRowsWhenAsked()
         {
-            string sheet = WriteTable("sheet.xls", new[] { "// DHExcelTools comment", "" }, new[] { "1", "one" }, new[] { "2", "two" });
+            string sheet = Path.Combine(Dir, "sheet.xls");
+            string table = WriteTable("sheet.dht", new[] { "// DHExcelTools comment", "" }, new[] { "1", "one" }, new[] { "2", "two" });
+            Assert.True(new CTableConverter(new CReadDHT(table), new CWriteExcel(sheet)).Convert());
             Ui.Run(() =>
             {
                 using (Editor e = new Editor())
@@ -182,7 +185,7 @@ namespace LORDELIX.Tests.UI010
         }
 
         [Fact]
-        public void Export_WritesTheShownTable()
+        public void Export_WritesTheShownTable_WhichTheEditorOpens()
         {
             string path = WriteTable("export.dht", new[] { "a", "b" });
             string xls = Path.Combine(Dir, "export.xls");
@@ -198,7 +201,10 @@ namespace LORDELIX.Tests.UI010
                         e.Click("Export");
                     using (new Dialogs(pdf))
                         e.Click("Export");
-                    Assert.True(new FileInfo(xls).Length > 0);
+                    // The editor opens the workbook it exported: the caption row, then the rows.
+                    using (new Dialogs { Answer = "No" })
+                        e.UI.FillTable(xls);
+                    Assert.Equal(new[] { "0", "1", "a", "b" }, e.Table.Rows.Cast<DataRow>().SelectMany(r => r.ItemArray).Select(o => o.ToString()).ToArray());
                     Assert.StartsWith("%PDF", File.ReadAllText(pdf));
                 }
             });

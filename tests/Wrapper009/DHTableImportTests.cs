@@ -1,5 +1,6 @@
 using System.IO;
 using LORDELIX.TableImport_Wrapper;
+using NPOI.XSSF.UserModel;
 using Xunit;
 
 namespace LORDELIX.Tests.Wrapper009
@@ -9,7 +10,7 @@ namespace LORDELIX.Tests.Wrapper009
         [Fact]
         public void WritesSpreadsheetAndReadsItBack()
         {
-            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xlsx");
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + "-Größe.xlsx");
             var writer = new DHTableImport();
             writer.CreateData(false);
             writer.SetString(0, 0, "Name");
@@ -18,6 +19,8 @@ namespace LORDELIX.Tests.Wrapper009
             writer.SetString(1, 1, "12,50");
             writer.SaveFile(file);
             writer.Reset();
+            using (var stream = File.OpenRead(file))
+                Assert.Equal("Stuhl\tgrün", new XSSFWorkbook(stream).GetSheetAt(0).GetRow(1).GetCell(0).StringCellValue);
 
             var reader = new DHTableImport();
             reader.ReadFile(file);
