@@ -441,14 +441,10 @@ namespace LORDELIX.Hash
                 }
                 else
                 {
-                    // Every directory of this tree is compared with every directory of check,
-                    // without first matching them by name.
                     foreach (Md5Result clientDir in this.Directories)
                     {
-                        foreach (Md5Result serverDir in check.Directories)
-                        {
-                            count += this.CheckFiles(clientDir, serverDir);
-                        }
+                        Md5Result serverDir = check.Directories.Find(d => string.Compare(d.Name, clientDir.Name, true) == 0);
+                        count += this.CheckFiles(clientDir, serverDir ?? new Md5Result());
                     }
 
                     // Directories that exist only in check are added to this tree as deleted,

@@ -199,7 +199,13 @@ namespace OpusServer
                 return "";
             var md5 = new LORDELIX.Hash.Md5 { Directory = Path.Combine(_store.Files, "service", "update"), Output = Path.Combine(Path.GetTempPath(), "opusserver_" + Guid.NewGuid().ToString("N") + ".md5") };
             string manifest = md5.Generate();
-            return manifest == null ? "" : Coding.Compress.CompressData(manifest);
+            if (manifest == null)
+                return "";
+            // The client cuts the name at its first "update" to get the share of the download: name the
+            // manifest after the share, not after the server's folder, whose path may hold "update" too.
+            var result = (LORDELIX.Hash.Md5Result)LORDELIX.Hash.Md5Result._Deserialze(manifest);
+            result.Name = @"%service%\update";
+            return Coding.Compress.CompressData(result.Serialize());
         }
 
         public string CheckWeltanixUpdaterUpdate(string request)
@@ -544,7 +550,9 @@ namespace OpusServer
 
         /// <summary>
         /// A23: [user guid, distribution id, from HV.NV.RV, to HV.NV.RV, kdnr]: the path of the delta
-        /// package (files/updates), made from the setup program when both versions are released.
+        /// package (files/updates), made from the setup program when both versions are released. Its name
+        /// Weltanix-Update_kdnr_distribution_to_from, with the client's _time_distribution name added, is
+        /// the 7-part name the install page lists.
         /// </summary>
         private string UpdatePackage(Session s, int dstrang, string from, string to, int kdnr)
         {
@@ -557,7 +565,7 @@ namespace OpusServer
             };
             if (!released(from) || !released(to) || from == to)
                 return Coding.Response.Make("DependingManufacturer");
-            string file = Path.Combine(_store.Files, "updates", string.Format("Weltanix-Update_{0}_{1}_{2}.exe", dstrang, from, to));
+            string file = Path.Combine(_store.Files, "updates", string.Format("Weltanix-Update_{0}_{1}_{2}_{3}.exe", kdnr, dstrang, to, from));
             if (!File.Exists(file))
                 File.Copy(Path.Combine(_store.Files, "programs", "WeltanixSetup.exe"), file);
             return Coding.Response.Make(file);

@@ -191,10 +191,11 @@ namespace OpusServer
 
         private void CreateFiles(string standInSource)
         {
-            // The stand-in programs OpusUpdater.exe and WeltanixSetup.exe, compiled from one source.
+            // The stand-in programs OpusUpdater.exe and WeltanixSetup.exe, compiled from one source; they log
+            // their calls in the working folder, not beside themselves in the folders the updater lists.
             string programs = Path.Combine(Files, "programs");
             Directory.CreateDirectory(programs);
-            string source = File.ReadAllText(standInSource);
+            string source = File.ReadAllText(standInSource).Replace("%LOGFOLDER%", Path.GetDirectoryName(Path.GetFullPath(Files)));
             foreach (string name in new[] { "OpusUpdater.exe", "WeltanixSetup.exe" })
             {
                 CompilerResults r = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(

@@ -299,14 +299,14 @@ namespace OpusServer
                 Select("select customer, manufacturer, varfield from tbVarField where customer = @p0", kdnr));
         }
 
-        /// <summary>E3: dealers (standard or adm) with tick flags, templates, distributions and versions.</summary>
+        /// <summary>E3: dealers (standard or adm) with their print flags unticked, templates, distributions and versions.</summary>
         private DataSet LetterData(bool adm)
         {
             DataTable dealers = Select("select cd.kdnr_dh, c.firma, co.land, c.plz, c.ort, c.strasse_haus, cd.fpclient from tbCustomerDelivery cd " +
                 "inner join tbContact c on cd.adress = c.guid inner join tbCountry co on c.country = co.guid where cd.adm = @p0 order by cd.kdnr_dh", adm ? 1 : 0);
             dealers.Columns.Add("print", typeof(bool));
             foreach (DataRow row in dealers.Rows)
-                row["print"] = Convert.ToInt32(row["fpclient"]) != 0;
+                row["print"] = false;
             return Tables(dealers,
                 Select("select customerdelivery as kdnr_dh, manufacturer from tbCustomerDelivery_Manufacturer"),
                 Select("select name from tbPrintTemplates where dir = 'letter'"),
@@ -352,7 +352,7 @@ namespace OpusServer
             rows = rows ?? Empty("ident", "kdnr_dh");
             rows.Columns.Add("print", typeof(bool));
             foreach (DataRow row in rows.Rows)
-                row["print"] = Convert.ToInt32(row["fpclient"]) != 0;
+                row["print"] = false;
             return Tables(rows, Select("select dir, name from tbPrintTemplates where dir in ('contract', 'bill', 'payremind')"));
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using LORDELIX.Hash;
 using Xunit;
 
@@ -45,6 +46,21 @@ namespace LORDELIX.Tests.Hash
             Assert.Equal(2, count);
             Assert.True(after.Files.Find(f => f.Name == "a.txt").Changed);
             Assert.True(after.Files.Find(f => f.Name == "b.log").Deleted);
+        }
+
+        [Fact]
+        public void CheckWith_compares_each_subfolder_with_the_one_of_the_same_name()
+        {
+            var dir = NewFolder();
+            Directory.CreateDirectory(Path.Combine(dir, "sub2"));
+            File.WriteAllText(Path.Combine(dir, "sub2", "d.txt"), "delta");
+            var local = (Md5Result)Md5Result._Deserialze(new Md5 { Directory = dir }.Generate());
+            File.WriteAllText(Path.Combine(dir, "sub2", "d.txt"), "changed");
+            var server = (Md5Result)Md5Result._Deserialze(new Md5 { Directory = dir }.Generate());
+            Assert.Equal(1, server.CheckWith(local));
+            Md5Result changed = server.GetChanged().Directories.Single();
+            Assert.EndsWith("sub2", changed.Name);
+            Assert.Equal("d.txt", changed.Files.Single().Name);
         }
     }
 }

@@ -32,6 +32,7 @@ namespace LORDELIX.Tests.OpusMinor008
                 Assert.Equal("Anschreiben.docx", Host.Field<ComboBox>(form, "cbPrintTemplate").Text);
                 Assert.Equal("Weltanix Standard", Host.Field<ComboBox>(form, "cbDistribution_Strang").Text);
 
+                Host.Call(form, "btnSave_Click", form, EventArgs.Empty); // nothing ticked yet: no job
                 Host.Call(form, "btnDeliveryAll_Click", form, EventArgs.Empty);
                 Host.Call(form, "btnSave_Click", form, EventArgs.Empty);
                 form.Close();

@@ -25,7 +25,8 @@ namespace LORDELIX.Tests.OpusServer
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            Work = Path.Combine(Path.GetTempPath(), "OpusServerTests_" + Guid.NewGuid().ToString("N"));
+            // "update" in the path, as the updater's self-update must not be misled by it.
+            Work = Path.Combine(Path.GetTempPath(), "OpusServer_update_tests_" + Guid.NewGuid().ToString("N"));
             _server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OpusServer.exe") + "\" " + port + " \"" + Work + "\"")
             {
                 UseShellExecute = false,

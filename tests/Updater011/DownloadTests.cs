@@ -111,7 +111,7 @@ namespace LORDELIX.Tests.Updater011
                 Assert.Contains("[Version]", File.ReadAllText(Path.Combine(updateDir, "setup.ini")));
 
                 Call(main, "Download_OnStartSetup", updateDir);
-                Assert.True(PumpUntil(() => File.Exists(Path.Combine(updateDir, "WeltanixSetup.calls.log"))));
+                Assert.True(PumpUntil(() => _server.Started("WeltanixSetup").Contains(Path.GetFullPath(Path.Combine(updateDir, "WeltanixSetup.exe")))));
             }
         }
     }

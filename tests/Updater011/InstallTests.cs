@@ -17,11 +17,13 @@ namespace LORDELIX.Tests.Updater011
     [Collection("UpdaterConfiguration")]
     public class InstallTests : IClassFixture<UpdaterServer>, IDisposable
     {
+        private readonly UpdaterServer _server;
         private readonly Dialogs _dialogs = new Dialogs();
         private readonly string _target = Path.Combine(Path.GetTempPath(), "Updater011Copy_" + Guid.NewGuid().ToString("N"));
 
         public InstallTests(UpdaterServer server)
         {
+            _server = server;
             UpdaterServer.PointAt(server.Server.Url);
         }
 
@@ -43,7 +45,7 @@ namespace LORDELIX.Tests.Updater011
             }
         }
 
-        private static ucInstall InstallPage(frmMain main)
+        internal static ucInstall InstallPage(frmMain main)
         {
             var tabs = (DevExpress.XtraTab.XtraTabControl)Field(main, "xtcUpdater");
             tabs.SelectedTabPage = (DevExpress.XtraTab.XtraTabPage)Field(main, "tpInstall");
@@ -77,7 +79,7 @@ namespace LORDELIX.Tests.Updater011
             ucInstall page = InstallPage(main);
             ((DevExpress.XtraEditors.LookUpEdit)Field(page, "leInstall")).EditValue = dir;
             Call(page, "btnInstall_Click", null, EventArgs.Empty);
-            Assert.True(PumpUntil(() => File.Exists(Path.Combine(dir, "WeltanixSetup.calls.log"))));
+            Assert.True(PumpUntil(() => _server.Started("WeltanixSetup").Contains(Path.GetFullPath(Path.Combine(dir, "WeltanixSetup.exe")))));
             Assert.True(main.IsDisposed);
         }
 

@@ -26,7 +26,7 @@ namespace LORDELIX.Tests.Updater011
 
         public void Dispose()
         {
-            foreach (string file in new[] { "md5", "OpusUpdater.exe", "OpusUpdater.calls.log" })
+            foreach (string file in new[] { "md5", "OpusUpdater.exe" })
                 File.Delete(Path.Combine(_app, file));
             Program.CloseProgram = false;
             UpdaterServer.PointAt(_server.Server.Url);
@@ -60,7 +60,7 @@ namespace LORDELIX.Tests.Updater011
             Assert.True(File.Exists(Path.Combine(_app, "md5")));
             Assert.True(Program.CloseProgram);
             Assert.Equal(File.ReadAllBytes(Path.Combine(_serverUpdate, "OpusUpdater.exe")), File.ReadAllBytes(Path.Combine(_app, "OpusUpdater.exe")));
-            string log = Path.Combine(_app, "OpusUpdater.calls.log");
+            string log = Path.Combine(_server.Server.Work, "OpusUpdater.calls.log");
             string differenceFile = null;
             Assert.True(PumpUntil(() => File.Exists(log) && (differenceFile = File.ReadAllText(log).Split('\t').Last().Trim()).Length > 0, 30));
             Assert.Contains("LordelixWeltanixUpdater.exe", File.ReadAllText(differenceFile));

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -12,10 +13,12 @@ namespace LORDELIX.Tests.Updater011
     [Collection("UpdaterConfiguration")]
     public class UpdateDownloadTests : IClassFixture<UpdaterServer>, IDisposable
     {
+        private readonly UpdaterServer _server;
         private readonly Dialogs _dialogs = new Dialogs();
 
         public UpdateDownloadTests(UpdaterServer server)
         {
+            _server = server;
             UpdaterServer.PointAt(server.Server.Url);
         }
 
@@ -28,8 +31,9 @@ namespace LORDELIX.Tests.Updater011
         }
 
         [Fact]
-        public void The_update_page_lists_the_servers_versions_generates_the_update_downloads_and_starts_it()
+        public void The_update_page_lists_the_servers_versions_generates_the_update_downloads_and_starts_it_and_the_install_page_lists_it()
         {
+            string exe = null;
             using (frmMain main = LogOn("dealer", "secret-dealer", 10001))
             {
                 DownloadPage(main);
@@ -42,11 +46,16 @@ namespace LORDELIX.Tests.Updater011
                 Assert.Equal("1.0.0", Find<Control>(page, "m_cbUpdFromVersion").Text);
 
                 Call(page, "m_btnDownload_Click", null, EventArgs.Empty);
-                string log = null;
-                Assert.True(PumpUntil(() => Directory.Exists(Configuration.GetUpdatesDirectory()) && (log = Directory.GetFiles(Configuration.GetUpdatesDirectory(), "*.calls.log", SearchOption.AllDirectories).FirstOrDefault()) != null, 60));
-                Assert.StartsWith("Weltanix-Update", Path.GetFileName(Path.GetDirectoryName(log)));
-                Assert.True(File.Exists(log.Replace(".calls.log", ".exe")));
+                Assert.True(PumpUntil(() => (exe = _server.Started("Weltanix-Update").FirstOrDefault()) != null, 60));
+                Assert.StartsWith("Weltanix-Update", Path.GetFileName(Path.GetDirectoryName(exe)));
+                Assert.Equal(new[] { exe }, Directory.GetFiles(Path.GetDirectoryName(exe)));
                 Assert.True(PumpUntil(() => _dialogs.Saw("Download successful."), 30));
+            }
+            using (var main = new frmMain(true))
+            {
+                main.Show();
+                var rows = (DataTable)((DevExpress.XtraEditors.LookUpEdit)Field(InstallTests.InstallPage(main), "leInstall")).Properties.DataSource;
+                Assert.Contains(rows.Rows.Cast<DataRow>(), r => Path.GetFullPath(r["path"].ToString()) == exe && r["name"].ToString() == "Weltanix Standard-Update (KdNr: 10001) 1.0.0-> 1.1.0");
             }
         }
     }

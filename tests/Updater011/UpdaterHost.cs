@@ -50,6 +50,12 @@ namespace LORDELIX.Tests.Updater011
             Configuration.Write();
         }
 
+        /// <summary>The paths of the stand-in programs named name… that were started, from their calls logs in the server's working folder.</summary>
+        public string[] Started(string name)
+        {
+            return Directory.GetFiles(Server.Work, name + "*.calls.log").SelectMany(File.ReadAllLines).Select(l => Path.GetFullPath(l.Split('\t')[1])).ToArray();
+        }
+
         /// <summary>Runs SQL through the updater's own tunnel (ServerCom) and gives the first table.</summary>
         public DataTable Sql(string sql, params object[] nameValue)
         {

@@ -8,6 +8,8 @@ insert into tbLanguageText values
  ('ParameterError', 'Wrong parameters', 'Falsche Parameter'),
  ('MethodNotImplemented', 'Not available', 'Nicht verfuegbar'),
  ('Err116', 'The download failed', 'Der Download ist fehlgeschlagen'),
+ ('customerstandardlicense_t', 'Standard license', 'Standard-Lizenz'),
+ ('customerhomelicense_t', 'Home license', 'Home-Lizenz'),
  ('fpu_mailsubject_passreset', 'Password reset', 'Passwort zuruecksetzen'),
  ('fpu_mailbody_passreset', 'Open #1 to set a new password.', 'Oeffnen Sie #1, um ein neues Passwort zu setzen.'),
  ('servershutdown_t', 'Server shutdown at #1: #2', 'Der Server wird um #1 beendet: #2'),
@@ -75,7 +77,7 @@ insert into tbLanguageText values
  ('day', 'day(s)', 'Tag(e)'), ('week', 'week(s)', 'Woche(n)'), ('Month', 'month(s)', 'Monat(e)'), ('program', 'Program', 'Programm'),
  ('deliverytime', 'Delivery time', 'Lieferzeit'), ('enterdeliverytime', 'Please enter a name and a delivery time.', 'Bitte Namen und Lieferzeit eingeben.'),
  ('add', 'Add', 'Hinzufuegen'), ('delete', 'Delete', 'Loeschen'), ('configsaved_t', 'The configuration has been saved.', 'Die Konfiguration wurde gespeichert.'),
- ('error_t', 'The configuration could not be saved.', 'Die Konfiguration konnte nicht gespeichert werden.'),
+ ('error_t', 'Error', 'Fehler'),
  ('wantLoadPrograms', 'Create the program list from a manufacturer folder?', 'Programmliste aus einem Herstellerverzeichnis erstellen?'),
  ('ProgramCreate', 'Create programs', 'Programme erstellen'), ('selectManufacturer', 'Select the manufacturer folder', 'Herstellerverzeichnis auswaehlen');
 -- Letters a dealer is due for (PRINT_PAYMENT idents: contract, bill, payment reminder).
