@@ -95,8 +95,8 @@ namespace LORDELIX.Tests.Lib001
         {
             using (var dir = new TestDir())
             {
-                // dBase III: NAME C10, QTY N5, PRICE N7, DAT D8, OK L1; the second record is deleted.
-                var fields = new[] { ("NAME", 'C', 10), ("QTY", 'N', 5), ("PRICE", 'N', 7), ("DAT", 'D', 8), ("OK", 'L', 1) };
+                // dBase III: NAME C10, QTY N5, PRICE N(7,2), DAT D8, OK L1; the second record is deleted.
+                var fields = new[] { ("NAME", 'C', 10, 0), ("QTY", 'N', 5, 0), ("PRICE", 'N', 7, 2), ("DAT", 'D', 8, 0), ("OK", 'L', 1, 0) };
                 var records = new[] { $" {"Stuhl",-10}{3,5}{"12.50",7}20200517Y", $"*{"Alt",-10}{1,5}{"1.00",7}19991231N", $" {"Tür",-10}{12,5}{"9.90",7}20210102N" };
                 var ansi = Encoding.GetEncoding(1252);
                 using (var w = new BinaryWriter(File.Create(dir["t.dbf"])))
@@ -106,12 +106,13 @@ namespace LORDELIX.Tests.Lib001
                     w.Write((short)(32 + 32 * fields.Length + 1));
                     w.Write((short)32);
                     w.Write(new byte[20]);
-                    foreach (var (name, type, len) in fields)
+                    foreach (var (name, type, len, decimals) in fields)
                     {
                         var descriptor = new byte[32];
                         ansi.GetBytes(name).CopyTo(descriptor, 0);
                         descriptor[11] = (byte)type;
                         descriptor[16] = (byte)len;
+                        descriptor[17] = (byte)decimals;
                         w.Write(descriptor);
                     }
                     w.Write((byte)0x0D);

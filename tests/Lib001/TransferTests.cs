@@ -32,20 +32,18 @@ namespace LORDELIX.Tests.Lib001
                 File.WriteAllText(dir["src/a.txt"], "a");
                 File.WriteAllText(dir["src/sub/b.txt"], "b");
                 File.WriteAllText(dir["c.txt"], "c");
-                // The destination folders exist: creating missing ones splits Windows paths.
-                Directory.CreateDirectory(dir["dst"]);
-                Directory.CreateDirectory(dir["single"]);
+                // The destination folders are new; the file's lies two levels deep below the absolute test folder.
 
                 using (var transfer = new Transfer("10042"))
                 {
                     transfer.Add_CopyData(dir["src"], dir["dst"]);
-                    transfer.Add_CopyData(dir["c.txt"], dir["single/c.txt"]);
+                    transfer.Add_CopyData(dir["c.txt"], dir["new/deep/c.txt"]);
                     var (messages, progress, wasError) = Run(transfer);
 
                     Assert.False(wasError);
                     Assert.Equal("b", File.ReadAllText(dir["dst/sub/b.txt"]));
                     Assert.Equal("a", File.ReadAllText(dir["dst/a.txt"]));
-                    Assert.Equal("c", File.ReadAllText(dir["single/c.txt"]));
+                    Assert.Equal("c", File.ReadAllText(dir["new/deep/c.txt"]));
                     Assert.Equal(3, messages.FindAll(m => m == TransferMessage.CopyFile).Count);
                     Assert.Equal(TransferMessage.Finished, messages[messages.Count - 1]);
                     // Progress reports come through the thread pool: in any order, and possibly after the end.

@@ -88,9 +88,10 @@ namespace LORDELIX.Dbf
                 sr = new BinaryReader(new MemoryStream(buffer));
                 foreach (Structs.FieldDescriptor field in fieldList)
                 {
-                    // Field width is count * 256 + fieldLen, so count serves as a high byte; for
-                    // example count 1 and fieldLen 4 give 260 bytes.
-                    value = Dbf.Ansi.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
+                    // A character field's width is count * 256 + fieldLen, so count serves as a high
+                    // byte (count 1 and fieldLen 4 give 260 bytes); for other types count is the
+                    // number of decimal places.
+                    value = Dbf.Ansi.GetString(sr.ReadBytes((field.fieldType == 'C' ? field.count * 256 : 0) + field.fieldLen));
                     DataColumn dc;
                     switch (field.fieldType)
                     {
@@ -157,7 +158,7 @@ namespace LORDELIX.Dbf
                             switch (field.fieldType)
                             {
                                 case 'N':
-                                    value = Dbf.Ansi.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
+                                    value = Dbf.Ansi.GetString(sr.ReadBytes(field.fieldLen));
                                     decimal dummy = 0;
                                     if (decimal.TryParse(value, out dummy))
                                     {
@@ -214,7 +215,7 @@ namespace LORDELIX.Dbf
                                     break;
 
                                 case 'F':
-                                    value = Dbf.Ansi.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
+                                    value = Dbf.Ansi.GetString(sr.ReadBytes(field.fieldLen));
                                     if (decimal.TryParse(value, out dummy))
                                     {
                                         row[field.fieldName] = double.Parse(value);
@@ -226,7 +227,7 @@ namespace LORDELIX.Dbf
                                 case 'M':
                                     int memoValuePointer = -1;
 
-                                    value = Dbf.Ansi.GetString(sr.ReadBytes((field.count * 256) + field.fieldLen));
+                                    value = Dbf.Ansi.GetString(sr.ReadBytes(field.fieldLen));
                                     if (decimal.TryParse(value, out dummy))
                                     {
                                         // A memo pointer with a decimal point makes int.Parse

@@ -440,7 +440,7 @@ namespace LORDELIX.TransferLib.Simple
                                         }
                                         else
                                         {
-                                            last = words[i];
+                                            last = Path.Combine(Path.GetPathRoot(cDirectory), words[i]);
                                         }
                                         
                                     }
@@ -523,7 +523,7 @@ namespace LORDELIX.TransferLib.Simple
                                         }
                                         else
                                         {
-                                            last = words[i];
+                                            last = Path.Combine(Path.GetPathRoot(cDirectory), words[i]);
                                         }
                                         
                                     }
