@@ -19,9 +19,9 @@ namespace LORDELIX.Weltanix.Cryptography
             //       the IV to an 8-byte array filled with nulls
             dtCSP.IV = new byte[8];
 
-            //Derive the secret key from the passphrase
-            System.Security.Cryptography.PasswordDeriveBytes pass = new System.Security.Cryptography.PasswordDeriveBytes(sPass, new byte[0]);
-            dtCSP.Key = pass.CryptDeriveKey("RC2", "MD5", 128, new byte[8]);
+            //Derive the secret key from the passphrase: the 128-bit key CryptDeriveKey("RC2", "MD5", 128, iv)
+            //       gets from CAPI is the MD5 of the UTF-8 passphrase (as 001's Hash; Mono's CryptDeriveKey throws)
+            dtCSP.Key = System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(sPass));
 
             //Encrypt the string
             System.IO.MemoryStream memStream = new System.IO.MemoryStream(sPlainString.Length * 2);
@@ -57,9 +57,9 @@ namespace LORDELIX.Weltanix.Cryptography
             //       the IV to an 8-byte array filled with nulls
             dtCSP.IV = new byte[8];
 
-            //Derive the secret key from the passphrase
-            System.Security.Cryptography.PasswordDeriveBytes pass = new System.Security.Cryptography.PasswordDeriveBytes(sPass, new byte[0]);
-            dtCSP.Key = pass.CryptDeriveKey("RC2", "MD5", 128, new byte[8]);
+            //Derive the secret key from the passphrase: the 128-bit key CryptDeriveKey("RC2", "MD5", 128, iv)
+            //       gets from CAPI is the MD5 of the UTF-8 passphrase (as 001's Hash; Mono's CryptDeriveKey throws)
+            dtCSP.Key = System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(sPass));
 
             // Packe es aus
             byte[] binaryData = System.Convert.FromBase64String(sEncryptedBase64);
