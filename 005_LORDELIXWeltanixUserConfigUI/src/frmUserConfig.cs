@@ -7,7 +7,7 @@ namespace LORDELIX.Weltanix.UserConfig.UI
 
     /// <summary>
     /// The user configuration window: the users, groups and shares pages work on one CUserConfig,
-    /// read from the given file, which OK writes back.
+    /// read from the given file, which OK writes back; OK and Cancel close the window.
     /// </summary>
     public class frmUserConfig : Form
     {
@@ -43,8 +43,9 @@ namespace LORDELIX.Weltanix.UserConfig.UI
             tabs.TabPages[2].Controls.Add(Shares);
 
             Button btnOk = new Button { Text = Core.GetLanguageText(20083), DialogResult = DialogResult.OK };
-            btnOk.Click += delegate { _userConfig.Write(); };
+            btnOk.Click += delegate { _userConfig.Write(); Close(); };
             Button btnCancel = new Button { Text = Core.GetLanguageText(20013), DialogResult = DialogResult.Cancel };
+            btnCancel.Click += delegate { Close(); };
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
             buttons.Controls.AddRange(new Control[] { btnCancel, btnOk });
 

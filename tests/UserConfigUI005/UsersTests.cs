@@ -65,6 +65,7 @@ namespace LORDELIX.Tests.UserConfigUI005
 
                 Assert.Equal(0, Host.Row(users, "view_Data", "Username", "alice"));
                 form.AcceptButton.PerformClick();
+                Assert.True(form.IsDisposed);
             });
 
             User alice = Host.Read(path).User.GetByUserName("alice");
@@ -125,6 +126,7 @@ namespace LORDELIX.Tests.UserConfigUI005
             CUserConfig read = Host.Read(path);
             Assert.Null(read.User.GetByUserName("alice"));
             Assert.Equal("Robert Kern", read.User.GetByUserName("bob").GetRealName());
+            Host.Run(path, form => { ((Button)form.CancelButton).PerformClick(); Assert.True(form.IsDisposed); });
         }
 
         [Fact]
