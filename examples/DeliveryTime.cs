@@ -53,8 +53,8 @@ namespace LORDELIX.Examples
                 foreach (DataRow row in Coding.Response.Get_DataSet(answer).Tables[0].Rows)
                     texts[row["key"].ToString()] = row["text"].ToString();
 
-            using (frmDeliveryTimeSettings form = new frmDeliveryTimeSettings(args[0], ServiceName, uid, userId, language, texts, null, Timeout))
-                Application.Run(form);
+            // Application.Run disposes the form when it closes.
+            Application.Run(new frmDeliveryTimeSettings(args[0], ServiceName, uid, userId, language, texts, null, Timeout));
             webService.CallService(uid, ServiceMethods.Request, Core.Request.MainType.Users, Core.Request.Type.LogOff, out error);
             return 0;
         }

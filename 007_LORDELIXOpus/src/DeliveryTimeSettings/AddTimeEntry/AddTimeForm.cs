@@ -55,7 +55,8 @@ namespace LORDELIX.Opus.DeliveryTimeSettings.AddTimeEntry
             btCancel = new Button();
 
             tableLayoutPanel1.ColumnCount = 2;
-            tableLayoutPanel1.Dock = DockStyle.Fill;
+            // Docked at the top and sized to its rows, so no row is stretched and each label stays beside its field.
+            tableLayoutPanel1.Dock = DockStyle.Top;
             tableLayoutPanel1.AutoSize = true;
             AddRow(caption, tbName);
             AddRow(model.GetText("deliverytime"), tbTime);
@@ -78,6 +79,7 @@ namespace LORDELIX.Opus.DeliveryTimeSettings.AddTimeEntry
             btOk.Text = "OK";
             btOk.Click += new EventHandler(btOk_Click);
             btCancel.Text = model.GetText("reset_t");
+            btCancel.AutoSize = true;
             btCancel.DialogResult = DialogResult.Cancel;
             FlowLayoutPanel buttons = new FlowLayoutPanel();
             buttons.FlowDirection = FlowDirection.RightToLeft;
