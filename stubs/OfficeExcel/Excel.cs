@@ -200,6 +200,7 @@ namespace Microsoft.Office.Interop.Excel
     {
         private readonly WorkbookImpl _book;
         internal readonly ISheet Sheet;
+        private IFormulaEvaluator _evaluator;
 
         internal WorksheetImpl(WorkbookImpl book, ISheet sheet)
         {
@@ -208,6 +209,26 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         public string Name => Sheet.SheetName;
+
+        /// <summary>
+        /// NPOI's evaluator of the workbook. No cell changes through this stand-in, so every cell counts as
+        /// final and NPOI records no dependencies between cells (its set of them fails on Mono's negative hash codes).
+        /// </summary>
+        internal IFormulaEvaluator Evaluator
+        {
+            get
+            {
+                IWorkbook book = Sheet.Workbook;
+                if (_evaluator == null)
+                    _evaluator = book is HSSFWorkbook ? new HSSFFormulaEvaluator(book, new FinalCells()) : (IFormulaEvaluator)new XSSFFormulaEvaluator((XSSFWorkbook)book, new FinalCells());
+                return _evaluator;
+            }
+        }
+
+        private sealed class FinalCells : NPOI.SS.Formula.IStabilityClassifier
+        {
+            public override bool IsCellFinal(int sheetIndex, int rowIndex, int columnIndex) => true;
+        }
 
         public void Activate()
         {
@@ -270,7 +291,8 @@ namespace Microsoft.Office.Interop.Excel
         {
             ICell cell = Sheet.Sheet.GetRow(row - 1)?.GetCell(column - 1);
             if (cell == null) return null;
-            CellType type = cell.CellType == CellType.Formula ? cell.CachedFormulaResultType : cell.CellType;
+            // Excel computes formulas; a workbook written without cached results has none to read.
+            CellType type = cell.CellType == CellType.Formula ? Sheet.Evaluator.EvaluateFormulaCell(cell) : cell.CellType;
             switch (type)
             {
                 case CellType.Numeric: return cell.NumericCellValue;

@@ -22,6 +22,7 @@ namespace LORDELIX.Tests.Opus007
                 IRow row = sheet.CreateRow(0);
                 row.CreateCell(0).SetCellValue("Artikel");
                 row.CreateCell(1).SetCellValue(12.5);
+                row.CreateCell(2).SetCellFormula("B1*2");
                 sheet.CreateRow(1).CreateCell(0).SetCellValue("Tisch");
                 using (FileStream fs = File.Create(source))
                     wb.Write(fs);
@@ -32,6 +33,8 @@ namespace LORDELIX.Tests.Opus007
                 Assert.Equal("Preise", excel.GetWorkSheetName(1));
                 Assert.Equal("Artikel", excel.GetCellValue(1, 1, 1));
                 Assert.Equal(12.5, excel.GetCellValue(1, 2));
+                // NPOI writes the formula without a cached result; Excel gives the computed value.
+                Assert.Equal(25.0, excel.GetCellValue(1, 3));
                 object[,] range = excel.GetRangeValue(1, 1, 2, 2);
                 Assert.Equal("Tisch", range[2, 1]);
 
