@@ -86,6 +86,7 @@ namespace LORDELIX.Tests.OpusMinor008
             Host.SignIn(_server, "dealer", "secret-dealer", 10001, 2, false);
             Directory.CreateDirectory(Path.Combine(_upload, "docs", "2026"));
             File.WriteAllText(Path.Combine(_upload, "readme.txt"), "hello");
+            File.SetLastWriteTime(Path.Combine(_upload, "readme.txt"), new DateTime(2026, 5, 17, 20, 10, 0));
             Host.Ui(() =>
             {
                 Form form;
@@ -98,6 +99,7 @@ namespace LORDELIX.Tests.OpusMinor008
                 Assert.Equal("docs", tree.Nodes[0].Nodes[0].Text);
                 Assert.Equal("2026", tree.Nodes[0].Nodes[0].Nodes[0].Text);
                 Assert.Contains("readme.txt", FileNames(explorer));
+                Assert.Equal("17.05.2026 20:10", Files(explorer).Items.Cast<ListViewItem>().Single(i => i.Text == "readme.txt").SubItems[3].Text);
                 Host.Call(explorer, "lvServerFiles_Enter", explorer, EventArgs.Empty);
                 Assert.True(Host.Field<ToolStripMenuItem>(explorer, "ts_SF_Upload").Available);
 

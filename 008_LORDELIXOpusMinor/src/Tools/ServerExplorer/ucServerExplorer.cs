@@ -567,8 +567,8 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
                         break;
                 }
 
-                item[2] = Convert.ToDateTime(row["created"]).ToString("dd.MM.yyyy hh:mm");
-                item[3] = Convert.ToDateTime(row["changed"]).ToString("dd.MM.yyyy hh:mm");
+                item[2] = Convert.ToDateTime(row["created"]).ToString("dd.MM.yyyy HH:mm");
+                item[3] = Convert.ToDateTime(row["changed"]).ToString("dd.MM.yyyy HH:mm");
 
                 ListViewItem lvi = new ListViewItem(item);
 
