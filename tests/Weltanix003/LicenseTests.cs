@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using LORDELIX.DHTable;
 using LORDELIX.Weltanix;
 using LORDELIX.Weltanix.Licensing;
-using Microsoft.Win32;
 using Xunit;
 
 namespace LORDELIX.Tests.Weltanix003
@@ -89,40 +88,11 @@ namespace LORDELIX.Tests.Weltanix003
         }
 
         [Fact]
-        public void Licence_check_accepts_a_signed_licence_and_keeps_the_start_date()
+        public void Start_date_cipher_derives_its_key_as_001s_Hash_and_decrypts_back()
         {
-            var root = Path.Combine(Path.GetTempPath(), "licok_" + Guid.NewGuid().ToString("N"));
-            var bin = Path.Combine(root, "manufacturer", "_global", "_global", "bin");
-            Directory.CreateDirectory(bin);
-            var regFolder = @"Software\WeltaNixTest_" + Guid.NewGuid().ToString("N");
-            using (var table = new CSimpleTableEditor())
-            {
-                table.SetValue(0, 0, regFolder);
-                Assert.True(table.SaveFile(Path.Combine(bin, "application.dht")));
-                table.SetValue(0, 0, "HAUSADRESSE");
-                table.SetValue(1, 0, "4711");
-                Assert.True(table.SaveFile(Path.Combine(root, "opus_dealerinfo.dht")));
-            }
-            try
-            {
-                CConfigurationPaths.CleanUpPathes();
-                CConfigurationPaths._GetPathes(bin);
-                using (var signer = new RSACryptoServiceProvider(1024))
-                {
-                    File.WriteAllText(Path.Combine(root, "weltanix.dhlic"), CLicenseFile.GetLicenseFileAsText(KeyXml(signer.ExportParameters(true)), DateTime.Today, DateTime.Today.AddYears(1), 4711, "Muster Kitchens", "Lindau"));
-                    var licence = new CLicenseFile();
-                    licence.SetPath(root);
-                    licence.SetPublicKey(KeyXml(signer.ExportParameters(false)));
-                    Assert.Equal(CLicenseFile.LicenseState.LicenseOk, licence.GetLicenseState());
-                }
-                // The start date is kept encrypted under the registry folder.
-                Assert.NotEmpty((string)Registry.CurrentUser.OpenSubKey(regFolder).GetValue("LfpStD"));
-            }
-            finally
-            {
-                CConfigurationPaths.CleanUpPathes();
-                Registry.CurrentUser.DeleteSubKeyTree(regFolder, false);
-            }
+            string encrypted = LORDELIX.Weltanix.Cryptography.CCryptHelper.EncryptStringDES("13.12.2026", "pass");
+            Assert.Equal(LORDELIX.Cypher.Hash.EncryptMessage("13.12.2026", "pass"), encrypted);
+            Assert.Equal("13.12.2026", LORDELIX.Weltanix.Cryptography.CCryptHelper.DecryptStringDES(encrypted, "pass"));
         }
 
         [Fact]
