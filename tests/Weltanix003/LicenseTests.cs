@@ -88,6 +88,14 @@ namespace LORDELIX.Tests.Weltanix003
         }
 
         [Fact]
+        public void Start_date_cipher_derives_its_key_as_001s_Hash_and_decrypts_back()
+        {
+            string encrypted = LORDELIX.Weltanix.Cryptography.CCryptHelper.EncryptStringDES("13.12.2026", "pass");
+            Assert.Equal(LORDELIX.Cypher.Hash.EncryptMessage("13.12.2026", "pass"), encrypted);
+            Assert.Equal("13.12.2026", LORDELIX.Weltanix.Cryptography.CCryptHelper.DecryptStringDES(encrypted, "pass"));
+        }
+
+        [Fact]
         public void CheckLicense_refuses_expired_and_incomplete_licence_data()
         {
             var licence = new CLicenseFile { m_iKdNr = 4711, m_tCreationDate = new DateTime(2025, 1, 1), m_tStartDate = new DateTime(2025, 1, 1), m_tEndDate = new DateTime(2025, 12, 31) };
