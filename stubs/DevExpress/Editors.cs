@@ -181,6 +181,8 @@ namespace DevExpress.XtraEditors
         protected override void OnKeyDown(KeyEventArgs e)
         {
             if (_properties.ReadOnly && e.KeyCode != Keys.Tab) e.SuppressKeyPress = e.Handled = true;
+            // Mono's combo drops its selection on the Escape character (the text stays); Escape keeps the choice
+            if (e.KeyCode == Keys.Escape) e.SuppressKeyPress = true;
             base.OnKeyDown(e);
         }
 

@@ -61,7 +61,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         DataView _data;
         int _focused = InvalidRowHandle, _initLock, _columnLock, _indicatorWidth = -1, _rowHeight = -1;
         GridColumn _focusedColumn;
-        bool _layoutPending, _syncing, _flushScheduled, _wasCurrentOnMouseDown;
+        bool _layoutPending, _syncing, _flushScheduled, _wasCurrentOnMouseDown, _openQueued;
         ScrollVisibility _vertScrollVisibility = ScrollVisibility.Auto;
         HashSet<CellKey> _pendingSelection;
         static int _styleDepth;
@@ -203,6 +203,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         public void DeleteSelectedRows()
         {
             CloseEditor(false);
+            // the grid's own text edit is dropped (Mono's CancelEdit leaves edit mode without CellEndEdit)
+            if (_grid != null && _grid.IsCurrentCellInEditMode && _grid.CancelEdit()) Grid_CellEndEdit(_grid, null);
             List<DataRow> rows = new List<DataRow>();
             foreach (GridCell cell in GetSelectedCells())
             {
@@ -665,7 +667,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (_indicatorWidth > 0) _grid.RowHeadersWidth = Math.Max(4, _indicatorWidth);
             _grid.MultiSelect = OptionsSelection.MultiSelect;
             _grid.SelectionMode = OptionsSelection.MultiSelect && OptionsSelection.MultiSelectMode == GridMultiSelectMode.CellSelect
-                ? DataGridViewSelectionMode.CellSelect : DataGridViewSelectionMode.FullRowSelect;
+                ? DataGridViewSelectionMode.RowHeaderSelect : DataGridViewSelectionMode.FullRowSelect;
             _grid.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
             foreach (DataGridViewColumn c in _grid.Columns)
             {
@@ -726,7 +728,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>A click opens the cell's editor (with multi-selection only on the already focused cell).</summary>
         void Grid_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex < 0 || e.ColumnIndex < 0) return;
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || _openQueued) return;
             if (OptionsSelection.MultiSelect && !_wasCurrentOnMouseDown) return;
             OpenEditor(e.RowIndex, e.ColumnIndex);
         }
@@ -746,7 +748,9 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             EndEditState();
             int row = e.RowIndex, column = e.ColumnIndex;
-            _grid.BeginInvoke((MethodInvoker)delegate { if (_grid != null) OpenEditor(row, column); });
+            // the click that started this edit opens nothing more (a check box toggles once)
+            _openQueued = true;
+            _grid.BeginInvoke((MethodInvoker)delegate { _openQueued = false; if (_grid != null) OpenEditor(row, column); });
         }
 
         void Grid_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
@@ -1025,6 +1029,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (_editor == null) return;
             Control editor = _editor;
             _editor = null;
+            // Mono's DateTimePicker raises no ValueChanged for its check box: a changed tick is taken from the picker here
+            DateTimePicker picker = editor as DateTimePicker;
+            if (post && picker != null && picker.Checked != ((_editDirty ? _editValue : GetValue(_editRow, _editColumn)) is DateTime))
+                OnEditorValue(picker.Checked ? (object)picker.Value : null);
             if (post && _editDirty) PostValue(_editRow, _editColumn.FieldName, _editValue);
             EndEditState();
             editor.Visible = false;

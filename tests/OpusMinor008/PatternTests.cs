@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
-using DevExpress.XtraEditors;
 using LORDELIX.Opus.Minor.Pattern;
 using LORDELIX.Tests.OpusServer;
 using Xunit;
@@ -48,8 +48,14 @@ namespace LORDELIX.Tests.OpusMinor008
                 popup.Show(owner, Point.Empty);
                 Assert.True(Host.Pump(() => popup.Visible));
 
-                Host.Field<DevExpress.XtraGrid.Views.Grid.GridView>(view, "dgvColumns").FocusedRowHandle = 0;
-                Host.Call(view, "repItemColumnVisible_CheckedChanged", new CheckEdit { Checked = true }, EventArgs.Empty);
+                // one click on the check box of the focused cell ticks it once
+                var grid = Host.Field<Control>(view, "dgcColumns").Controls.OfType<DataGridView>().First();
+                grid.CurrentCell = grid[1, 0];
+                Rectangle box = grid.GetCellDisplayRectangle(1, 0, false);
+                var click = new MouseEventArgs(MouseButtons.Left, 1, box.X + box.Width / 2, box.Y + box.Height / 2, 0);
+                Host.Call(grid, "OnMouseDown", click);
+                Host.Call(grid, "OnMouseUp", click);
+                Host.Pump(() => false, 300);
                 Host.Call(view, "btnClose_Click", view, EventArgs.Empty);
                 Assert.True(Host.Pump(() => !popup.Visible));
                 owner.Close();

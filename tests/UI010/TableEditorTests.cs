@@ -55,6 +55,16 @@ namespace LORDELIX.Tests.UI010
             public GridView View { get { return (GridView)Grid.MainView; } }
             public DataTable Table { get { return (DataTable)Grid.DataSource; } }
             public void Click(string caption) { Ui.ClickItem(UI, caption); }
+            /// <summary>A mouse click on a cell of the grid (column -1: the row's header).</summary>
+            public void ClickCell(int col, int row)
+            {
+                DataGridView grid = Ui.Find<DataGridView>(Grid);
+                Rectangle cell = grid.GetCellDisplayRectangle(col, row, false);
+                MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+                Ui.Call(grid, "OnMouseDown", at);
+                Ui.Call(grid, "OnMouseUp", at);
+                Ui.Pump(100);
+            }
             public string Cell(int row, int col) { return Table.Rows[row][col].ToString(); }
             public void Dispose() { Form.Dispose(); }
         }
@@ -92,17 +102,26 @@ namespace LORDELIX.Tests.UI010
                     Assert.Equal("New", e.Tabs.SelectedTabPage.Text);
                     e.Click("Add Row");
                     e.Click("Add Row");
+                    e.Click("Add Row");
                     e.Click("Add Column");
-                    Assert.Equal(2, e.Table.Rows.Count);
+                    Assert.Equal(3, e.Table.Rows.Count);
                     Assert.Equal(new[] { "0", "1" }, e.Table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray());
 
                     e.View.ClearSelection();
                     e.View.SelectCell(1, e.View.Columns.ColumnByFieldName("1"));
                     e.Click("Delete Column");
                     Assert.Equal(new[] { "0" }, e.Table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray());
-                    e.View.ClearSelection();
-                    e.View.SelectCell(1, e.View.Columns[0]);
+                    for (int r = 0; r < 3; r++)
+                        e.Table.Rows[r][0] = "abc"[r].ToString();
+
+                    // a click opens the cell's text editor; Delete removes its row and changes no other
+                    e.ClickCell(0, 0);
                     e.Click("Delete");
+                    Assert.Equal(new[] { "b", "c" }, new[] { e.Cell(0, 0), e.Cell(1, 0) });
+                    // a click on a row's header selects that row
+                    e.ClickCell(-1, 0);
+                    e.Click("Delete");
+                    Assert.Equal("c", e.Cell(0, 0));
                     Assert.Equal(1, e.Table.Rows.Count);
                 }
             });

@@ -41,6 +41,13 @@ namespace LORDELIX.Tests.Updater011
                 Assert.Equal("Weltanix Standard", Find<Control>(page, "m_cbUpdDistribution").Text);
                 Assert.Equal("1.0.0", Find<Control>(page, "m_cbUpdFromVersion").Text);
 
+                // Escape on the open distribution list keeps the choice
+                var distribution = Find<ComboBox>(page, "m_cbUpdDistribution");
+                distribution.DroppedDown = true;
+                Call(distribution, "WndProc", Message.Create(distribution.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero));
+                Call(distribution, "WndProc", Message.Create(distribution.Handle, 0x102, (IntPtr)27, IntPtr.Zero));
+                Assert.Equal(0, distribution.SelectedIndex);
+
                 Call(page, "m_btnDownload_Click", null, EventArgs.Empty);
                 string log = null;
                 Assert.True(PumpUntil(() => Directory.Exists(Configuration.GetUpdatesDirectory()) && (log = Directory.GetFiles(Configuration.GetUpdatesDirectory(), "*.calls.log", SearchOption.AllDirectories).FirstOrDefault()) != null, 60));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
@@ -131,6 +132,14 @@ namespace LORDELIX.Tests.UserConfigUI005
                             int row = Host.Row(shares, "view_Shares", "UserTo", "");
                             Edit(shares, row, "gc_ShareTo", "Bob Kern");
                             Edit(shares, row, "gc_ShareStart", new DateTime(2026, 3, 1));
+                            // the end date: a click opens the grid's date editor, its box is ticked and Enter closes it
+                            DataGridView grid = Host.Get<Control>(shares, "grid_Shares").Controls.OfType<DataGridView>().First();
+                            int column = grid.Columns.Cast<DataGridViewColumn>().First(c => c.Tag == Host.Get<GridColumn>(shares, "gc_ShareEnd")).Index;
+                            Rectangle cell = grid.GetCellDisplayRectangle(column, row, false);
+                            Host.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0));
+                            DateTimePicker picker = grid.Controls.OfType<DateTimePicker>().Single();
+                            picker.Checked = true;
+                            Host.Call(picker, "OnKeyDown", new KeyEventArgs(Keys.Enter));
                             Host.Click(shares, "btnClose_Click");
                         }
                     }
@@ -156,6 +165,7 @@ namespace LORDELIX.Tests.UserConfigUI005
             Share written = Host.Read(path).Shares.Single();
             Assert.Equal(bob.Guid, written.UserTo);
             Assert.Equal(new DateTime(2026, 3, 1), written.DateFrom);
+            Assert.Equal(DateTime.Today, written.DateTo?.Date);
         }
     }
 }
