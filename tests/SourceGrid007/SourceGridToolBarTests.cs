@@ -201,6 +201,8 @@ namespace LORDELIX.Tests.SourceGrid007
         {
             string dir = Path.Combine(Path.GetTempPath(), "sourcegrid007");
             Directory.CreateDirectory(dir);
+            // The save dialog shows the desktop folder when its last folder is gone; it must exist (see UI010's Dialogs).
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             string csv = Path.Combine(dir, "kunden.csv"), html = Path.Combine(dir, "kunden.html"), jpg = Path.Combine(dir, "kunden.jpg");
             foreach (string file in new[] { csv, html, jpg })
                 File.Delete(file);

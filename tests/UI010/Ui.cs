@@ -123,6 +123,9 @@ namespace LORDELIX.Tests.UI010
         public Dialogs(params string[] files)
         {
             _files = new Queue<string>(files);
+            // Mono's file dialog falls back to the desktop folder when the last folder it noted in ~/.mono/mwf_config
+            // is gone, and refuses every name while the folder it shows doesn't exist.
+            System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             _timer.Interval = 100;
             _timer.Tick += Tick;
             _timer.Start();
