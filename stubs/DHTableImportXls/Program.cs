@@ -44,7 +44,9 @@ namespace DHTableImportXls
 				book = WorkbookFactory.Create(file);
 			ISheet sheet = book.GetSheetAt(0);
 			DataFormatter format = new DataFormatter();
-			IFormulaEvaluator evaluator = book.GetCreationHelper().CreateFormulaEvaluator();
+			// Every cell counts as final, as in stubs/OfficeExcel/Excel.cs: NPOI's dependency tracking throws on Mono's
+			// negative hash codes.
+			IFormulaEvaluator evaluator = book is HSSFWorkbook ? new HSSFFormulaEvaluator(book, new FinalCells()) : (IFormulaEvaluator)new XSSFFormulaEvaluator((XSSFWorkbook)book, new FinalCells());
 			StringBuilder text = new StringBuilder();
 			for (int r = 0; r <= sheet.LastRowNum; r++)
 			{
@@ -92,6 +94,11 @@ namespace DHTableImportXls
 				value.Append(c);
 			}
 			return value.ToString();
+		}
+
+		private sealed class FinalCells : NPOI.SS.Formula.IStabilityClassifier
+		{
+			public override bool IsCellFinal(int sheetIndex, int rowIndex, int columnIndex) => true;
 		}
 	}
 }

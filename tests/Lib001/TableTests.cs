@@ -62,14 +62,19 @@ namespace LORDELIX.Tests.Lib001
 
                 Assert.Equal(new[] { "Nr;Name", "1;Müller", "2;Schmidt" }, File.ReadAllLines(dir["out.csv"]));
 
-                // A workbook of a spreadsheet program (.xls), with an umlaut in its name.
+                // A workbook of a spreadsheet program (.xls), with an umlaut in its name and a row of formulas.
                 var book = new HSSFWorkbook();
-                book.CreateSheet("Tabelle1").CreateRow(1).CreateCell(1).SetCellValue("Größe");
+                var tabelle = book.CreateSheet("Tabelle1");
+                tabelle.CreateRow(1).CreateCell(1).SetCellValue("Größe");
+                var formulas = tabelle.CreateRow(2);
+                for (int c = 0; c < 30; c++)
+                    formulas.CreateCell(c).SetCellFormula("LEN(B2)");
                 using (var stream = File.Create(dir["Liste-ä.xls"]))
                     book.Write(stream);
                 var sheet = new DataTable();
                 Assert.True(new CTableConverter(new CReadExcel(dir["Liste-ä.xls"]), new CWriteDT(sheet)).Convert());
                 Assert.Equal("Größe", sheet.Rows[1][1]);
+                Assert.All(sheet.Rows[2].ItemArray, value => Assert.Equal("5", value));
                 // Without a source the reader fails.
                 Assert.False(new CTableConverter(new CReadDHT(), new CWriteDT(dt)).Convert());
             }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Lordelix.Weltanix.Updater;
 using Lordelix.Weltanix.Updater.UI;
 using LORDELIX.Hash;
@@ -47,15 +48,30 @@ namespace LORDELIX.Tests.Updater011
         [Fact]
         public void Md5Creator_writes_the_manifest_and_a_difference_starts_OpusUpdater_and_ends_the_updater()
         {
-            // The program's layout: Md5Creator under data/ beside the updater.
+            // The program's layout: Md5Creator under data/ beside the updater; the server's update folder holds the same data/.
             Directory.CreateDirectory(Path.Combine(_app, "data"));
+            Directory.CreateDirectory(Path.Combine(_serverUpdate, "data"));
             foreach (string file in new[] { "Md5Creator.exe", "LORDELIX.Hash.dll" })
+            {
                 File.Copy(Path.Combine(_app, file), Path.Combine(_app, "data", file), true);
+                File.Copy(Path.Combine(_app, file), Path.Combine(_serverUpdate, "data", file), true);
+            }
             File.Delete(Path.Combine(_app, "md5"));
 
+            // Mono gives an exe's base directory a trailing separator, the test host none: the splash runs as in the exe.
+            var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
+            string appBase = setup.ApplicationBase;
+            setup.ApplicationBase = appBase.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             var splash = new frmSplash(false);
-            splash.Show();
-            Assert.True(PumpUntil(() => splash.IsDisposed, 60));
+            try
+            {
+                splash.Show();
+                Assert.True(PumpUntil(() => splash.IsDisposed, 60));
+            }
+            finally
+            {
+                setup.ApplicationBase = appBase;
+            }
 
             Assert.True(File.Exists(Path.Combine(_app, "md5")));
             Assert.True(Program.CloseProgram);
@@ -64,6 +80,10 @@ namespace LORDELIX.Tests.Updater011
             string differenceFile = null;
             Assert.True(PumpUntil(() => File.Exists(log) && (differenceFile = File.ReadAllText(log).Split('\t').Last().Trim()).Length > 0, 30));
             Assert.Contains("LordelixWeltanixUpdater.exe", File.ReadAllText(differenceFile));
+            // The same data/ on both sides is paired, so none of its files is handed on as changed or deleted.
+            var data = ((Md5Result)Md5Result._Deserialze(File.ReadAllText(differenceFile))).Directories.Where(d => d.Name.Trim('/', '\\') == "data").ToList();
+            Assert.Single(data);
+            Assert.DoesNotContain(data[0].Files, f => f.Changed || f.Deleted);
         }
 
         [Fact]

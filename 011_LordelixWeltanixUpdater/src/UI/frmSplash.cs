@@ -494,7 +494,7 @@ namespace Lordelix.Weltanix.Updater.UI
                             Path.DirectorySeparatorChar);
                         string applicationPath = Configuration._ApplicationPath;
 
-                        if (Configuration._ApplicationPath.EndsWith("\\"))
+                        if (Configuration._ApplicationPath.EndsWith(Path.DirectorySeparatorChar.ToString()))
                             applicationPath = RemoveLastChar(applicationPath);
 
                         thisProcess.StartInfo.Arguments = string.Format("d=\"{0}\" o=\"{1}\" f=bugdogdll.deb:WeltaNix_Updater.config",
