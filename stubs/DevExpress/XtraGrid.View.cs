@@ -580,6 +580,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             _grid.CellPainting += Grid_CellPainting;
             _grid.CellMouseDown += Grid_CellMouseDown;
             _grid.CellClick += Grid_CellClick;
+            _grid.MouseUp += Grid_MouseUp;
             _grid.DataBindingComplete += Grid_DataBindingComplete;
             _grid.DataError += Grid_DataError;
             _grid.Scroll += Grid_Scroll;
@@ -601,6 +602,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             _grid.CellPainting -= Grid_CellPainting;
             _grid.CellMouseDown -= Grid_CellMouseDown;
             _grid.CellClick -= Grid_CellClick;
+            _grid.MouseUp -= Grid_MouseUp;
             _grid.DataBindingComplete -= Grid_DataBindingComplete;
             _grid.DataError -= Grid_DataError;
             _grid.Scroll -= Grid_Scroll;
@@ -723,6 +725,14 @@ namespace DevExpress.XtraGrid.Views.Grid
         void Grid_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
             _wasCurrentOnMouseDown = _grid.CurrentCell != null && _grid.CurrentCell.RowIndex == e.RowIndex && _grid.CurrentCell.ColumnIndex == e.ColumnIndex;
+        }
+
+        /// <summary>A click on a row's header focuses that row (Mono raises no cell event for it).</summary>
+        void Grid_MouseUp(object sender, MouseEventArgs e)
+        {
+            DataGridView.HitTestInfo hit = _grid.HitTest(e.X, e.Y);
+            if (e.Button != MouseButtons.Left || hit.Type != DataGridViewHitTestType.RowHeader || hit.RowIndex < 0) return;
+            SetFocused(hit.RowIndex, false);
         }
 
         /// <summary>A click opens the cell's editor (with multi-selection only on the already focused cell).</summary>

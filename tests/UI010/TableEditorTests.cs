@@ -150,8 +150,10 @@ namespace LORDELIX.Tests.UI010
                     Assert.Equal(new[] { "", "" }, new[] { e.Cell(1, 0), e.Cell(1, 1) });
                     Assert.Equal("c\td\t", Clipboard.GetText());
 
+                    // a click on another row's header focuses that row, so the paste lands there
                     Clipboard.SetText("x\ty");
-                    e.View.FocusedRowHandle = 2;
+                    e.ClickCell(0, 0);
+                    e.ClickCell(-1, 2);
                     e.Click("Paste");
                     Assert.Equal(new[] { "x", "y" }, new[] { e.Cell(2, 0), e.Cell(2, 1) });
                 }

@@ -14,7 +14,8 @@ insert into tbLanguageText values
  ('fpu_mailbody_passreset', 'Open #1 to set a new password.', 'Oeffnen Sie #1, um ein neues Passwort zu setzen.'),
  ('servershutdown_t', 'Server shutdown at #1: #2', 'Der Server wird um #1 beendet: #2'),
  ('shutdown_maintenance', 'maintenance', 'Wartung'),
- ('inf_syslogoff', 'You have been logged off by the system.', 'Sie wurden vom System abgemeldet.');
+ ('inf_syslogoff', 'You have been logged off by the system.', 'Sie wurden vom System abgemeldet.'),
+ ('error', 'Error', 'Fehler'), ('no_Manufacturer_released', 'No manufacturers are released for this version.', 'Fuer diese Version sind keine Hersteller freigegeben.');
 -- secret-admin, secret-dealer, secret-home
 insert into tbContact (guid, onlinename, password, mail, anrede, vorname, nachname, kurzzeichen, firma, firma_alter, strasse_haus, plz, ort, country, telefon, language, manufacturer, downloadWeltanixHomeVersion) values
  (1, 'admin', '7F26B79D1D37A3FCFCA244C291E572A0B03FD05BF1B821F5D01E7701A9A38B18F10DC2D5D7EBB920676D71250B118E11F63EA4B48A3EDC20166BBC8A5E4EA671', 'admin@opus.invalid', 'Herr', 'Anton', 'Adler', 'AA', 'Opus Zentrale', null, 'Hauptstr. 1', '10115', 'Berlin', 1, '030 100', 2, 1, 0),
@@ -63,7 +64,7 @@ insert into tbVarField values (10001, 1, 'Verband:Moebelring|Rabatt:12');
 insert into tbSettings_Dialogs values (1, 'frmLetterCustomer'), (2, 'ucServerExplorer');
 insert into tbSettings_Keys values (1, 'notvisiblecolumns'), (2, 'columnsorder'), (3, 'showpreview');
 insert into tbSettings_Dialog_Keys values (1, 1, 1, 1), (2, 1, 2, 1), (3, 1, 3, 2), (4, 2, 2, 1);
-insert into tbSettings_Values values (1, 1, 'fpclient|print'), (3, 1, 'True');
+insert into tbSettings_Values values (1, 1, 'fpclient|print'), (3, 1, '1');
 insert into tbPrintTemplates values (1, 'letter', 'Anschreiben.docx'), (2, 'contract', 'Vertrag.docx'), (3, 'bill', 'Rechnung.docx'), (4, 'payremind', 'Mahnung.docx');
 insert into tbDirectoryRights values (1, 'Vorlagen', 'templates', 1, 1), (1, 'Upload', 'upload', 1, 1), (2, 'Vorlagen', 'templates', 1, 0), (2, 'Upload', 'upload', 1, 1);
 -- Delivery times; type = unit: 1 day, 2 week, 3 month.
