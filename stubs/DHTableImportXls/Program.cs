@@ -10,6 +10,7 @@ using System.Text;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
+using SpreadsheetStandIn;
 
 namespace DHTableImportXls
 {
@@ -44,9 +45,7 @@ namespace DHTableImportXls
 				book = WorkbookFactory.Create(file);
 			ISheet sheet = book.GetSheetAt(0);
 			DataFormatter format = new DataFormatter();
-			// Every cell counts as final, as in stubs/OfficeExcel/Excel.cs: NPOI's dependency tracking throws on Mono's
-			// negative hash codes.
-			IFormulaEvaluator evaluator = book is HSSFWorkbook ? new HSSFFormulaEvaluator(book, new FinalCells()) : (IFormulaEvaluator)new XSSFFormulaEvaluator((XSSFWorkbook)book, new FinalCells());
+			IFormulaEvaluator evaluator = FinalCells.Evaluator(book);
 			StringBuilder text = new StringBuilder();
 			for (int r = 0; r <= sheet.LastRowNum; r++)
 			{
@@ -94,11 +93,6 @@ namespace DHTableImportXls
 				value.Append(c);
 			}
 			return value.ToString();
-		}
-
-		private sealed class FinalCells : NPOI.SS.Formula.IStabilityClassifier
-		{
-			public override bool IsCellFinal(int sheetIndex, int rowIndex, int columnIndex) => true;
 		}
 	}
 }

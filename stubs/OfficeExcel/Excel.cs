@@ -9,6 +9,7 @@ using System.IO;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
+using SpreadsheetStandIn;
 
 namespace Microsoft.Office.Interop.Excel
 {
@@ -210,24 +211,15 @@ namespace Microsoft.Office.Interop.Excel
 
         public string Name => Sheet.SheetName;
 
-        /// <summary>
-        /// NPOI's evaluator of the workbook. No cell changes through this stand-in, so every cell counts as
-        /// final and NPOI records no dependencies between cells (its set of them fails on Mono's negative hash codes).
-        /// </summary>
+        /// <summary>NPOI's evaluator of the workbook (no cell changes through this stand-in: every cell is final).</summary>
         internal IFormulaEvaluator Evaluator
         {
             get
             {
-                IWorkbook book = Sheet.Workbook;
                 if (_evaluator == null)
-                    _evaluator = book is HSSFWorkbook ? new HSSFFormulaEvaluator(book, new FinalCells()) : (IFormulaEvaluator)new XSSFFormulaEvaluator((XSSFWorkbook)book, new FinalCells());
+                    _evaluator = FinalCells.Evaluator(Sheet.Workbook);
                 return _evaluator;
             }
-        }
-
-        private sealed class FinalCells : NPOI.SS.Formula.IStabilityClassifier
-        {
-            public override bool IsCellFinal(int sheetIndex, int rowIndex, int columnIndex) => true;
         }
 
         public void Activate()
