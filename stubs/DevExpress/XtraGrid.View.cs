@@ -727,11 +727,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             _wasCurrentOnMouseDown = _grid.CurrentCell != null && _grid.CurrentCell.RowIndex == e.RowIndex && _grid.CurrentCell.ColumnIndex == e.ColumnIndex;
         }
 
-        /// <summary>A click on a row's header focuses that row (Mono raises no cell event for it).</summary>
+        /// <summary>A plain click on a row's header focuses that row (Mono raises no cell event for it); Ctrl and Shift clicks are left to the grid's selection.</summary>
         void Grid_MouseUp(object sender, MouseEventArgs e)
         {
             DataGridView.HitTestInfo hit = _grid.HitTest(e.X, e.Y);
             if (e.Button != MouseButtons.Left || hit.Type != DataGridViewHitTestType.RowHeader || hit.RowIndex < 0) return;
+            if ((Control.ModifierKeys & (Keys.Control | Keys.Shift)) != Keys.None) return;
             SetFocused(hit.RowIndex, false);
         }
 

@@ -124,6 +124,20 @@ namespace LORDELIX.Tests.UI010
                     e.Click("Delete");
                     Assert.Equal("c", e.Cell(0, 0));
                     Assert.Equal(1, e.Table.Rows.Count);
+                    // Ctrl and Shift clicks on row headers add to the selection, and Delete removes every selected row
+                    for (int r = 1; r < 6; r++)
+                    {
+                        e.Click("Add Row");
+                        e.Table.Rows[r][0] = "cdefgh"[r].ToString();
+                    }
+                    e.ClickCell(-1, 0);
+                    Ui.Holding(Keys.ControlKey, () => e.ClickCell(-1, 2));
+                    e.Click("Delete");
+                    Assert.Equal("dfgh", string.Concat(e.Table.Rows.Cast<DataRow>().Select(r => r[0])));
+                    e.ClickCell(-1, 1);
+                    Ui.Holding(Keys.ShiftKey, () => e.ClickCell(-1, 3));
+                    e.Click("Delete");
+                    Assert.Equal("d", string.Concat(e.Table.Rows.Cast<DataRow>().Select(r => r[0])));
                 }
             });
         }

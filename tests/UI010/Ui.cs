@@ -106,6 +106,17 @@ namespace LORDELIX.Tests.UI010
                 .First(m => m.Name == method && m.GetParameters().Length == args.Length);
             return info.Invoke(target, args);
         }
+
+        /// <summary>Holds a modifier key (ControlKey, ShiftKey) down in Mono's X11 key state, which Control.ModifierKeys reads, while body runs.</summary>
+        public static void Holding(Keys key, Action body)
+        {
+            Type x11 = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11");
+            object keyboard = x11.GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            byte[] state = (byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(keyboard);
+            state[(int)key] |= 0x80;
+            try { body(); }
+            finally { state[(int)key] &= 0x7f; }
+        }
     }
 
     /// <summary>
