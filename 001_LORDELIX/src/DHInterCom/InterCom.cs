@@ -87,7 +87,7 @@ namespace LORDELIX.DHInterCom
                 props["tokenImpersonationLevel"] = impLevel;
                 props["strictBinding"] = false;
                 props["secure"] = true;
-                props["authorizedGroup"] = GetGroupName_Everyone();
+                props["authorizedGroup"] = WindowsIdentity.GetCurrent().Name;
                 props["exclusiveAddressUse"] = false;
 
                 BinaryServerFormatterSinkProvider fprov = new BinaryServerFormatterSinkProvider();
