@@ -76,9 +76,12 @@ namespace LORDELIX.DHTranslator
 			}
 
 			// Get the response
-			HttpWebResponse fileResponse = (HttpWebResponse)webRequest.GetResponse();
-			StreamReader reader = new StreamReader(fileResponse.GetResponseStream());
-			String responseFromServer = reader.ReadToEnd();
+			String responseFromServer;
+			using (HttpWebResponse fileResponse = (HttpWebResponse)webRequest.GetResponse())
+			using (StreamReader reader = new StreamReader(fileResponse.GetResponseStream()))
+			{
+				responseFromServer = reader.ReadToEnd();
+			}
             // A network failure or an HTTP error status throws from GetResponse before this line.
             // The callers catch it.
             result = JsonConvert.DeserializeObject<TranslationResponse>(responseFromServer);
