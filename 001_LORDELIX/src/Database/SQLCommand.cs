@@ -79,8 +79,8 @@ namespace LORDELIX.Database
         }
 
         /// <summary>
-        /// Runs on the finalizer thread. It calls Dispose here, which closes a connection object
-        /// that may already have been finalized.
+        /// Runs on the finalizer thread. It leaves the command and connection alone, since they
+        /// may already have been finalized.
         /// </summary>
         ~SQLCommand()
         {
@@ -89,11 +89,16 @@ namespace LORDELIX.Database
             {
                 CDHTraceEx.Assert(false, "SQLCommand not in using: " + _sFileAndLine);
 
-                Dispose();
+                Dispose(false);
             }
         }
 
         public void Dispose()
+        {
+            Dispose(true);
+        }
+
+        private void Dispose(bool bDisposing)
         {
             DatabaseManager.LogEntry("SQLCommand Dispose");
             // Marked disposed first, so the finalizer will not report this instance even if the
@@ -106,7 +111,7 @@ namespace LORDELIX.Database
                 _DBMan = null;
             }
 
-            if (_DBCmd != null)
+            if (bDisposing && _DBCmd != null)
             {
                 DatabaseManager.LogEntry("SQLCommand Dispose 2");
                 // Closing before Dispose returns the connection to the provider's pool. Disposing
