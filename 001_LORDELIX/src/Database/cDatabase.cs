@@ -920,9 +920,16 @@ namespace LORDELIX.Database
 			else
 				sort += " desc";
 			DataRow[] oRow;
-			// The filter refers to a column named "guid", so a table without that column makes
-			// Select throw.
-			oRow = table.Select("guid <> 000000000000000000000000000000000000000000", sort);
+			// The filter refers to a column named "guid". When a table has no such column or the
+			// filter cannot be evaluated on it, all rows are sorted instead.
+			try
+			{
+				oRow = table.Select("guid <> 000000000000000000000000000000000000000000", sort);
+			}
+			catch (Exception)
+			{
+				oRow = table.Select(null, sort);
+			}
 			DataRow newRow;
 			for(int i = 0; i < oRow.Length; i++)
 			{
