@@ -459,9 +459,9 @@ namespace LORDELIX.DhCompile
 		/// </summary>
 		private void bwCompile_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			object[] args = e.Result as object[];
+			object[] args = e.Error == null ? e.Result as object[] : null;
 			bool success = false;
-			string lastExceptionMessage = null;
+			string lastExceptionMessage = e.Error == null ? null : e.Error.Message;
 			LogFiles logFiles = null;
 			string identifier = null;
 			if (args != null)
@@ -583,6 +583,10 @@ namespace LORDELIX.DhCompile
 								compileSolution.UseSolution = true;
 							}
 							string line = sr.ReadLine();
+							if (string.IsNullOrEmpty(line))
+							{
+								continue;
+							}
 							//BuildType aktualisieren
 							string[] _projVariables = line.Split(new string[] { ">" }, StringSplitOptions.RemoveEmptyEntries);
 							if (_projVariables.Length > 1)
@@ -876,7 +880,7 @@ namespace LORDELIX.DhCompile
 						p.StartInfo.FileName = vsDevenv;
 						// BuildType is formatted into the switch by its name, for example /Build
 						// or /Rebuild.
-						p.StartInfo.Arguments = string.Format("\"{0}\" /Out \"{1}\" /ProjectConfig \"{2}\" /{3}", solution.Project, _logFile, solution.Configuration, solution.BuildType);
+						p.StartInfo.Arguments = string.Format("\"{0}\" /Out \"{1}\" /ProjectConfig \"{2}\" /{3}", solution.Project, _logFile, string.IsNullOrEmpty(solution.Platform) ? solution.Configuration : solution.Configuration + "|" + solution.Platform, solution.BuildType);
 						dictLogFiles.Add(_logFile, solution);
 						LogWatcher_Generate(_logFile);
 						ShowMessage(string.Format("Starte Kompilierung: {0} {1}", p.StartInfo.FileName, p.StartInfo.Arguments));
