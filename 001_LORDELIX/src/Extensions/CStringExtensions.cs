@@ -304,9 +304,16 @@ namespace LORDELIX.Extensions
                 isErrorDate = true;
             }
 
-            // This is outside the try, so an out-of-range value such as month 13 throws here
-            // instead of setting isErrorDate. Seconds are always 0.
-            return new DateTime(dtYear, dtMonth, dtDay, dtHour, dtMinute, 0);
+            // An out-of-range value such as month 13 sets isErrorDate. Seconds are always 0.
+            try
+            {
+                return new DateTime(dtYear, dtMonth, dtDay, dtHour, dtMinute, 0);
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                isErrorDate = true;
+                return DateTime.MinValue;
+            }
         }
 
         public static bool IsGuid(this string s)
@@ -433,10 +440,10 @@ namespace LORDELIX.Extensions
             //Has string contained in oldValue
             if (folderName.ToUpper().Contains(oldValue.ToUpper()))
             {
-                // Contains accepts oldValue anywhere in the folder name, yet the new text always
-                // replaces the first oldValue.Length characters of the folder name and takes their
-                // case.
+                // The new text replaces the characters where oldValue occurs in the folder name
+                // and takes their case.
                 string newFolderName = "";
+                int start = folderName.ToUpper().IndexOf(oldValue.ToUpper(), StringComparison.Ordinal);
 
                 // Based on StringOfUpper
                 for (int i = 0; i < newValue.Length; i++)
@@ -444,10 +451,10 @@ namespace LORDELIX.Extensions
                     if (i <= (oldValue.Length - 1))
                     {
                         // Get characters of needle in upper / lower case.
-                        char c = folderName[i];
+                        char c = folderName[start + i];
 
-                        // folderName[i] is in range because the folder name contains oldValue and
-                        // so is at least that long.
+                        // folderName[start + i] is in range because the folder name contains
+                        // oldValue at start.
                         if (Char.IsLower(c))
                             newFolderName += Char.ToLower(newValue[i]);
                         else
@@ -467,7 +474,7 @@ namespace LORDELIX.Extensions
                 result = str.Remove(str.LastIndexOf(folderName), folderName.Length);
 
                 //Replace old values with new values
-                newFolderName += folderName.Substring(oldValue.Length);
+                newFolderName = folderName.Substring(0, start) + newFolderName + folderName.Substring(start + oldValue.Length);
                 // For example, folder "alerts_old" with oldValue "ALERTS" and newValue "warnings"
                 // gives "warnings_old". "warnin" follows the lower-case letters, and "gs" lies
                 // beyond oldValue and is kept as given.
