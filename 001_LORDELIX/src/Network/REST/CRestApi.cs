@@ -188,12 +188,15 @@ namespace LORDELIX.Network.REST
                             CDHTraceEx.Assert(false);
                             retValue = false;
                             m_bTimeout = true;
+                            resp.Close();
                             break;
                     }
                 }
                 catch (Exception exc)
                 {
                     WebException webExc = exc as WebException;
+                    if (webExc != null && webExc.Response != null)
+                        webExc.Response.Close();
                     // Any WebException other than an HTTP error status is reported through
                     // WasTimeout, e.g. a timeout, a refused connection or a failed name lookup.
                     if (webExc != null && webExc.Status != WebExceptionStatus.ProtocolError)
@@ -270,12 +273,15 @@ namespace LORDELIX.Network.REST
                         default:
                             CDHTraceEx.Assert(false);
                             retValue = false;
+                            resp.Close();
                             break;
                     }
                 }
                 catch (Exception exc)
                 {
                     WebException webExc = exc as WebException;
+                    if (webExc != null && webExc.Response != null)
+                        webExc.Response.Close();
                     // Unlike GET, only a real timeout sets the flag here.
                     if (webExc != null && webExc.Status == WebExceptionStatus.Timeout)
                     {
