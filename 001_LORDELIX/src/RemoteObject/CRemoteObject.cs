@@ -17,9 +17,12 @@ namespace LORDELIX.RemoteObject {
 
             // Null when no handler is registered; with several, only the last handler's answer
             // returns.
-            var result = OnGetRequest?.Invoke(processId, request);
-
-            mutex.ReleaseMutex();
+            string result;
+            try {
+                result = OnGetRequest?.Invoke(processId, request);
+            } finally {
+                mutex.ReleaseMutex();
+            }
 
             return result;
         }
@@ -27,9 +30,12 @@ namespace LORDELIX.RemoteObject {
         public string Request(string request) {
             mutex.WaitOne();
 
-            var result = OnGetRequest_Simple?.Invoke(request);
-
-            mutex.ReleaseMutex();
+            string result;
+            try {
+                result = OnGetRequest_Simple?.Invoke(request);
+            } finally {
+                mutex.ReleaseMutex();
+            }
 
             return result;
         }
