@@ -124,7 +124,7 @@ namespace LORDELIX.SQLStatements
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
 				serialize.Serialize(memoryStream, this);
-				xmlString = Encoding.UTF8.GetString(memoryStream.GetBuffer());
+				xmlString = Encoding.UTF8.GetString(memoryStream.GetBuffer(), 0, (int)memoryStream.Length);
 
 				memoryStream.Close();
 				memoryStream.Dispose();
@@ -191,8 +191,7 @@ namespace LORDELIX.SQLStatements
 			if (String.IsNullOrEmpty(xmlString))
 				return false;
 
-			// GetBuffer in Serialize returns the whole internal buffer, whose unused bytes decode
-			// to NUL characters; they are stripped so only the XML is encrypted.
+			// Any NUL characters in the text are stripped so only the XML is encrypted.
 			xmlString = xmlString.Replace("\0", null);
 			// Encrypt first, then compress; Read undoes these in reverse order, so both sequences
 			// must be changed together.
