@@ -121,6 +121,7 @@ namespace LORDELIX.Service
                 // Zero or negative values fall back to 300000 ms, which is five minutes; for
                 // example, 0 gives 300000.
                 _timeOut = (value > 0) ? value : 300000;
+                _webService.Timeout = _timeOut;
             }
         }
 
