@@ -161,6 +161,7 @@ namespace LORDELIX.SevenZip
                 // Compression runs asynchronously into zipStream. The loop below keeps the stream
                 // open until CompressionFinished sets _ready, so the archive is not cut short by
                 // the close.
+                _ready = false;
                 zip.BeginCompressDirectory(sDirectoryIn, zipStream, string.Empty, "*", true);
                 while (!_ready)
                 {
@@ -210,12 +211,15 @@ namespace LORDELIX.SevenZip
             zip.CompressionFinished += zip_CompressionFinished;
             try
             {
+                _ready = false;
                 zip.BeginCompressDirectory(sDirectoryIn, sDirectoryOut + Path.DirectorySeparatorChar + sFilename, "", "*", true);
 
             }
             catch (Exception ex)
             {
                 ShowMessage(ex.Message.ToString());
+                bwCompress_RunWorkerCompleted(this, null);
+                return;
             }
             while (!_ready)
             {
@@ -346,7 +350,9 @@ namespace LORDELIX.SevenZip
 
         void bwCompress_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (OnCompressFinished != null)
+            // DoWork raises the event itself when it ends normally; the worker's completion raises
+            // it only when DoWork threw, so a caller waiting for it is still released.
+            if (OnCompressFinished != null && (!(sender is BackgroundWorker) || e.Error != null))
             {
                 OnCompressFinished();
             }
