@@ -205,6 +205,10 @@ namespace LORDELIX.TCPCom
                 // The previous accept worker and client connections are ended before a new worker
                 // is created.
                 this.Stop();
+                if(!this.Initialize())
+                {
+                    return false;
+                }
             }
 
 
@@ -266,6 +270,7 @@ namespace LORDELIX.TCPCom
             }
             
             this._running = false;
+            this._initialized = false;
 
         }
 
@@ -311,7 +316,7 @@ namespace LORDELIX.TCPCom
                 {
                     _client_Socket_New = this._server_Socket.Accept();
                 }
-                catch { }
+                catch { continue; }
 
                 if (bwWorker.CancellationPending) { return; }
 
@@ -541,7 +546,7 @@ namespace LORDELIX.TCPCom
                 {
                     _client_Tcp_new = this._server_Listener.AcceptTcpClient();
                 }
-                catch { }
+                catch { continue; }
 
                 if (bwWorker.CancellationPending) { return; }
 
@@ -685,6 +690,11 @@ namespace LORDELIX.TCPCom
                                         }
                                     }
 
+                                }
+
+                                if (this._disconnectAfterRequest)
+                                {
+                                    break;
                                 }
 
                                 msReceive.Close();
