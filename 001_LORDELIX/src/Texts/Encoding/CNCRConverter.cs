@@ -97,9 +97,13 @@ namespace LORDELIX.Texts.Encoding
                     sChar = sRest.Substring(0, iPos);
                     sRest = sRest.Substring(iPos + 1);
 
-                    if (Int32.TryParse(sChar, out iUnicode))
+                    if (Int32.TryParse(sChar, out iUnicode) && iUnicode >= 0 && iUnicode <= 0xFFFF)
                     {
                         sChars = sChars + Convert.ToChar(iUnicode);
+                    }
+                    else if (iUnicode > 0xFFFF && iUnicode <= 0x10FFFF)
+                    {
+                        sChars = sChars + Char.ConvertFromUtf32(iUnicode);
                     }
                     else
                     {
