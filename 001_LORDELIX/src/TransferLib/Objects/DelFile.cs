@@ -99,7 +99,7 @@ namespace LORDELIX.TransferLib.Objects
 
         /// <summary>
         /// Returns false for a null or empty path. Otherwise it checks the path through
-        /// LORDELIX.IO.Directory.Exists.
+        /// LORDELIX.IO.Directory.Exists and System.IO.File.Exists.
         /// </summary>
         public bool ExistsPath()
         {
@@ -108,7 +108,7 @@ namespace LORDELIX.TransferLib.Objects
                 return false;
             }
 
-            return LORDELIX.IO.Directory.Exists(this._sPath);
+            return LORDELIX.IO.Directory.Exists(this._sPath) || System.IO.File.Exists(this._sPath);
         }
     }
 }
