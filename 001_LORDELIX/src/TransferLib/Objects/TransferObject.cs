@@ -293,7 +293,8 @@ namespace LORDELIX.TransferLib.Objects
             catch { }
             // After this _userIdentity is null, and LogOn, LogOff and SetUserIdentity throw on
             // this instance.
-            this._userIdentity.Dispose();
+            if (this._userIdentity != null)
+                this._userIdentity.Dispose();
             this._userIdentity = null;
 
         }
