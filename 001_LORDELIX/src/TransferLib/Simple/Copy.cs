@@ -106,8 +106,9 @@ namespace LORDELIX.TransferLib.Simple
 
 
         /// <summary>
-        /// CancelAsync only sets a flag that DoWork never reads, so copying goes on after this;
-        /// _working is set false straight away and the completion event still fires later.
+        /// CancelAsync sets a flag that DoWork checks between entries and files, so the current
+        /// copy still finishes; _working is set false straight away and the completion event still
+        /// fires later unless a newer job was started.
         /// </summary>
         public override void CopyProcess_Abort()
         {
@@ -188,12 +189,16 @@ namespace LORDELIX.TransferLib.Simple
         public override bool FileOrDirectoryExists(string path, bool logOffAfterWork)
         {
             // Logon comes before the argument check, so an empty path still logs on and then
-            // returns without logging off.
+            // logs off again.
             if (this.LogOn() == false)
                 return false;
 
             if (string.IsNullOrEmpty(path))
+            {
+                if (logOffAfterWork)
+                    this.LogOff();
                 return false;
+            }
 
             bool returnValue;
             try
@@ -228,9 +233,13 @@ namespace LORDELIX.TransferLib.Simple
             bool isDir = false;
             bool pathExists = true;
             bool allCopyed = true;
-            // These early returns skip the optional LogOff, leaving the impersonation active.
+            // These early returns run the optional LogOff as well.
             if (string.IsNullOrEmpty(pathSource))
+            {
+                if (logOffAfterWork)
+                    this.LogOff();
                 return false;
+            }
 
             DirectoryInfo di = new DirectoryInfo(pathSource);
             FileInfo fi = new FileInfo(pathSource);
@@ -244,7 +253,11 @@ namespace LORDELIX.TransferLib.Simple
                 pathExists = false;
 
             if (!pathExists)
+            {
+                if (logOffAfterWork)
+                    this.LogOff();
                 return false;
+            }
 
             if (!isDir)
             {
@@ -302,7 +315,7 @@ namespace LORDELIX.TransferLib.Simple
                         // Strips the source root. For source C:\a and file C:\a\b\x.txt this
                         // leaves \b, so the target folder is destination + \b; an empty result
                         // means the file is in the root.
-                        string last_Dir = dirName.Replace(pathSource, null);
+                        string last_Dir = dirName.TrimEnd(Path.DirectorySeparatorChar).Substring(pathSource.TrimEnd(Path.DirectorySeparatorChar).Length);
                         if (string.IsNullOrEmpty(last_Dir))
                         {
                             try
@@ -350,6 +363,8 @@ namespace LORDELIX.TransferLib.Simple
         /// </summary>
         private void bwCopyData_DoWork(object sender, DoWorkEventArgs e)
         {
+            if (((BackgroundWorker)sender).CancellationPending)
+                return;
             this._working = true;
             // Errors start fresh on each run; RunWorkerCompleted reports failure when this list is
             // not empty.
@@ -398,6 +413,8 @@ namespace LORDELIX.TransferLib.Simple
             // progress may stay below 100.
             foreach (CopyData file in DataToCopy)
             {
+                if (bw.CancellationPending)
+                    break;
                 if (file.SourceExists)
                 {
                     if (!file.IsDirectory)
@@ -553,8 +570,9 @@ namespace LORDELIX.TransferLib.Simple
                             this.SendMessage(TransferMessage.Error, file.Path_Source + Environment.NewLine + ex.ToString());
                             this._errors.Add(file.Path_Source + Environment.NewLine + ex.ToString());
                             // If the destination directory cannot be created, the whole run stops:
-                            // the remaining entries and the final LogOff are skipped, and the
+                            // the remaining entries are skipped after logging off, and the
                             // completion event reports an error.
+                            this._userIdentity.LogOff();
                             return;
                         }
 
@@ -564,12 +582,13 @@ namespace LORDELIX.TransferLib.Simple
                         // recreated.
                         foreach (string f in file.FilesToCopy)
                         {
+                            if (bw.CancellationPending)
+                                break;
                             this.SendMessage(TransferMessage.CopyFile, f);
                             string dir = Path.GetDirectoryName(f);
-                            // Replace removes every match of the source path, not only the leading
-                            // one; an empty result means the file goes straight into the
-                            // destination root.
-                            string last_Dir = dir.Replace(file.Path_Source, null);
+                            // The source path is cut off the front; an empty result means the
+                            // file goes straight into the destination root.
+                            string last_Dir = dir.TrimEnd(Path.DirectorySeparatorChar).Substring(file.Path_Source.TrimEnd(Path.DirectorySeparatorChar).Length);
                             if (string.IsNullOrEmpty(last_Dir))
                             {
                                 #region Copy to destination root
@@ -630,8 +649,8 @@ namespace LORDELIX.TransferLib.Simple
             #endregion
 
 
-            // Only reached on a normal finish; the returns above leave the worker thread
-            // impersonating.
+            // Reached on a normal finish or after cancellation; the returns above either log off
+            // themselves or never logged on.
             this._userIdentity.LogOff();
             
         }
@@ -645,10 +664,14 @@ namespace LORDELIX.TransferLib.Simple
         }
         private void bwCopyData_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A worker replaced by a newer start no longer reports.
+            if (this.bwCopyData != null && sender != this.bwCopyData)
+                return;
             this._working = false;
             this.SendMessage(TransferMessage.Finished);
-            // A run counts as failed whenever any error was recorded, including a logon failure.
-            this.SendCopyFinished(this._errors.Count > 0);
+            // A run counts as failed whenever any error was recorded, including a logon failure,
+            // or when DoWork threw.
+            this.SendCopyFinished(e.Error != null || (this._errors != null && this._errors.Count > 0));
         }
         #endregion
 
