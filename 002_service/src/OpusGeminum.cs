@@ -92,6 +92,7 @@ namespace service {
                 } else {
                     _timeOut = 300000;
                 }
+                _webService.Timeout = _timeOut;
             }
         }
 
