@@ -162,15 +162,16 @@ namespace LORDELIX.Weltanix.Base.Objects
         }
 
         /// <summary>
-        /// Only Keys is updated: the pair keeps its old key and newKey moves to the end of Keys, so
-        /// the positions of later lookups no longer match the base list.
+        /// Renames the key in place in both Keys and the pair, so positions still match the base
+        /// list.
         /// </summary>
         public void SetKey(string oldKey, string newKey)
         {
             if (Keys.Contains(oldKey))
             {
-                Keys.Remove(oldKey);
-                Keys.Add(newKey);
+                int index = Keys.IndexOf(oldKey);
+                Keys[index] = newKey;
+                this[index].Key = newKey;
 
                 OnListChanged?.Invoke();
             }
