@@ -101,7 +101,7 @@ namespace LORDELIX.Weltanix.Base.Objects
 			// result.
 			hash = this.Type.GetHashCode();
 			hash += this.IsSubDependency.GetHashCode();
-			hash += (SubDependencies != null ? SubDependencies.GetHashCode() : 0);
+			hash += (SubDependencies != null ? SubDependencies.Count.GetHashCode() : 0);
 			hash += (this.Value != null ? this.Value.GetHashCode() : 0);
 
 			return (i17 * i23) + hash;
