@@ -322,6 +322,10 @@ namespace LORDELIX.Weltanix.Base.Objects
 						{
 							currentPath = tmpPath.FullName;
 						}
+						else
+						{
+							cancelReached = true;
+						}
 					}
 				}
 
