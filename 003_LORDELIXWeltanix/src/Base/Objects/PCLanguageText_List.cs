@@ -136,12 +136,19 @@ namespace LORDELIX.Weltanix.Base.Objects
 
         public void SetKey(string oldKey, string newKey)
         {
-            // Changes only the Keys list, not the pair's Key. The new key is appended at the end,
-            // so Keys positions no longer match list positions afterwards.
+            // Changes the pair's Key and the entry in Keys at the same position, so Keys positions
+            // still match list positions afterwards.
             if (Keys.Contains(oldKey))
             {
-                Keys.Remove(oldKey);
-                Keys.Add(newKey);
+                Keys[Keys.IndexOf(oldKey)] = newKey;
+                foreach (PCLanguageText_KVP kvp in this)
+                {
+                    if (kvp.Key == oldKey)
+                    {
+                        kvp.Key = newKey;
+                        break;
+                    }
+                }
             }
         }
 
@@ -199,9 +206,8 @@ namespace LORDELIX.Weltanix.Base.Objects
             foreach (PCLanguageText_KVP kvt in this)
             {
                 // The copy creates new texts from Short and Text, so later changes to the copy do
-                // not reach the source texts. Keys come from each value's Short, not from the
-                // original pair's Key.
-                langList.Add(new PCLanguageText(kvt.Value.Short, kvt.Value.Text));
+                // not reach the source texts. Keys come from the original pair's Key.
+                langList.Add(kvt.Key, new PCLanguageText(kvt.Value.Short, kvt.Value.Text));
             }
 
             return langList;
