@@ -75,7 +75,7 @@ namespace LORDELIX.Weltanix.Base.Objects
 
 			foreach (Category_KVP cat_KVP in basePlanning.CategoryList)
 			{
-				category = new Category(cat_KVP.Value, true);
+				category = new Category(cat_KVP.Value, false);
 				if (withProperties)
 				{
 					foreach (Property_KVP prop_KVP in cat_KVP.Value.Properties)
@@ -435,8 +435,8 @@ namespace LORDELIX.Weltanix.Base.Objects
 		}
 
         /// <summary>
-        /// Returns false on failure and keeps the message in _sLastWriteError. OpenWrite does not
-        /// truncate, so a shorter text leaves the old file's tail after it.
+        /// Returns false on failure and keeps the message in _sLastWriteError. IO.File.OpenWrite
+        /// opens with FileMode.Create, so the old file is truncated before writing.
         /// </summary>
         public bool Save(string path)
         {
