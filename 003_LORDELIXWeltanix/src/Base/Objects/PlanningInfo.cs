@@ -68,8 +68,8 @@ namespace LORDELIX.Weltanix.Base.Objects
         {
             this.Key = null;
             this.Path = null;
-            // Throws if Planning is null.
-            this.Planning.Dispose();
+            // Skipped if Planning is null.
+            this.Planning?.Dispose();
             this.Planning = null;
 
             base.Dispose();
@@ -135,12 +135,12 @@ namespace LORDELIX.Weltanix.Base.Objects
                 return false;
             }
 
-            // When both sides hold null in a field, the field-wise checks below return false, so
-            // two default-null instances are not equal. PathInProjects is not compared.
-            bool isEqually = Path != null && Path.Equals(planningInfo.Path);
-            isEqually = isEqually && (Key != null && Key.Equals(planningInfo.Key));
-            isEqually = isEqually && (Path_Virtual != null && Path_Virtual.Equals(planningInfo.Path_Virtual));
-            isEqually = isEqually && (Planning != null && Planning.Equals(planningInfo.Planning));
+            // When both sides hold null in a field, that field counts as equal.
+            // PathInProjects is not compared.
+            bool isEqually = string.Equals(Path, planningInfo.Path);
+            isEqually = isEqually && string.Equals(Key, planningInfo.Key);
+            isEqually = isEqually && string.Equals(Path_Virtual, planningInfo.Path_Virtual);
+            isEqually = isEqually && object.Equals(Planning, planningInfo.Planning);
 
             return isEqually;
         }
