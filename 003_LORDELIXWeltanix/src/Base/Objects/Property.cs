@@ -54,12 +54,11 @@ namespace LORDELIX.Weltanix.Base.Objects
 
             _descr = property.Description;
             _destination = property.Destination;
-            // The drop-down list is shared with the source, not copied, so changes through either
-            // property show in both.
-            _dropDownValues = property.DropDownValues;
+            // The drop-down list is copied, so changes through either property stay separate.
+            _dropDownValues = property.DropDownValues != null ? new List<string>(property.DropDownValues) : null;
             _type = property.Type;
-            // Value is copied by reference. Only Dependency, DataType and the language texts get
-            // their own copies.
+            // Value is copied by reference. Only Dependency, DataType, the drop-down list and the
+            // language texts get their own copies.
             _value = property.Value;
             _isVisible = property.IsVisible;
 
@@ -70,6 +69,8 @@ namespace LORDELIX.Weltanix.Base.Objects
 
             _mandatoryField = property.MandatoryField;
             _readOnly = property.ReadOnly;
+            _inherit = property.Inherit;
+            _inheritSetFromUser = property.InheritSetFromUser;
             _shortName = property.Name_Short;
 
             _canInherit = property.CanInherit;
@@ -403,10 +404,8 @@ namespace LORDELIX.Weltanix.Base.Objects
         /// <returns>gibt true, wenn eines der Worte gefunden wurde.</returns>
         public bool Find_InNameOrValue(string searchValue)
         {
-            // Splits on single spaces only, so double spaces give empty words. An empty word
-            // matches every non-null value, because IndexOf("") is 0. Split never returns an empty
-            // array, so the length check below never applies.
-            string[] searchWords = searchValue.ToLower().Split(new char[] { ' ' });
+            // Splits on spaces and drops empty words, so a text without words yields no match.
+            string[] searchWords = searchValue.ToLower().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
             if (searchWords.Length == 0)
             {
@@ -461,10 +460,8 @@ namespace LORDELIX.Weltanix.Base.Objects
             isEqually &= (this.Dependency == null && comparable.Dependency == null) || (this.Dependency != null && this.Dependency.Equals(comparable.Dependency));
             isEqually &= (this.Type).Equals(comparable.Type);
 
-            // Values are compared only when exactly one side is empty. When both are non-empty the
-            // values are skipped, so different values still count as equal. Null and "" also count
-            // as equal.
-            if (!ComparableIsEquallyEmpty(comparable))
+            // Values are compared unless both sides are empty. Null and "" count as equal.
+            if (!ComparableIsEquallyEmpty(comparable) || !ValueIsNullOrEmpty(Value))
             {
                 isEqually &= (Value == null && comparable.Value == null) || (Value != null && Value.Equals(comparable.Value));
             }
@@ -535,9 +532,8 @@ namespace LORDELIX.Weltanix.Base.Objects
         {
             int hashCode = Dependency != null ? Dependency.GetHashCode() : 0;
             hashCode += (Type).GetHashCode();
-            // Value is hashed even though Equals may ignore it, so equal properties can get
-            // different hashes.
-            hashCode += (Value != null) ? Value.GetHashCode() : 0;
+            // Empty values hash alike, since Equals treats null and "" as equal.
+            hashCode += !ValueIsNullOrEmpty(Value) ? Value.GetHashCode() : 0;
             hashCode += MandatoryField.GetHashCode();
             hashCode += ReadOnly.GetHashCode();
             hashCode += Inherit.GetHashCode();
@@ -545,9 +541,8 @@ namespace LORDELIX.Weltanix.Base.Objects
             hashCode += InheritSetFromUser.GetHashCode();
             hashCode += VisibleIfValue.GetHashCode();
             hashCode += (DataType != null) ? DataType.GetHashCode() : 0;
-            // List<T>.GetHashCode is reference-based, so equal lists with different instances hash
-            // differently.
-            hashCode += (DropDownValues != null) ? DropDownValues.GetHashCode() : 0;
+            // The drop-down list is hashed by its contents, matching the element-wise comparison.
+            hashCode += (DropDownValues != null) ? DropDownValues.Aggregate(0, (h, s) => h * 31 + (s != null ? s.GetHashCode() : 0)) : 0;
 
             return base.GetHashCode() + hashCode;
         }
