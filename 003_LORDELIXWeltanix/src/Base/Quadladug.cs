@@ -126,14 +126,14 @@ namespace LORDELIX.Weltanix.Base
 
             protected override void HashCore(byte[] buffer, int start, int length)
             {
-                _hash = CalculateHash(_table, _hash, buffer, start, length); ;
+                _hash = ~CalculateHash(_table, _hash, buffer, start, length); ;
             }
 
             protected override byte[] HashFinal()
             {
                 // The final value is written most significant byte first, so 0x12345678 gives
                 // bytes 12 34 56 78.
-                byte[] hashBuffer = UInt32ToBigEndianBytes(_hash);
+                byte[] hashBuffer = UInt32ToBigEndianBytes(~_hash);
                 this.HashValue = hashBuffer;
                 return hashBuffer;
             }
@@ -177,14 +177,14 @@ namespace LORDELIX.Weltanix.Base
             private static UInt32 CalculateHash(UInt32[] table, UInt32 seed, byte[] buffer, int start, int size)
             {
                 UInt32 crc = seed;
-                for (int i = start; i < size; i++)
+                for (int i = start; i < start + size; i++)
                 {
                     // The table index is the low byte of the running value XORed with the input
                     // byte, because & binds tighter than ^.
                     crc = (crc >> 8) ^ table[buffer[i] ^ crc & 0xff];
                 }
-                // The result is complemented before returning, so the stored running value is
-                // complemented too.
+                // The result is complemented before returning; HashCore undoes this so the stored
+                // running value is not complemented.
                 return ~crc;
             }
 
