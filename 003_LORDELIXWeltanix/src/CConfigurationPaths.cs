@@ -480,7 +480,7 @@ namespace LORDELIX.Weltanix
                 {
                     child = valNode;
                     sVal = string.Empty;
-                    if (child.Attributes.Count > 0)
+                    if (child.Attributes != null && child.Attributes.Count > 0)
                     {
                         foreach (System.Xml.XmlAttribute attr in child.Attributes)
                         {
@@ -536,7 +536,8 @@ namespace LORDELIX.Weltanix
                 }
             }
 
-            string pathRoot = pathToWeltanixDir.ToLower().Substring(0, pathToWeltanixDir.ToLower().IndexOf("manufacturer")-1);
+            int manIdx = pathToWeltanixDir.ToLower().IndexOf("manufacturer");
+            string pathRoot = manIdx > 0 ? pathToWeltanixDir.ToLower().Substring(0, manIdx - 1) : _pathToWeltanixDirectory.ToLower();
 
             if (!pathApplicationFound)
             {
