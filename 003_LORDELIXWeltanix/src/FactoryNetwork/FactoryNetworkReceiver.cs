@@ -780,7 +780,7 @@ namespace LORDELIX.Weltanix.FactoryNetwork
             using (MemoryStream ms = new MemoryStream())
             {
                 serializer.Serialize(ms, abort);
-                message = System.Text.Encoding.UTF8.GetString(ms.GetBuffer());
+                message = System.Text.Encoding.UTF8.GetString(ms.ToArray()).TrimStart('\uFEFF');
                 ms.Close();
                 ms.Dispose();
             }
