@@ -7,6 +7,7 @@ namespace LORDELIX.Weltanix.Objects.Database
     /// Carries the folder and planning of a missing planning. All three values default to empty
     /// strings when not given.
     /// </summary>
+    [Serializable]
     public class PlanningNotFoundException : Exception
     {
         #region Public Properties
@@ -79,6 +80,14 @@ namespace LORDELIX.Weltanix.Objects.Database
             FolderName = (string)info.GetValue("FolderName", typeof(string));
             PlanningId = (string)info.GetValue("PlanningId", typeof(string));
         } 
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("FolderId", FolderId, typeof(string));
+            info.AddValue("FolderName", FolderName, typeof(string));
+            info.AddValue("PlanningId", PlanningId, typeof(string));
+        }
         #endregion
 
     }
