@@ -275,7 +275,11 @@ namespace LORDELIX.Weltanix.Objects
                 {
                     tokUser = (TOKEN_USER)Marshal.PtrToStructure(pstr, typeof(TOKEN_USER));
 
-                    SID = tokUser.User.Sid;
+                    SecurityIdentifier sidCopy = new SecurityIdentifier(tokUser.User.Sid);
+                    byte[] sidBytes = new byte[sidCopy.BinaryLength];
+                    sidCopy.GetBinaryForm(sidBytes, 0);
+                    SID = Marshal.AllocHGlobal(sidBytes.Length);
+                    Marshal.Copy(sidBytes, 0, SID, sidBytes.Length);
                 }
 
                 return bSuccess;
@@ -286,7 +290,8 @@ namespace LORDELIX.Weltanix.Objects
             }
             finally
             {
-                // The buffer is released on every path, including after a successful read.
+                // The buffer is released on every path, including after a successful read; the
+                // returned SID is a separate copy that the caller frees with FreeHGlobal.
                 Marshal.FreeHGlobal(pstr);
             }
         }
@@ -312,6 +317,7 @@ namespace LORDELIX.Weltanix.Objects
                 if (DumpUserInfo(ThisProcess.Handle, out pVoid))
                 {
                     ConvertSidToStringSid(pVoid, ref SID);
+                    Marshal.FreeHGlobal(pVoid);
                 }
 
                 return ThisProcess.ProcessName;
@@ -475,6 +481,7 @@ namespace LORDELIX.Weltanix.Objects
         {
             TaskbarInformation info = new TaskbarInformation();
             Native.APPBARDATA data = new Native.APPBARDATA();
+            data.cbSize = (uint)Marshal.SizeOf(typeof(Native.APPBARDATA));
             // Taskbar windows hook
             IntPtr wHandle = FindWindowW("Shell_TrayWnd", null);
             // If the taskbar window is not found, the handle is IntPtr.Zero and is passed on
