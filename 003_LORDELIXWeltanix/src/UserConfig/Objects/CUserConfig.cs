@@ -1336,6 +1336,7 @@ namespace LORDELIX.Weltanix.UserConfig.Objects {
             com.Parameters.Add(db.Create_DbParameter("@guid", DbType.String, userGuid ?? string.Empty));
             // The result is not checked. A failed update is not reported to the caller.
             db.Data_Set(com);
+            db.Close();
         }
 
         /// <summary>
@@ -1491,7 +1492,7 @@ namespace LORDELIX.Weltanix.UserConfig.Objects {
             // The user's own shares come first, followed by group, section and store shares, in
             // that order.
             retValue = this.Shares.GetByUser(_user.Guid, storeId, this);
-            this.AddGroupShares(storeId, retValue);
+            this.AddGroupShares(storeId, _user, retValue);
             this.AddSectionShares(storeId, _user, retValue);
             this.AddStoreShares(storeId, retValue);
             return retValue;
@@ -1535,6 +1536,25 @@ namespace LORDELIX.Weltanix.UserConfig.Objects {
         }
 
         /// <summary>
+        /// Only groups of the store that the user belongs to contribute shares.
+        /// </summary>
+        private void AddGroupShares(int storeId, IUser user, ShareCollection shares) {
+            Share cShare;
+            foreach(var group in this.Groups.GetByStore(storeId)) {
+                if(!user.HasGroup(group.Guid)) {
+                    continue;
+                }
+                foreach(var share in this.Shares.GetByGroup(group.Guid, storeId, this)) {
+                    cShare = new Share();
+                    cShare.Set(share, true);
+                    shares.InternalCall = true;
+                    shares.Add(cShare);
+                    shares.InternalCall = false;
+                }
+            }
+        }
+
+        /// <summary>
         /// Shares of every group assigned to the store are added, whether or not the user belongs
         /// to that group.
         /// </summary>
@@ -1556,8 +1576,7 @@ namespace LORDELIX.Weltanix.UserConfig.Objects {
 
         /// <summary>
         /// A user counts as assigned if the store is on the user itself or on one of the user's
-        /// groups. The section loop then returns true for any section in the list that contains the
-        /// store.
+        /// groups, or on a section of the store that the user holds for that store.
         /// </summary>
         private bool IsAssignedToStore(int storeId, User user) {
             if(user.HasStore(storeId)) {
@@ -1570,7 +1589,7 @@ namespace LORDELIX.Weltanix.UserConfig.Objects {
                 }
             }
             foreach(var section in this.Sections) {
-                if(section.Contains_Store(storeId) && this.Sections.Contains(section.Guid)) {
+                if(section.Contains_Store(storeId) && user.HasSection(section.Guid, storeId)) {
                     return true;
                 }
             }
