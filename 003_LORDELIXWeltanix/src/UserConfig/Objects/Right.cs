@@ -328,6 +328,9 @@ namespace LORDELIX.Weltanix.UserConfig.Objects
         {
             foreach (Delegate_OnChanged del in Events)
                 del();
+
+            Delegate_OnChanged handler = _onChanged;
+            if (handler != null) handler();
         }
 
         public IEnumerator<Right> GetEnumerator()
