@@ -242,6 +242,8 @@ namespace LORDELIX.Weltanix.UserConfig.Objects
             // earlier in the table is skipped, so the first row wins.
             internalCall = true;
 
+            try
+            {
             Section __section;
             foreach (DataRow row in table.Rows)
             {
@@ -255,8 +257,11 @@ namespace LORDELIX.Weltanix.UserConfig.Objects
                     this.Add(__section);
                 }
             }
-
-            internalCall = false;
+            }
+            finally
+            {
+                internalCall = false;
+            }
         }
 
         public void SetStores(DataTable dtStores)
