@@ -619,12 +619,11 @@ namespace LORDELIX.Weltanix.UserConfig.Objects
 							{
 								if (user.HasStore(storeId))
 								{
-									// This sets the Share's own flag, not this collection's static
-									// internalCall, so adding to sharesOut still raises
-									// CallChange.
-									share.InternalCall = true;
+									// This sets the collection's static internalCall, so adding
+									// to sharesOut does not raise CallChange.
+									sharesOut.InternalCall = true;
 									sharesOut.Add(share);
-									share.InternalCall = false;
+									sharesOut.InternalCall = false;
 								}
 							}
 						}
@@ -672,9 +671,9 @@ namespace LORDELIX.Weltanix.UserConfig.Objects
 							{
 								if (user.HasStore(storeId))
 								{
-									share.InternalCall = true;
+									sharesOut.InternalCall = true;
 									sharesOut.Add(share);
-									share.InternalCall = false;
+									sharesOut.InternalCall = false;
 								}
 							}
 						}
