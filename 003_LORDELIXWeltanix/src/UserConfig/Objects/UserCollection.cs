@@ -52,6 +52,8 @@ namespace LORDELIX.Weltanix.UserConfig.Objects
       {
         onChanged();
       }
+      Delegate_OnChanged handler = _onChanged;
+      if (handler != null) handler();
     }
 
     public new bool Add(User user)
@@ -383,7 +385,7 @@ namespace LORDELIX.Weltanix.UserConfig.Objects
       user.SetPassword(sNewPassword);
       user.LastPasswordChange = DateTime.Now.Ticks.ToString();
       user.ChangePwOnNextLogin = false;
-      User.SetStateChanged();
+      user.SetStateChanged();
       return true;
     }
 
