@@ -86,8 +86,10 @@ namespace LORDELIX.Weltanix.UpdaterLib.Kernel
                     return null;
                 }
             }
-            catch
+            catch (Exception fail)
             {
+                _Trace.Error(fail.Message);
+                _response = null;
             }
 
             return _response;
@@ -122,6 +124,8 @@ namespace LORDELIX.Weltanix.UpdaterLib.Kernel
             catch (Exception fail)
             {
                 Console.WriteLine(fail.ToString());
+                _Trace.Error(fail.Message);
+                _response = null;
             }
 
             return _response;
@@ -151,8 +155,10 @@ namespace LORDELIX.Weltanix.UpdaterLib.Kernel
                     return null;
                 }
             }
-            catch
+            catch (Exception fail)
             {
+                _Trace.Error(fail.Message);
+                _response = null;
             }
 
             return _response;
