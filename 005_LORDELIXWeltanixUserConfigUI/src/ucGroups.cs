@@ -17,6 +17,7 @@ namespace LORDELIX.Weltanix.UserConfig.UI
         readonly DevExpress.XtraEditors.TextEdit txtDescription;
         internal delegate CUserConfig Delegate_OnGetUserConfiguration();
         ChangeBase.ChangeStates changedState = ChangeBase.ChangeStates.None;
+        bool eventsSubscribed = false;
         #endregion
 
         #region Constructor
@@ -51,14 +52,19 @@ namespace LORDELIX.Weltanix.UserConfig.UI
         {
             SetLanguageTexts();
 
-            RightCollection.Events.Add(new RightCollection.Delegate_OnChanged(RightCollection_OnCollectionChanged));
-            LORDELIX.Weltanix.UserConfig.Objects.Right.OnChanged += new Right.Delegate_OnChanged(Right_OnRightChanged);
+            if (!eventsSubscribed)
+            {
+                RightCollection.Events.Add(new RightCollection.Delegate_OnChanged(RightCollection_OnCollectionChanged));
+                LORDELIX.Weltanix.UserConfig.Objects.Right.OnChanged += new Right.Delegate_OnChanged(Right_OnRightChanged);
+                eventsSubscribed = true;
+            }
 
             Dictionary<int, int> dict = new Dictionary<int, int>();
             // Language indices 28500 to 28749 hold the predefined group names. Only indices that
             // exist get an entry. The dictionary maps language index to combo position, so with
             // 28500 and 28502 present, 28500 maps to 0 and 28502 maps to 1. btnOk_Click reverses
             // this mapping to store the index.
+            cbName.Properties.Items.Clear();
             for (int i = 28500; i < 28750; ++i)
             {
                 if (!Core.LanguageIndexExists(i)) continue;
@@ -70,6 +76,7 @@ namespace LORDELIX.Weltanix.UserConfig.UI
             dict = new Dictionary<int, int>();
             // Descriptions use the next range, 28750 to 28999, with the same index-to-position
             // mapping as the names.
+            cbDescription.Properties.Items.Clear();
             for (int i = 28750; i < 29000; ++i)
             {
                 if (!Core.LanguageIndexExists(i)) continue;
@@ -305,7 +312,7 @@ namespace LORDELIX.Weltanix.UserConfig.UI
 
             // Without edit rights, global groups can be neither changed nor deleted. Only
             // user-defined ones can.
-            if (!Core.CanEdit)
+            if (!Core.CanEdit && group.Length == 0)
             {
                 btnChange.Enabled = !chkGroupGlobal.Checked;
                 btnDelete.Enabled = !chkGroupGlobal.Checked;
@@ -432,6 +439,10 @@ namespace LORDELIX.Weltanix.UserConfig.UI
                 {
                     userCfg.RemoveGroup(dr["Guid"].ToString());
                     userCfg.Shares.RemoveFromUser(dr["Guid"].ToString());
+                    if (Core.SaveDirect)
+                    {
+                        userCfg.Write();
+                    }
                 }
             }
 
