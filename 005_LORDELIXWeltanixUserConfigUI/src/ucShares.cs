@@ -632,7 +632,7 @@ namespace LORDELIX.Weltanix.UserConfig.UI
                             {
                                 if (Section.Stores.Contains(userSection.Store))
                                 {
-                                    string sectionStore = Section.Guid + " " + userSection.Store;
+                                    string sectionStore = Section.Guid + " - " + userSection.Store;
                                     if (addedShares.Contains(sectionStore))
                                         continue;
                                     string item = Section.Name + " - " + userSection.Store;
