@@ -137,11 +137,9 @@ namespace LORDELIX.Weltanix.UserConfig.UI
                     // test for double entry
                     try
                     {
-                        // Only the first department with a given guid is kept across all stores,
-                        // so a department shared by two stores shows a row for the first store in
-                        // ucStores.Stores order only. A failing Select is swallowed and the row is
-                        // added anyway.
-                        DataRow[] dets = dataTable.Select("SectionGuid= '" + section.Guid.Replace("'", "''") + "'");
+                        // Only the first row for a given pair of department guid and store is
+                        // kept. A failing Select is swallowed and the row is added anyway.
+                        DataRow[] dets = dataTable.Select("SectionGuid= '" + section.Guid.Replace("'", "''") + "' AND Kdnr = " + kdnr);
                         if (dets.Length > 0)
                             continue;
                     }
