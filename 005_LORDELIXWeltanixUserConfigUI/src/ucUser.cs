@@ -864,7 +864,7 @@ namespace LORDELIX.Weltanix.UserConfig.UI
                 // Store targets come from the lookup editor and are taken directly as the value;
                 // the other types are resolved by their index in the combo, and -1 means the entry
                 // was not found.
-                if (share.ShareType != Share.ShareTypes.Store) userToInt = repItemUserSelect.Items.IndexOf(e.Value);
+                if (share != null && share.ShareType != Share.ShareTypes.Store) userToInt = repItemUserSelect.Items.IndexOf(e.Value);
                 if (userToInt == -1)
                 { 
                     if (share != null) share.UserTo = string.Empty;
