@@ -42,11 +42,17 @@ namespace LORDELIX.Opus.ComLib.Pipe
 		{
 			mutex.WaitOne();
 			String result = null;
-			if (_onGetRequest != null)
+			try
 			{
-				result = _onGetRequest(request);
+				if (_onGetRequest != null)
+				{
+					result = _onGetRequest(request);
+				}
 			}
-			mutex.ReleaseMutex();
+			finally
+			{
+				mutex.ReleaseMutex();
+			}
 			return result;
 		}
 	}
