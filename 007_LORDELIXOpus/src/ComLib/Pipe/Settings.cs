@@ -24,7 +24,7 @@ namespace LORDELIX.Opus.ComLib.Pipe
 				if (server)
 				{
 					this.Add("tokenImpersonationLevel", System.Security.Principal.TokenImpersonationLevel.Impersonation.ToString());
-					this.Add("authorizedGroup", "Jeder");
+					this.Add("authorizedGroup", WindowsIdentity.GetCurrent().Name);
 				}
 				else
 				{
