@@ -125,6 +125,7 @@ namespace LORDELIX.Opus.ComLib.SharedMemory
 			if(!this.disposed)
 			{
 				channels.Clear();
+				this.ReleaseHandle();
 				channels=null;
 				this.disposed=true;
 	            System.GC.SuppressFinalize(this);
