@@ -27,7 +27,7 @@ namespace LORDELIX.Opus.ComLib.SharedMemory
 			get
 			{
 				CopyDataChannel selectedItem = null;
-				int i=0;
+				int i=-1;
 				foreach (CopyDataChannel item in Dictionary.Values)
 				{
 					i++;
