@@ -22,8 +22,8 @@ namespace LORDELIX.Opus.DeliveryTimeObjects
         private BindingList<T> _visibleList; 
 
         /// <summary>
-        /// Replacing the list rebuilds the visible list, but no visibilityChange handlers are
-        /// attached to the new items, so later ToDelete changes will not hide them.
+        /// Replacing the list rebuilds the visible list and attaches visibilityChange handlers to
+        /// the new items, so later ToDelete changes will hide them.
         /// </summary>
         public BindingList<T> List
         {
@@ -32,6 +32,7 @@ namespace LORDELIX.Opus.DeliveryTimeObjects
                 _visibleList = new BindingList<T>();
                 foreach (T datum in _list)
                 {
+                    datum.visibilityChange += new EventHandler(data_visibilityChange);
                     if (!datum.ToDelete)
                         _visibleList.Add(datum);
                 }
@@ -96,11 +97,17 @@ namespace LORDELIX.Opus.DeliveryTimeObjects
         {
             if (newData != null)
             {
+                T oldData = _list[rowIndex];
+                int visibleIndex = _visibleList.IndexOf(oldData);
                 _list.RemoveAt(rowIndex);
-                _visibleList.RemoveAt(rowIndex);
+                if (visibleIndex >= 0)
+                    _visibleList.RemoveAt(visibleIndex);
+                oldData.visibilityChange -= new EventHandler(data_visibilityChange);
 
                 _list.Insert(rowIndex, newData);
-                _visibleList.Insert(rowIndex, newData);
+                if (visibleIndex >= 0)
+                    _visibleList.Insert(visibleIndex, newData);
+                newData.visibilityChange += new EventHandler(data_visibilityChange);
             }
         }
 
