@@ -91,28 +91,34 @@ namespace LORDELIX.Opus.DeliveryTimeObjects
         }
 
         /// <summary>
-        /// Unlike the other setters, Program, Parameter and Key do not set ChangedAfterInit, so an
-        /// edit to them alone is not picked up by GetChangedItems.
+        /// Like the other setters, Program, Parameter and Key set ChangedAfterInit, so an
+        /// edit to them alone is picked up by GetChangedItems.
         /// </summary>
         [Browsable(true)]
         public string Program
         {
             get { return this._program; }
-            set { this._program = value; }
+            set { this._program = value;
+            _changedAfterInitialization = true;
+            }
         }
 
         [Browsable(true)]
         public string Parameter
         {
             get { return this._parameter; }
-            set { this._parameter = value; }
+            set { this._parameter = value;
+            _changedAfterInitialization = true;
+            }
         }
 
         [Browsable(true)]
         public string Key
         {
             get { return this._key; }
-            set { this._key = value; }
+            set { this._key = value;
+            _changedAfterInitialization = true;
+            }
         }
 
         [Browsable(false)]
