@@ -253,8 +253,11 @@ namespace LORDELIX.Opus.DeliveryTimeSettings
             int id    = programs.List[row].ID;
             int manu  = _model.CurrentManufacturer;
 
-            ProgramData data = new ProgramData(id, program, manu, time, type);
-            data.ChangedAfterInit = true;
+            ProgramData data = new ProgramData(id, program, manu, time, type, id == 0);
+            if (id != 0)
+            {
+                data.ChangedAfterInit = true;
+            }
 
             programs.UpdateRow(row, data);
 
@@ -292,8 +295,11 @@ namespace LORDELIX.Opus.DeliveryTimeSettings
             int manu       = _model.CurrentManufacturer;
             int id         = parameters.List[row].ID;
 
-            ParameterData data = new ParameterData(id, prog, manu, time, type, parameter, key);
-            data.ChangedAfterInit = true;
+            ParameterData data = new ParameterData(id, prog, manu, time, type, parameter, key, id == 0);
+            if (id != 0)
+            {
+                data.ChangedAfterInit = true;
+            }
 
             parameters.UpdateRow(row, data);
 
