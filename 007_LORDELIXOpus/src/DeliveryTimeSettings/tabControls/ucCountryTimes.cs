@@ -154,7 +154,7 @@ namespace LORDELIX.Opus.DeliveryTimeSettings.tabControls
 
                 // If SelectedValue does not parse as an integer, selected stays 0 and listeners
                 // receive 0.
-                Int32.TryParse(cbManufacturer.SelectedValue.ToString(), out selected);
+                Int32.TryParse(Convert.ToString(cbManufacturer.SelectedValue), out selected);
 
                 ManufacturerChange(selected);
             }
@@ -195,7 +195,7 @@ namespace LORDELIX.Opus.DeliveryTimeSettings.tabControls
 
                     if (dr == DialogResult.OK)
                     {
-                        value = dlg.ValueName;
+                        country = Convert.ToString(dlg.ValueName);
                         time = dlg.Time;
                         type = dlg.Type;
 
