@@ -116,7 +116,7 @@ namespace LORDELIX.Opus.DeliveryTimeSettings.tabControls
             {
                 int id = 0;
                 // If the value is not an integer, id stays 0 and 0 is sent.
-                int.TryParse(cbManufacturer.SelectedValue.ToString(),out id);
+                int.TryParse(Convert.ToString(cbManufacturer.SelectedValue),out id);
                 ManufacturerChange(id);
             }
         }
