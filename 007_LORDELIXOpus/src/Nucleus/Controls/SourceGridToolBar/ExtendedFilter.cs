@@ -165,8 +165,8 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
             private string _columnName;
             private object _columnValue;
             /// <summary>
-            /// XmlSerializer cannot serialize System.Type, so serializing a Column or
-            /// ExtendedFilter fails while this property is public.
+            /// XmlSerializer cannot serialize System.Type, so the ColumnType property is
+            /// excluded from the XML.
             /// </summary>
             private System.Type _columnType;
             private bool _wholeWord;
@@ -200,6 +200,7 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
                 set { _columnValue = value; }
             }
 
+            [XmlIgnore]
             public System.Type ColumnType
             {
                 get { return _columnType; }
