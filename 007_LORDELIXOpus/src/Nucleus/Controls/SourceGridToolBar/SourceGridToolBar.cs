@@ -590,9 +590,9 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
 		{
 			// Start column for the search: the column after the last fixed column whose cell in
 			// the first data row is a Header or RowHeader. With no such column the value stays at
-			// FixedColumns and is then incremented, so for 2 fixed columns and no header cell the
-			// search starts at column 3. A failed cell access leaves whatever value was reached.
-			int iFirstColumn	= this.dgvData.FixedColumns;
+			// FixedColumns, so for 2 fixed columns and no header cell the search starts at
+			// column 2. A failed cell access leaves whatever value was reached.
+			int iFirstColumn	= this.dgvData.FixedColumns - 1;
 			string searchString	= this.tstxtSearch.Text;
 
 			// The search ends silently on an empty text, but only after FixedColumns has already
@@ -742,7 +742,7 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
 		private void tsSimpleFilter_Click(object sender, System.EventArgs e)
 		{
 			bool fit				= false;
-			int iFirstColumn		= this.dgvData.FixedColumns;
+			int iFirstColumn		= this.dgvData.FixedColumns - 1;
 			int iCount				= 0;
 
 			// With an empty text, ResetFilter makes all rows visible again, and the extended
@@ -792,8 +792,7 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
 			// An extended filter with no columns is treated like having none.
 			if (this._extendedFilter != null && this._extendedFilter.Columns.Count > 0)
 			{
-				// col is not reset per column, so if every lookup leaves it unchanged or the first
-				// ones throw, the previous column's filter entry may be reused.
+				// col is reset for each column before its lookup.
 				ExtendedFilter.Column col	= null;
 				object colValue = null;
 				int iFilter = 0;
@@ -809,6 +808,7 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
 
 						for (int iColumn = iFirstColumn; iColumn < this.dgvData.Columns.Count; iColumn++)
 						{
+							col = null;
 							try
 							{
 								// A filter column is looked up by the text in grid row 0. If that
@@ -1228,9 +1228,9 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
 				}
 			}
 			
-			// This compares the exact type. This toolbar is a subclass of ToolStrip, so its own
-			// items are not translated by this branch.
-			if (ctrl.GetType() == typeof(System.Windows.Forms.ToolStrip))
+			// This also matches subclasses of ToolStrip, so this toolbar's own items are
+			// translated by this branch.
+			if (ctrl is System.Windows.Forms.ToolStrip)
 			{
 				foreach (ToolStripItem item in ((System.Windows.Forms.ToolStrip)ctrl).Items)
 				{
