@@ -46,7 +46,7 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
                 {
                     oColumn = new ExtendedFilter.Column();
                     oColumn.Index = Convert.ToInt32(dgvFilter[iRow, 0].Value);
-                    oColumn.Name = dgvFilter[iRow, 1].Value.ToString();
+                    oColumn.Name = Convert.ToString(dgvFilter[iRow, 1].Value);
                     oColumn.Active = Convert.ToBoolean(dgvFilter[iRow, 2].Value);
                     // The value cell's view type is stored so the filter knows whether the value
                     // came from text, a checkbox or a combo box.
@@ -184,12 +184,12 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
                 _fLoadData = true;
                 System.Type itemType;
                 int iItemCount = 0;
-                int iFixedColumns = _parent.Grid.FixedColumns;
+                int iFixedColumns = 0;
                 try
                 {
                     // Finds where the data columns begin. Each fixed column adds one. A Header or
                     // RowHeader cell at i restarts the count at i + 1. Example: FixedColumns 2,
-                    // header at column 1: after i=0 the count is 3, after i=1 it is 2.
+                    // header at column 1: after i=0 the count is 1, after i=1 it is 2.
                     for (int i = 0; i < _parent.Grid.FixedColumns; i++)
                     {
                         try
@@ -318,7 +318,7 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
                         {
                             // The stored filter column is matched by display name first, then by
                             // column index. A name match therefore survives column reordering.
-                            oColumn = _parent.ExtendedFilter.GetColumn(dgvFilter[iRow, 1].Value.ToString());
+                            oColumn = _parent.ExtendedFilter.GetColumn(Convert.ToString(dgvFilter[iRow, 1].Value));
                             if (oColumn == null)
                                 oColumn = _parent.ExtendedFilter.GetColumn(Convert.ToInt32(dgvFilter[iRow, 0].Value));
                         }
@@ -480,7 +480,10 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
                                     try
                                     {
                                         if (oColumn.Value != null)
-                                            oControl.SelectedValue = oColumn.Value;
+                                        {
+                                            dgvFilter[iRow, leftRow].Value = oColumn.Value;
+                                            ((SourceGrid.Cells.Editors.ComboBox)dgvFilter[iRow, leftRow].Editor).Control.SelectedValue = oColumn.Value;
+                                        }
                                     }
                                     catch { }
                                 }
