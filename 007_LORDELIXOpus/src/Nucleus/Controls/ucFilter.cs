@@ -439,6 +439,8 @@ namespace LORDELIX.Opus.Nucleus.Controls
 			//Über die einzelnen Datensätze iterieren
 			foreach (DataGridViewRow dr in this._grid.Rows)
 			{
+				if (dr.IsNewRow)
+					continue;
 				bfound = false;
 				if (this._overAllColumns)
 				{
