@@ -1257,7 +1257,7 @@ namespace LORDELIX.Opus.Nucleus
         {
             // Local time with the day first and no time zone, so unlike DateString() these strings
             // do not sort in time order as text.
-            return DateTime.Now.ToString("dd.MM.yyyy hh:mm:ss");
+            return DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss");
         }
         #endregion
     }
