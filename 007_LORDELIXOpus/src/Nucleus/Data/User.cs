@@ -759,7 +759,7 @@ namespace LORDELIX.Opus.Nucleus.Data {
 			/// <returns>Always false</returns>
 			public bool IsDataCreatorReadOnlyAccess() {
 				bool isReadOnlyDataCreator = false;
-				if (urights.ContainsKey(USER_READ_ONLY)) {
+				if (urights != null && urights.ContainsKey(USER_READ_ONLY)) {
 					isReadOnlyDataCreator = false;
 				}
 				return isReadOnlyDataCreator;
@@ -789,6 +789,9 @@ namespace LORDELIX.Opus.Nucleus.Data {
 				if (right == null) {
 					return false;
 				}
+				if (this.urights == null) {
+					return false;
+				}
 				// Manufacturer 0 only asks whether the right is present at all. Any other value
 				// also needs that manufacturer in the right's list.
 				if (manufacturer != 0) {
@@ -809,7 +812,7 @@ namespace LORDELIX.Opus.Nucleus.Data {
 				}
 				// Null here means either an unknown key or a right the user does not hold. Callers
 				// cannot tell these apart from "no manufacturer bound".
-				if (!urights.ContainsKey(right)) {
+				if (urights == null || !urights.ContainsKey(right)) {
 					return null;
 				}
 				return urights[right].GetManufacturer();
@@ -826,7 +829,7 @@ namespace LORDELIX.Opus.Nucleus.Data {
 				if (right == null) {
 					return resultList;
 				}
-				if (urights.ContainsKey(right)) {
+				if (urights != null && urights.ContainsKey(right)) {
 					string[] manufacturers = urights[right].GetManufacturer();
 					if (manufacturers != null) {
 						foreach (string v in manufacturers) {
