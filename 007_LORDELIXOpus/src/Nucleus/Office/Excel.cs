@@ -187,9 +187,13 @@ namespace LORDELIX.Opus.Nucleus.Office
          // versuchen die instanzen der Excel zu stoppen
          if ( _processID != 0 )
             {
-            Process process = Process.GetProcessById( _processID );
-            process.Kill();
-            process = null;
+            try
+               {
+               Process process = Process.GetProcessById( _processID );
+               process.Kill();
+               process = null;
+               }
+            catch { }
             _processID = 0;
             }
          return returnValue;
