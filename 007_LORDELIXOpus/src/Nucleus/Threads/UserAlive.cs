@@ -68,7 +68,18 @@ namespace LORDELIX.Opus.Nucleus.Threads
                 // each sleep, so stopping can take up to one full interval.
                 do
                 {
-                    if (this.OnAction != null) this.OnAction();
+                    if (this.OnAction != null)
+                    {
+                        try
+                        {
+                            this.OnAction();
+                        }
+                        catch (Exception ex)
+                        {
+                            if (this._traceObject != null)
+                                this._traceObject.Information("Thread " + _identifier + " action failed: " + ex.Message);
+                        }
+                    }
 
                     System.Threading.Thread.Sleep(_sleepTime);
                 }
