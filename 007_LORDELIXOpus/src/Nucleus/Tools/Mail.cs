@@ -146,6 +146,11 @@ namespace LORDELIX.Opus.Nucleus.Tools
                 _lastException = exSMTP;
                 fSendMail = false;
             }
+            finally
+            {
+                mail.Dispose();
+                smtp.Dispose();
+            }
 
             return fSendMail;
         }
