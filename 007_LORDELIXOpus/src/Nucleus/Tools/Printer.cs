@@ -97,11 +97,11 @@ namespace LORDELIX.Opus.Nucleus.Tools
 				        // With several matches, the last printer enumerated decides the result.
 				        // The cast takes the raw WMI code, so the numbers in PrinterState must
 				        // stay aligned with it.
-				        result = (PrinterState)Convert.ToInt32(mo["PrinterStatus"]);
+				        result = (PrinterState)Convert.ToInt32(mo["ExtendedPrinterStatus"]);
 			        }
 			        catch
 			        {
-				        // A missing or non-numeric PrinterStatus counts as Unknown for this
+				        // A missing or non-numeric ExtendedPrinterStatus counts as Unknown for this
 				        // printer only; enumeration continues.
 				        result = PrinterState.Unknown;
 			        }
