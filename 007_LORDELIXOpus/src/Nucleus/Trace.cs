@@ -49,9 +49,11 @@ namespace LORDELIX.Opus.Nucleus
         public void LogMessage(Level level,string message, params string[] function)
         {
             // A new logger is created, opened and closed on every message, and the mutex keeps
-            // concurrent callers from sharing it. If an exception is thrown before ReleaseMutex,
-            // the mutex stays held.
+            // concurrent callers from sharing it. The mutex is released even if an exception is
+            // thrown.
             mutex.WaitOne();
+            try
+            {
                 InitializeLogging();
                 _logger.Open();
 
@@ -65,7 +67,11 @@ namespace LORDELIX.Opus.Nucleus
                     _logger.Log(level, message, _applicationName);
                 }
                 _logger.Close();
-            mutex.ReleaseMutex();
+            }
+            finally
+            {
+                mutex.ReleaseMutex();
+            }
         }
 
         /// <summary>
