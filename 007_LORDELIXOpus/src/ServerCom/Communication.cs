@@ -127,7 +127,7 @@ namespace LORDELIX.Opus.ServerCom
             }
             else
             {
-                result = _webService.CallServiceWithoutRetries(Nucleus.WebService.ServiceMethods.Request, request).ToString();
+                result = _webService.CallServiceWithoutRetries(Nucleus.WebService.ServiceMethods.Request, request)?.ToString();
             }
 
             if (result == null)
@@ -221,7 +221,7 @@ namespace LORDELIX.Opus.ServerCom
             }
             else
             {
-                result = _webService.CallServiceWithoutRetries(Nucleus.WebService.ServiceMethods.Request, request).ToString();
+                result = _webService.CallServiceWithoutRetries(Nucleus.WebService.ServiceMethods.Request, request)?.ToString();
             }
 
             if (result == null)
@@ -265,9 +265,12 @@ namespace LORDELIX.Opus.ServerCom
 
         private void bwGetRequest_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+                LastError = e.Error.Message;
+
             if (OnResponseGetAsync != null)
             {
-                if (e.Result == null)
+                if (e.Error != null || e.Result == null)
                 {
                     OnResponseGetAsync(null);
                 }
