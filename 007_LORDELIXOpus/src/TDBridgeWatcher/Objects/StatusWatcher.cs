@@ -102,7 +102,7 @@ namespace LORDELIX.Opus.TDBridgeWatcher.Objects
             // The whole file is read in one pass, so a half-written file can't be mixed with a
             // later one. A read that throws, for example while another process holds the file, is
             // retried every 10 ms with no limit, so this call can block for as long as the file
-            // stays unreadable.
+            // stays locked. A file that is gone or denied ends the read with empty lists.
             do
             {
                 #region "Datei lesen"
@@ -117,6 +117,18 @@ namespace LORDELIX.Opus.TDBridgeWatcher.Objects
                         mStreamReader.Dispose();
                         mWork = true;
                     }
+                }
+                catch (FileNotFoundException)
+                {
+                    return;
+                }
+                catch (DirectoryNotFoundException)
+                {
+                    return;
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    return;
                 }
                 catch
                 {
@@ -149,8 +161,8 @@ namespace LORDELIX.Opus.TDBridgeWatcher.Objects
                         {
                             // ReadLine returns null at the end of the text, and IsNullOrEmpty
                             // treats that as an empty line. The loop therefore ends once ten empty
-                            // or null lines have been counted in total, not ten in a row; a file
-                            // with ten blank lines inside it stops parsing early.
+                            // or null lines have been counted in a row; every non-empty line
+                            // restarts the count.
                             line = mStringReader.ReadLine();
                             if (string.IsNullOrEmpty(line))
                             {
@@ -161,6 +173,7 @@ namespace LORDELIX.Opus.TDBridgeWatcher.Objects
                                 }
                                 continue;
                             }
+                            emptyLines = 0;
 
                             #region "Datencontainer Klasse ermitteln (ByRef)"
                             // NEU Publsher noch anlegen
@@ -177,8 +190,9 @@ namespace LORDELIX.Opus.TDBridgeWatcher.Objects
                             }
                             else if (line.ToLower().StartsWith("[tdb_info"))
                             {
-                                // These section headers only switch the mode. No switch case below
-                                // handles their modes, so their key lines are skipped.
+                                // These section headers only switch the mode. The tdb mode has no
+                                // switch case below, so its key lines are skipped; the two job list
+                                // modes mark the listed jobs.
                                 mode = "tdb";
                                 WorkOnLastObject(lastWorkedObject);
                                 lastWorkedObject = null;
@@ -243,6 +257,20 @@ namespace LORDELIX.Opus.TDBridgeWatcher.Objects
                                     break;
                                 case "job":
                                     lastWorkedObject = SetJobData(values, mode, (Job)lastWorkedObject);
+                                    break;
+                                case "jobsactive":
+                                case "jobscomplete":
+                                    {
+                                        Job listedJob = this.Jobs.Find(j => string.Compare(j.Id, values[1]) == 0);
+                                        if (listedJob == null)
+                                        {
+                                            WorkOnLastObject(SetJobData(values, mode, new Job { Id = values[1] }));
+                                        }
+                                        else
+                                        {
+                                            SetJobData(values, mode, listedJob);
+                                        }
+                                    }
                                     break;
                             }
                             #endregion
