@@ -108,7 +108,7 @@ namespace LORDELIX.Opus.TDBridgeWatcher
             do
             {
                 Thread.Sleep(100);
-            } while (!_bwWatchStatus.CancellationPending);
+            } while (!((BackgroundWorker)sender).CancellationPending);
             // Filewatcher beenden
             _working = false;
             mFileSystemWatcher.EnableRaisingEvents = false;
