@@ -93,8 +93,8 @@ namespace LORDELIX.Opus.Transferro.CustomerFiles
             }
         }
         /// <summary>
-        /// Only renames the entry in Keys; the pair's own Key is left as it was, so GetValue still
-        /// finds it under oldKey.
+        /// Renames the entry in Keys and the matching pair's own Key, so GetValue finds it under
+        /// newKey.
         /// </summary>
         public void SetKey(int oldKey, int newKey)
         {
@@ -102,6 +102,13 @@ namespace LORDELIX.Opus.Transferro.CustomerFiles
             {
                 Keys.Remove(oldKey);
                 Keys.Add(newKey);
+                foreach (AdditionalFile_KVP kvp in this)
+                {
+                    if (kvp.Key == oldKey)
+                    {
+                        kvp.Key = newKey;
+                    }
+                }
                 if (_onListChanged != null)
                 {
                     _onListChanged();
