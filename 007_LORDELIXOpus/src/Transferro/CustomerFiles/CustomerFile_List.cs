@@ -121,7 +121,7 @@ namespace LORDELIX.Opus.Transferro.CustomerFiles
             }
         }
         /// <summary>
-        /// Touches Keys only; the pair keeps oldKey, so lookups by newKey fail.
+        /// Renames the key in Keys and on the matching pair.
         /// </summary>
         public void SetKey(int oldKey, int newKey)
         {
@@ -129,6 +129,11 @@ namespace LORDELIX.Opus.Transferro.CustomerFiles
             {
                 Keys.Remove(oldKey);
                 Keys.Add(newKey);
+                CustomerFile_KVP kvp = GetValueRAW(oldKey);
+                if (kvp != null)
+                {
+                    kvp.Key = newKey;
+                }
                 if (_onListChanged != null)
                 {
                     _onListChanged();
