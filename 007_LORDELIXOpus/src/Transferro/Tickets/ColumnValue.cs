@@ -438,6 +438,11 @@ namespace LORDELIX.Opus.Transferro.Tickets
             TextReader textReader = new StreamReader(memoryStream);
 
             referenceObject = (ColumnValues_List)s.Deserialize(textReader);
+            if (referenceObject != null) {
+                foreach (ColumnValues_KVP kvp in referenceObject) {
+                    if (!referenceObject.Keys.Contains(kvp.Key)) { referenceObject.Keys.Add(kvp.Key); }
+                }
+            }
 
 
             textReader.Close();
