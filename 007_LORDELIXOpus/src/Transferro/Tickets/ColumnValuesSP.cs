@@ -240,8 +240,8 @@ namespace LORDELIX.Opus.Transferro.Tickets
 
         #region Old Reference Serialize/Deserialize Methods
         /// <summary>
-        /// Writes the list, its pairs and their cells as UTF-8 XML. The Keys field is public, so it
-        /// is written too and read back by _Deserialze.
+        /// Writes the list, its pairs and their cells as UTF-8 XML. The Keys field is not written;
+        /// _Deserialze rebuilds it from the pairs.
         /// </summary>
         public string Serialize()
         {
@@ -289,6 +289,10 @@ namespace LORDELIX.Opus.Transferro.Tickets
 
             // Throws InvalidOperationException when the text is not valid XML for this type.
             referenceObject = (ColumnValuesSP_List)s.Deserialize(textReader);
+            foreach (ColumnValuesSP_KVP kvp in referenceObject)
+            {
+                if (!referenceObject.Keys.Contains(kvp.Key)) { referenceObject.Keys.Add(kvp.Key); }
+            }
 
 
             textReader.Close();
