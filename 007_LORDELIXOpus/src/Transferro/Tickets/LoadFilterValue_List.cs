@@ -76,7 +76,7 @@ namespace LORDELIX.Opus.Transferro.Tickets {
         /// <summary>
         /// Updates every entry whose name matches exactly, otherwise adds a new one. The new key is
         /// Count + 1. After a removal that key can already exist: with keys 1,2,3, removing 1
-        /// leaves Count 2, so the new key 3 is a duplicate and the Add silently does nothing.
+        /// leaves Count 2, so the next free key above it is used instead.
         /// </summary>
         public void SetValue(string columnName, string columnValue) {
             bool toAdd = false;
@@ -92,7 +92,11 @@ namespace LORDELIX.Opus.Transferro.Tickets {
             }
 
             if (!toAdd) {
-                this.Add(this.Count + 1, new LoadFilterValue(columnName, columnValue));
+                int newKey = this.Count + 1;
+                while (this.Keys.Contains(newKey)) {
+                    newKey++;
+                }
+                this.Add(newKey, new LoadFilterValue(columnName, columnValue));
             }
         }
 
@@ -174,7 +178,7 @@ namespace LORDELIX.Opus.Transferro.Tickets {
             string toret = null;
 
             for (int i = 0; i <= this.Count - 1; i++) {
-                if (toret != null) {
+                if (i > 0) {
                     toret += sepperator;
                 }
 
