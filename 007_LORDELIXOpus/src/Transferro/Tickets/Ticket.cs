@@ -67,9 +67,8 @@ namespace LORDELIX.Opus.Transferro.Tickets {
 
             foreach (TicketData_KVP data in ticket.DataList) {
                 if (DataList.GetValue(data.Value.ColumnName) == null) {
-                    // The new key Count + 1 can clash with an existing key after removals, and the
-                    // keyed Add then drops the column without any error.
-                    DataList.Add(DataList.Count + 1, (TicketData)data.Value.Clone());
+                    // The new key is taken above every existing key, so it cannot clash after removals.
+                    DataList.Add(NextDataKey(), (TicketData)data.Value.Clone());
                 } else {
                     DataList.GetValue(data.Value.ColumnName).SetData(data.Value);
                 }
@@ -88,6 +87,16 @@ namespace LORDELIX.Opus.Transferro.Tickets {
 
                 DataList.Remove(rem);
             }
+        }
+
+        private int NextDataKey() {
+            long max = DataList.Count;
+            foreach (TicketData_KVP kvp in DataList) {
+                if (kvp.Key > max) {
+                    max = kvp.Key;
+                }
+            }
+            return (int)max + 1;
         }
     }
 }
