@@ -208,7 +208,7 @@ namespace LORDELIX.Opus.Minor.Pattern
                 }
                 List<String> lItems = new List<String>(sValue.Split(new String[] { "|" }, StringSplitOptions.RemoveEmptyEntries));
 
-                if (lItems.Contains(name))
+                if (lItems.Contains(name, StringComparer.OrdinalIgnoreCase))
                 {
                     return false;
                 }
@@ -273,14 +273,14 @@ namespace LORDELIX.Opus.Minor.Pattern
 
                 if (invisible)
                 {
-                    if (!lItems.Contains(name))
+                    if (!lItems.Contains(name, StringComparer.OrdinalIgnoreCase))
                     {
                         lItems.Add(name);
                     }
                 }
-                else if (lItems.Contains(name))
+                else
                 {
-                    lItems.Remove(name);
+                    lItems.RemoveAll(s => String.Equals(s, name, StringComparison.OrdinalIgnoreCase));
                 }
                 // The list is rebuilt as "a|b"; when it becomes empty the value stays null, which
                 // Write sends without a @value.
@@ -340,7 +340,7 @@ namespace LORDELIX.Opus.Minor.Pattern
 
             if (!this._settings.ContainsKey(sKey))
             {
-                return false;
+                return bDefault;
             }
 
             DialogSetting ds = this._settings[sKey];
