@@ -70,6 +70,13 @@ namespace LORDELIX.Opus.Minor.Pattern
                            ro.CreateSpecificRequest (mainRequest, subRequest, new List<Object>(p));
                            sr.AddRequestObject (ro);
             sr = com.Response_Get (sr);
+            if (sr == null)
+            {
+                if (showError == true)
+                    Core.ShowToolTip (3, "Fehler", "Laden fehlgeschlagen, bitte versuchen sie es erneut");
+
+                return null;
+            }
             if (sr.RequestObjects [0].HasError == true)
             {
                 if (showError == true)
@@ -92,6 +99,13 @@ namespace LORDELIX.Opus.Minor.Pattern
             ro.CreateSpecificRequest(mainRequest, subRequest, new List<Object>(p));
             sr.AddRequestObject(ro);
             sr = com.Response_Get(sr);
+            if (sr == null)
+            {
+                if (showError == true)
+                    Core.ShowToolTip(3, "Fehler", "Laden fehlgeschlagen, bitte versuchen sie es erneut");
+
+                return null;
+            }
             if (sr.RequestObjects[0].HasError == true)
             {
                 if (showError == true)
@@ -114,6 +128,11 @@ namespace LORDELIX.Opus.Minor.Pattern
                            ro.CreateSpecificRequest (mainRequest, subRequest, new List<Object>(p));
                            sr.AddRequestObject (ro);
             sr = com.Response_Get (sr);
+            if (sr == null)
+            {
+                Core.ShowToolTip (3, "Fehler", "Speichern fehlgeschlagen, bitte versuchen sie es erneut");
+                return null;
+            }
             if (sr.RequestObjects[0].HasError == true)
             {
                 Core.ShowToolTip(3, "Fehler", sr.RequestObjects[0].Error);
@@ -205,6 +224,11 @@ namespace LORDELIX.Opus.Minor.Pattern
                            ro.CreateSpecificRequest (mainRequest, Request.Type.Loeschen, new List<Object>(p)); 
                            sr.AddRequestObject (ro);
             sr = com.Response_Get(sr);
+            if (sr == null)
+            {
+                Core.ShowToolTip(3, "Fehler", "Löschen fehlgeschlagen, bitte versuchen sie es erneut");
+                return null;
+            }
             if (sr.RequestObjects[0].HasError == true)
             {
                 Core.ShowToolTip(3, "Fehler", sr.RequestObjects[0].Error);
@@ -224,6 +248,11 @@ namespace LORDELIX.Opus.Minor.Pattern
                            ro.CreateSpecificRequest (mainRequest, Request.Type.Loeschen, new List<Object>(p));   
                            sr.AddRequestObject (ro);
             sr = com.Response_Get (sr);
+            if (sr == null)
+            {
+                Core.ShowToolTip (3, "Fehler", "Löschen fehlgeschlagen, bitte versuchen sie es erneut");
+                return null;
+            }
             if (sr.RequestObjects [0].HasError == true)
             {
                 Core.ShowToolTip (3, "Fehler", sr.RequestObjects [0].Error);
