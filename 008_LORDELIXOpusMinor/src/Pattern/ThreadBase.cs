@@ -112,7 +112,7 @@ namespace LORDELIX.Opus.Minor.Pattern
 			}
 			catch (Exception ex)
 			{
-				if (_thread != null && _thread.ThreadState == ThreadState.Running)
+				if (_thread != null && (_thread.ThreadState & ~ThreadState.Background) == ThreadState.Running)
 				{
 					Core.TraceObject.Error(ex.ToString());
 					if (Core.DebugMode == true)
@@ -143,8 +143,8 @@ namespace LORDELIX.Opus.Minor.Pattern
 				while (!_cancel)
 				{
 					// This loop checks the state of the thread it runs on, which reads Running
-					// while it executes.
-					if ((this._thread != null) && (this._thread.ThreadState == ThreadState.Running))
+					// (plus Background for a background thread) while it executes.
+					if ((this._thread != null) && ((this._thread.ThreadState & ~ThreadState.Background) == ThreadState.Running))
 					{
 						DoAction();
 						System.Threading.Thread.Sleep(_sleeptime);
@@ -156,7 +156,7 @@ namespace LORDELIX.Opus.Minor.Pattern
 			}
 			catch (Exception ex)
 			{
-				if (_thread != null && _thread.ThreadState == ThreadState.Running)
+				if (_thread != null && (_thread.ThreadState & ~ThreadState.Background) == ThreadState.Running)
 				{
 					Core.TraceObject.Error(ex.ToString());
 					if (Core.DebugMode == true)
@@ -178,7 +178,7 @@ namespace LORDELIX.Opus.Minor.Pattern
 		/// </summary>
 		protected virtual bool DoAction()
 		{
-			if ((_thread == null) || (_thread.ThreadState != ThreadState.Running))
+			if ((_thread == null) || ((_thread.ThreadState & ~ThreadState.Background) != ThreadState.Running))
 			{
 				this._thread = null;
 				GC.WaitForPendingFinalizers();
@@ -192,7 +192,7 @@ namespace LORDELIX.Opus.Minor.Pattern
 				{
 					try
 					{
-						if (_thread.ThreadState == ThreadState.Running)
+						if ((_thread.ThreadState & ~ThreadState.Background) == ThreadState.Running)
 						{
 							try
 							{
@@ -214,7 +214,7 @@ namespace LORDELIX.Opus.Minor.Pattern
 					}
 					catch (Exception ex)
 					{
-						if (_thread != null && _thread.ThreadState == ThreadState.Running)
+						if (_thread != null && (_thread.ThreadState & ~ThreadState.Background) == ThreadState.Running)
 						{
 							Core.TraceObject.Error(ex.ToString());
 							if (Core.DebugMode == true)
@@ -238,6 +238,7 @@ namespace LORDELIX.Opus.Minor.Pattern
 		/// </summary>
 		public void Dispose()
 		{
+			this._cancel = true;
 			this._thread = null;
 			GC.WaitForPendingFinalizers();
 			GC.Collect();
