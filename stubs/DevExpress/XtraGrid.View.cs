@@ -229,6 +229,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
+        /// <summary>Closes the open cell editor, writing its value into the row.</summary>
+        public void CloseEditor() { CloseEditor(true); }
+
+        /// <summary>Ends the focused row's edit, so its values reach the bound table.</summary>
+        public bool UpdateCurrentRow() { PostEditor(); return true; }
+
         void SetFocused(int handle, bool fromGrid)
         {
             if (handle == _focused) return;

@@ -107,21 +107,35 @@ namespace LORDELIX.Opus.Minor.Pattern
       // Columns order stays read-only whichever editor was picked, so it is shown but not typed
       // over here.
       if (dataRow["key"].ToString() == "columnsorder")
+      {
+        e.RepositoryItem = (RepositoryItem)e.RepositoryItem.Clone();
         e.RepositoryItem.ReadOnly = true;
+      }
     }
 
     /// <summary>
-    /// Assumes the control sits directly inside a PopupControl.Popup; any other parent makes the
-    /// cast null.
+    /// Writes changed text values first. Assumes the control sits directly inside a
+    /// PopupControl.Popup; any other parent makes the cast null.
     /// </summary>
     private void btnClose_Click(object sender, EventArgs e)
     {
+      this.dgvProperties.CloseEditor();
+      this.dgvProperties.UpdateCurrentRow();
+      foreach (DataRow row in ((DataTable)this.dgcProperties.DataSource).Rows)
+      {
+        if (row["type"] == (object)typeof(bool) || row["key"].ToString() == "columnsorder")
+          continue;
+        string key = row["key"].ToString();
+        string value = row["value"].ToString();
+        if (value != Convert.ToString(this._dSettings.Get(key)))
+          this._dSettings.Write(key, value);
+      }
       (this.Parent as PopupControl.Popup).Close();
     }
 
     /// <summary>
-    /// Writes straight to the settings on each toggle, so closing the popup needs no save step; the
-    /// row comes from the focused handle, which is the row whose checkbox was clicked.
+    /// Writes straight to the settings on each toggle, so closing the popup needs no save step for
+    /// check boxes; the row comes from the focused handle, which is the row whose checkbox was clicked.
     /// </summary>
     private void repItem_CheckEdit_CheckedChanged(object sender, EventArgs e)
     {
