@@ -465,12 +465,14 @@ namespace LORDELIX.Opus.Minor.PrintLetter
         #region cbPaymentprintType_SelectedIndexChanged
         /// <summary>
         /// Clears all "print" flags before showing another type. Ticks from one type would
-        /// otherwise be sent with the next, because btnSave_Click collects flags from the whole
-        /// table.
+        /// otherwise stay set in the whole table when another type is shown.
         /// </summary>
         private void cbPaymentprintType_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (_fLoad)
+                return;
+
+            if (_dsPrintData.Tables.Count == 0)
                 return;
 
             DataTable dt = _dsPrintData.Tables[0];
@@ -560,6 +562,7 @@ namespace LORDELIX.Opus.Minor.PrintLetter
             {
                 PrintContainer pc = new PrintContainer(cbPrintTemplate.SelectedValue.ToString(), Core.User._Guid);
                 pc.PrintType = LORDELIX.Opus.Nucleus.Core.PrintTypes.GetPrintType(System.Convert.ToInt32(cbPaymentprintType.SelectedValue));
+                string printIdent = null;
 
                 switch (pc.PrintType)
                 {
@@ -567,12 +570,15 @@ namespace LORDELIX.Opus.Minor.PrintLetter
                         // Each print type is given its own state ident. A type outside the three
                         // cases leaves StateIdent unset.
                         pc.StateIdent = "e3892c5d-1de9-4bd0-9e24-6e6febf1026a";
+                        printIdent = "c3e216c6-b6fa-4397-9e54-fbb65ce81a04";
                         break;
                     case (LORDELIX.Opus.Nucleus.Core.PrintTypes.PrintType.INVOICE):
                         pc.StateIdent = "97ddb5fb-e16d-44ae-b5ca-f060035f127b";
+                        printIdent = "8b56f78d-e2b0-4ebc-86a4-0cc18cb1054d";
                         break;
                     case (LORDELIX.Opus.Nucleus.Core.PrintTypes.PrintType.PAYMENT_REMINDER):
                         pc.StateIdent = "993c4d9d-d367-46d1-bdf8-b40df45e52df";
+                        printIdent = "1591bc1b-bc61-4a4a-a88e-b5661c0cc9f2";
                         break;
                 }
 
@@ -580,7 +586,7 @@ namespace LORDELIX.Opus.Minor.PrintLetter
                 pc.Distribution_Strang = null;
                 pc.Distribution_Version = null;
                 // Kunden
-                DataRow[] drFilter = _dsPrintData.Tables[0].Select("print = " + true.ToString());
+                DataRow[] drFilter = _dsPrintData.Tables[0].Select("print = " + true.ToString() + (printIdent != null ? " AND ident='" + printIdent + "'" : ""));
                 if (drFilter != null && drFilter.Length > 0)
                 {
                     foreach (DataRow row in drFilter)
