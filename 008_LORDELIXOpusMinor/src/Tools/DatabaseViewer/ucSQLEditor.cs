@@ -282,6 +282,12 @@ namespace LORDELIX.Opus.Minor.Tools.DatabaseViewer
             // Called with no parent, so all "__WAIT__" panels are removed wherever they were
             // added.
             ShowWaitPanel(false);
+
+            if (e.Error != null)
+            {
+                Core.ShowToolTip(3, "Fehler", e.Error.Message);
+                ShowResult(null);
+            }
         }
 
         private delegate void Delegate_ShowResult(DataSet ds);
