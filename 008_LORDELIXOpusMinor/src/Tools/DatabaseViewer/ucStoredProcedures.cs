@@ -52,6 +52,8 @@ namespace LORDELIX.Opus.Minor.Tools.DatabaseViewer
             sRequest.AddRequestObject(ro);
 
             sRequest = _comObject.Response_Get(sRequest);
+            if (sRequest == null)
+                return;
 
             if (sRequest.RequestObjects[0].HasError)
             {
@@ -254,6 +256,12 @@ namespace LORDELIX.Opus.Minor.Tools.DatabaseViewer
 
         private void BwExecuteSQL_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Core.ShowToolTip(ToolTipIcon.Error, "Fehler", e.Error.Message);
+                ShowResult(null);
+            }
+
             ShowWaitPanel(false);
         }
 
