@@ -487,14 +487,15 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer {
                             if (_showToolTip) {
                                 Core.ShowToolTip(3, "Fehler beim Upload", "Beim Upload der Datei " + sFileName + " ist ein Fehler aufgetreten: " + Environment.NewLine + exError.Message);
                             }
-                            break;
+                            fError = true;
+                            throw new Exception();
                         } else {
                             if (_transferInfo == null) {
                                 if (_showToolTip) {
                                     Core.ShowToolTip(3, "Fehler beim Upload", "Beim Upload der Datei " + sFileName + " ist ein Fehler aufgetreten.");
                                 }
                                 fError = true;
-                                break;
+                                throw new Exception();
                             }
                         }
 
@@ -506,7 +507,7 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer {
                                     + Environment.NewLine + Core.GetLoadedText(_transferInfo._Error.ToString()));
                             }
                             fError = true;
-                            break;
+                            throw new Exception();
                         }
                     }
 
@@ -615,6 +616,7 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer {
                     
 
                 } catch { 
+                    fError = true;
                 } finally {
                     // Removal goes through the Invoke helper because this method runs on the
                     // transfer thread.
@@ -685,6 +687,7 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer {
 
             Exception exError = null;
             TransferFile tfFile = null;
+            bool fError = false;
 
             // Starte Download
             while (lvData.Items.Count > 0) {
@@ -790,6 +793,7 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer {
                     fsStream.Close();
                     fsStream = null;
                 } catch {
+                    fError = true;
                 } finally {
                     RemoveListBoxEntry(lvData.Name, 0);
 
@@ -809,13 +813,13 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer {
             s = Nucleus.Coding.Request.Make(Core.UserIdentity,
                 Nucleus.Core.Request.MainType.Request.ToString(),
                 Nucleus.Core.Request.Type.Unset.ToString(),
-                new string[] { Nucleus.Core.CurrentAction.Action.Untrusted.ToString() });
+                new string[] { Nucleus.Core.CurrentAction.Action.Stream.ToString() });
             _webService.CallService(Nucleus.WebService.ServiceMethods.Request, new object[] { s });
 
             Core.CheckUserStateOnServer = true;
 
             /* Informiere den Anwender, dass der Download beendet wurde */
-            if (_showToolTip) {
+            if (_showToolTip && !fError) {
                 Core.ShowToolTip(1, "Download beendet", "Der Download der Dateien wurde abgeschlossen.");
             }
             if (_parent != null) {
