@@ -268,6 +268,39 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
         }
 
         /// <summary>
+        /// Ersetzt das letzte Vorkommen von oldValue in text durch newValue.
+        /// </summary>
+        private static string ReplaceLast(string text, string oldValue, string newValue)
+        {
+            int index = text.LastIndexOf(oldValue, StringComparison.Ordinal);
+            if (index < 0)
+            {
+                return text;
+            }
+
+            return text.Remove(index, oldValue.Length).Insert(index, newValue);
+        }
+
+        /// <summary>
+        /// Prüft, ob der Benutzer Schreibrechte auf die aktive Freigabe hat.
+        /// </summary>
+        private bool CanWriteActiveShare()
+        {
+            if (Core.User.IsAdmin)
+            {
+                return true;
+            }
+
+            if (tvServerDirectories.Nodes.Count == 0)
+            {
+                return false;
+            }
+
+            DirectoryRight dr = _drl.GetDirectoryRights(((ucServerExplorerTreeNode)tvServerDirectories.Nodes[0]).DirectoryPath);
+            return dr != null && dr._CanWrite;
+        }
+
+        /// <summary>
         /// Initialisiert und lädt die Daten aus der WebService.
         /// </summary>
         public bool LoadData(params int[] selectedDirectory)
@@ -982,9 +1015,9 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
                 itemArray[0] = "7"; // 7 = RenameDirectory
                 itemArray[1] = ((ucServerExplorerTreeNode)tvServerDirectories.Nodes[0]).DirectoryPath;
                 itemArray[2] = tn.DirectoryPath;
-                // The new path is formed by putting the new name in place of the node text inside
-                // the old path.
-                itemArray[3] = tn.DirectoryPath.Replace(tn.Text, rf._FileName);
+                // The new path is formed by putting the new name in place of the last occurrence
+                // of the node text inside the old path.
+                itemArray[3] = ReplaceLast(tn.DirectoryPath, tn.Text, rf._FileName);
 
                 string request = Request.Make(_userID, Nucleus.Core.Request.MainType.Server.ToString(), Nucleus.Core.Request.Type.Get.ToString(), itemArray);
 
@@ -1012,7 +1045,7 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
                 {
                     // The node path is updated before the reload so RefreshAndSelectTreeNode can
                     // find the renamed folder by its new path.
-                    tn.DirectoryPath = tn.DirectoryPath.Replace(tn.Text, rf._FileName);
+                    tn.DirectoryPath = itemArray[3];
                     RefreshAndSelectTreeNode(tn);
                 }
             }
@@ -1696,7 +1729,7 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
                     return;
                 }
 
-                ts_SF_CreateDirectory.Visible = true;
+                ts_SF_CreateDirectory.Visible = CanWriteActiveShare();
                 // The root node, the share itself, cannot be deleted or renamed.
                 if (tvServerDirectories.SelectedNode == tvServerDirectories.Nodes[0])
                 {
@@ -1705,8 +1738,8 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
                 }
                 else
                 {
-                    ts_SF_Delete.Visible = true;
-                    ts_SF_Rename.Visible = true;
+                    ts_SF_Delete.Visible = CanWriteActiveShare();
+                    ts_SF_Rename.Visible = CanWriteActiveShare();
                 }
                 ts_SF_Download.Visible = false;
             }
@@ -1729,9 +1762,9 @@ namespace LORDELIX.Opus.Minor.Tools.ServerExplorer
                 {
                     ts_SF_Download.Visible = true;
                     ts_SF_Open.Visible = true;
-                    ts_SF_Delete.Visible = true;
+                    ts_SF_Delete.Visible = CanWriteActiveShare();
                     ts_SF_CreateDirectory.Visible = false;
-                    ts_SF_Rename.Visible = true;
+                    ts_SF_Rename.Visible = CanWriteActiveShare();
                     ts_SF_Sepperator1.Visible = true;
                     ts_SF_Sepperator3.Visible = true;
                     ts_SF_Settings.Visible = true;
