@@ -318,32 +318,32 @@ namespace LORDELIX.UI.DHDevExpress.GridFilter
             int size = 0;
 
             // Hidden labels add nothing. With every label hidden, Width becomes 0.
-            if (lblAll_Count.Visible)
+            if (_view.DataCount)
             {
                 size += lblAll_Count.Width + _calcSizeWidth;
             }
 
-            if (lblAll_Text.Visible)
+            if (_view.DataCount)
             {
                 size += lblAll_Text.Width + _calcSizeWidth;
             }
 
-            if (lblFilter_Count.Visible)
+            if (_view.FilterCount)
             {
                 size += lblFilter_Count.Width + _calcSizeWidth;
             }
 
-            if (lblFilter_Text.Visible)
+            if (_view.FilterCount)
             {
                 size += lblFilter_Text.Width + _calcSizeWidth;
             }
 
-            if (lblView_Count.Visible)
+            if (_view.ViewCount)
             {
                 size += lblView_Count.Width + _calcSizeWidth;
             }
 
-            if (lblView_Text.Visible)
+            if (_view.ViewCount)
             {
                 size += lblView_Text.Width + _calcSizeWidth;
             }
