@@ -220,10 +220,10 @@ namespace LORDELIX.UI.DHDevExpress.GridFilter
             object dataSource = OnGetDataSource();
             if (dataSource == null)
                 return;
-            // Only an exact DataSet is looked up by the grid's DataMember. Any other source is
+            // A DataSet, typed or not, is looked up by the grid's DataMember. Any other source is
             // cast to DataTable, and if that cast or the table lookup throws, the panel stays
             // empty. Working on a copy keeps the value scan below away from the host's data.
-            if (dataSource.GetType() == typeof(DataSet))
+            if (dataSource is DataSet)
             {
                 try
                 {
@@ -261,6 +261,8 @@ namespace LORDELIX.UI.DHDevExpress.GridFilter
                 if (string.IsNullOrEmpty(col.FieldName))
                     continue;
                 if (OnlyVisibleColumns && col.Visible == false)
+                    continue;
+                if (!dt.Columns.Contains(col.FieldName))
                     continue;
                 comboDt.Clear();
                 DataRow row = exFilterDt.NewRow();
