@@ -29,6 +29,11 @@ namespace LORDELIX.UI.DHEditor
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                tableLayoutPanel1.Dispose();
+                Editor.Dispose();
+            }
             base.Dispose(disposing);
         }
 
