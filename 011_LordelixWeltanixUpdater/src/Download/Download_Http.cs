@@ -120,6 +120,8 @@ namespace Lordelix.Weltanix.Updater.Download
                                     }
                                     else
                                     {
+                                        m_download = new Download(5);
+                                        m_download.State = DownloadState.Error;
                                         continue;
                                     }
                                 }
@@ -133,7 +135,7 @@ namespace Lordelix.Weltanix.Updater.Download
                             {
                                 #region New File to update is geting handled down here...
 
-                                if (downloadFiles.Count == 0)
+                                if (downloadFiles.Count == 0 && !m_download.ShouldRetry())
                                 {
                                     break; // end loop		
                                 }
@@ -265,6 +267,10 @@ namespace Lordelix.Weltanix.Updater.Download
             else if (e.Cancelled)
             {
                 m_download.Fail();
+            }
+            else
+            {
+                m_download.State = DownloadState.None;
             }
 
             _downloading = false;
