@@ -116,8 +116,7 @@ namespace Lordelix.Weltanix.Updater.Tools
                 // and each one reports progress too.
                 iPercent = 1000 / iFileCount;
                 // Merge
-                MergeDir("\\data\\manufacturer", BGWorker, iPercent, true);
-                return true;
+                return MergeDir("\\data\\manufacturer", BGWorker, iPercent, true);
             }
 
             iFileCount += CountParts("\\data\\distribution");
@@ -135,7 +134,10 @@ namespace Lordelix.Weltanix.Updater.Tools
             }
 
             // Merge Manufacturer
-            MergeDir("\\data\\manufacturer", BGWorker, iPercent, false);
+            if (!MergeDir("\\data\\manufacturer", BGWorker, iPercent, false))
+            {
+                return (false);
+            }
             // Must run after MergeDir. MergeDir creates data\tools through FilesToDelete.dat, and
             // the manufacturer files are written into that folder.
             GenerateManufacturerFiles();
@@ -183,9 +185,12 @@ namespace Lordelix.Weltanix.Updater.Tools
             ManuFile.Write(iCustomerNumber + "\r\n");
             ManuFile.Close();
 
-            // Throws NullReferenceException when no handler is subscribed, because _updateHandler
-            // is invoked directly.
-            _updateHandler();
+            // The handler is only invoked when one is subscribed.
+            Update handler = _updateHandler;
+            if (handler != null)
+            {
+                handler();
+            }
 
             return (true);
         }
@@ -424,6 +429,7 @@ namespace Lordelix.Weltanix.Updater.Tools
                     fs.Close();
                 }
                 fs = null;
+                throw;
             }
         }
         //-----------------------------------------------------------------------------
@@ -625,6 +631,7 @@ namespace Lordelix.Weltanix.Updater.Tools
                 }
                 else
                 {
+                    i -= matchIndex;
                     matchIndex = 0;
                 }
 
