@@ -30,6 +30,7 @@ namespace Lordelix.Weltanix.Updater.UI
         /// regains focus.
         /// </summary>
         private bool _bIsStarted = false;
+        private bool _bFailed = false;
         private string _sFromPath = "";
         private string _sToPath = "";
         private bool _bOnlyOneZipFile;
@@ -64,8 +65,8 @@ namespace Lordelix.Weltanix.Updater.UI
         #endregion
 
         /// <summary>
-        /// Returns false without showing the dialog when a check fails, and true only after the
-        /// modal dialog has closed.
+        /// Returns false without showing the dialog when a check fails; after the modal dialog has
+        /// closed, it returns whether the update was created.
         /// </summary>
         public bool StartCreateUpdate(ucInstall InstallForm, string sFromPath, string sToPath)
         {
@@ -116,7 +117,7 @@ namespace Lordelix.Weltanix.Updater.UI
 
             // Blocks until the dialog closes; the Activated handler is what starts the work.
             this.ShowDialog();
-            return true;
+            return !_bFailed;
         }
 
         public CreateUpdateDialog(bool bOnlyOneZipFile)
@@ -206,6 +207,14 @@ namespace Lordelix.Weltanix.Updater.UI
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null || !(bool)e.Result)
+            {
+                _bFailed = true;
+                this.Message = "Error";
+                this._btn_CancelCreateUpdate.Text = "Close";
+                Core.Show_Error(e.Error != null ? e.Error.Message : "The update could not be created.", "Error");
+                return;
+            }
             this.Message = "Done";
             this.ProgressValue = 100;
             this._btn_CancelCreateUpdate.Text = "Close";
@@ -225,7 +234,7 @@ namespace Lordelix.Weltanix.Updater.UI
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
             CreateFPUpdate FPupdte = new CreateFPUpdate(_sFromPath, _sToPath);
-            FPupdte.CreateUpdate(backgroundWorker1, _bOnlyOneZipFile);                        
+            e.Result = FPupdte.CreateUpdate(backgroundWorker1, _bOnlyOneZipFile);
         }
 
         /// <summary>
