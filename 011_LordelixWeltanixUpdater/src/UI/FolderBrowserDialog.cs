@@ -194,6 +194,7 @@ namespace Lordelix.Weltanix.Updater.UI
 
 			// Wenn der Knoten bereits Kinder besitzt, brauchen wir in dieser 
 			// Methode nichts mehr machen.
+			tlcName.OptionsColumn.AllowEdit = e.Node.GetDisplayText(this.editable) == "1";
 			if (e.Node.HasChildren)
 				return;
 
@@ -266,7 +267,7 @@ namespace Lordelix.Weltanix.Updater.UI
 			// im Gegensatz zum Programm [Robocopy] springt der Focus hier NICHT zum
 			// neu erstellten Verzeichnis.
 			TreeListNode parentNode = tvDirectories.Nodes[0];
-			try { parentNode = tvDirectories.FocusedNode; }
+			try { parentNode = tvDirectories.FocusedNode ?? parentNode; }
 			catch { }
 			string newDirectory = parentNode.GetDisplayText(tlcPath);
 			// For example, "D:\Data" becomes "D:\Data\new_folder".
