@@ -262,11 +262,12 @@ namespace Lordelix.Weltanix.Updater.UI
 
             this.SetText(this.lblText, LanguageTexts.GetText("copyfiles", "Copy files..."));
 
-            // An existing target folder is deleted recursively first, so File.Copy never meets an
-            // existing file.
+            // An existing target folder named after the archive is deleted recursively first, so
+            // File.Copy never meets an existing file there; without an archive name the target is
+            // the destination folder itself, which is kept.
             string destDir = this._dirDest + Path.DirectorySeparatorChar + this._arcName;
             
-            if(Directory.Exists(destDir))
+            if(!string.IsNullOrEmpty(this._arcName) && Directory.Exists(destDir))
             {
                 try
                 {
