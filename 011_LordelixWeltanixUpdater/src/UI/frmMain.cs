@@ -137,22 +137,25 @@ namespace Lordelix.Weltanix.Updater.UI
 
         private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
         {
+            var download_ = this.Controls.Find("__DOWNLOAD__", true);
+            if (download_.Length > 0 && ((ucDownload)download_[0]).QueuedDownload)
+            {
+                var text = Kernel.Configuration.LanguageTexts.GetText("download_queued_warning");
+                var title = Kernel.Configuration.LanguageTexts.GetText("warning_t");
+                var result = MessageBox.Show(text, title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
+                e.Cancel = result != System.Windows.Forms.DialogResult.Yes;
+                if (e.Cancel)
+                    return;
+            }
+
             if (Kernel.Core.UserIdentity != null)
             {
                 Kernel.Core.Response_Get(Kernel.Core.UserIdentity.UserIdentity, false, Opus.Nucleus.Core.Request.MainType.UPDATER, Opus.Nucleus.Core.Request.Type.GET_SETUP, new string[0]);
                 Kernel.Core.UserIdentity = null;
             }
 
-            var download_ = this.Controls.Find("__DOWNLOAD__", true);
             if (download_.Length == 0)
                 return;
-            if (((ucDownload)download_[0]).QueuedDownload)
-            {
-                var text = Kernel.Configuration.LanguageTexts.GetText("download_queued_warning");
-                var title = Kernel.Configuration.LanguageTexts.GetText("warning_t");
-                var result = MessageBox.Show(text, title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
-                e.Cancel = result != System.Windows.Forms.DialogResult.Yes;
-            }
 
             if (_downloadInProgress)
             {
