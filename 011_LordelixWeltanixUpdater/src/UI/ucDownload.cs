@@ -653,10 +653,13 @@ namespace Lordelix.Weltanix.Updater.UI
             var updateDir = Config.GetUpdatesDirectory();
             var tempName = string.Format("{0}{1}FP_Updater", Environment.GetEnvironmentVariable("temp"),
                                          Path.DirectorySeparatorChar);
+            _lastUpdateDir = null;
+            _downloadData = null;
+            _additionalControlTables.Clear();
             Download_ReadData();
             if (_cancelDownload)
                 return;
-            if (_cancelDownload)
+            if (_downloadData == null)
                 return;
 
             var queue = Download_Prepare(ref updateDir, ref tempName);
