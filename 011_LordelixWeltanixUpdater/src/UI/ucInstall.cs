@@ -498,6 +498,8 @@ namespace Lordelix.Weltanix.Updater.UI
             buflb.Margin = new Padding(0);
             buflb.Name = "lblManufacturer";
 
+            pnlInfo.Controls.Add(buflb);
+
             // The placeholder height follows the label height, so the placeholder grows with the
             // number of manufacturer lines.
             pnlPlaceHolder1.Height = buflb.PreferredHeight;
@@ -642,10 +644,10 @@ namespace Lordelix.Weltanix.Updater.UI
             // in ordinal order.
             DataTable updatefrom = buf.Copy();
 
-            buf.DefaultView.Sort = "path desc";
-            buf = buf.DefaultView.ToTable();
+            buf1.DefaultView.Sort = "path desc";
+            buf1 = buf1.DefaultView.ToTable();
 
-            DataTable updateto = buf.Copy();
+            DataTable updateto = buf1.Copy();
 
             #region "Update von ... zu ..." laden
 
@@ -1049,6 +1051,9 @@ namespace Lordelix.Weltanix.Updater.UI
 
         private void btn_CreateUpdate_Click(object sender, EventArgs e)
         {
+            if (le_UpdateTarget.EditValue == null)
+                return;
+
             _PrDlg = new CreateUpdateDialog(false);
             // The false flag builds a regular update, while the single-zip button passes true.
             // Both use the currently selected source and target paths.
@@ -1059,6 +1064,9 @@ namespace Lordelix.Weltanix.Updater.UI
 
         private void btn_CreateSingleZipFile_Click(object sender, EventArgs e)
         {
+            if (le_UpdateTarget.EditValue == null)
+                return;
+
             _PrDlg = new CreateUpdateDialog(true);
             _PrDlg.StartCreateUpdate(this, le_UpdateSource.EditValue.ToString(), le_UpdateTarget.EditValue.ToString());
         }
