@@ -120,6 +120,8 @@ namespace Lordelix.Weltanix.Updater.UI
         string msg = string.Format("ERR5 {0}{1}", (object) ex.Message, (object) ex.StackTrace);
         Core._Trace.Information(msg);
         MessageBox.Show(ex.Message, "Err5");
+        this.m_DistributionList = null;
+        return false;
       }
       return true;
     }
@@ -145,6 +147,7 @@ namespace Lordelix.Weltanix.Updater.UI
             string msg = string.Format("ERR4 {0}{1}", (object)ex.Message, (object)ex.StackTrace);
             Core._Trace.Information(msg);
             MessageBox.Show(ex.Message, "Err4");
+            return false;
         }
         return true;
     }
@@ -303,18 +306,27 @@ namespace Lordelix.Weltanix.Updater.UI
           sResponseParameter = Response.Get_Parameter(xml, 1);
           if (iWaitSeconds < 10)
             ++iWaitSeconds;
-          if (this._cancelDownload)
+        }
+        if (this._cancelDownload)
+        {
+          this.BeginInvoke((Delegate) new MethodInvoker(() =>
           {
-            this.BeginInvoke((Delegate) new MethodInvoker(() =>
-            {
-              this.m_pbProgress.Style = ProgressBarStyle.Blocks;
-              this.m_lblProcessBarAction.Text = "";
-            }));
-            return;
-          }
+            this.m_pbProgress.Style = ProgressBarStyle.Blocks;
+            this.m_lblProcessBarAction.Text = "";
+          }));
+          return;
         }
       }
-      while (sResponseParameter.Equals("working"));
+      while (!string.IsNullOrEmpty(xml) && sResponseParameter.Equals("working"));
+      if (string.IsNullOrEmpty(xml))
+      {
+        this.BeginInvoke((Delegate) new MethodInvoker(() =>
+        {
+          this.m_pbProgress.Style = ProgressBarStyle.Blocks;
+          this.m_lblProcessBarAction.Text = "";
+        }));
+        return;
+      }
       if (sResponseParameter.Equals("DependingManufacturer"))
       {
         string text = Configuration.LanguageTexts.GetText((object) "UpDo_ErrorUpdateNotAvailable", "For this version is currently no update available.\nPlease download the full version.");
@@ -467,7 +479,8 @@ namespace Lordelix.Weltanix.Updater.UI
         this.ActivateBottomControls(false);
         if (!this.Visible || this.m_DistributionList != null)
           return;
-        this.LoadDistributionListFromServer();
+        if (!this.LoadDistributionListFromServer())
+          return;
         ComboBoxItemCollection items = this.m_cbUpdDistribution.Properties.Items;
         items.BeginUpdate();
         int iIndex = 0;
@@ -494,7 +507,12 @@ namespace Lordelix.Weltanix.Updater.UI
     {
       if (!this.Visible)
         return;
-      this.LoadDistributionVersionListFromServer(Distribution.Id);
+      if (!this.LoadDistributionVersionListFromServer(Distribution.Id))
+      {
+        this.m_cbUpdFromVersion.Properties.Items.Clear();
+        this.m_cbUpdToVersion.Properties.Items.Clear();
+        return;
+      }
       ComboBoxItemCollection fromItems = this.m_cbUpdFromVersion.Properties.Items;
       ComboBoxItemCollection toItems = this.m_cbUpdToVersion.Properties.Items;
       fromItems.Clear();
@@ -574,6 +592,11 @@ namespace Lordelix.Weltanix.Updater.UI
 
     private void TimerStart()
     {
+      if (this.InvokeRequired)
+      {
+        this.Invoke((Delegate) new MethodInvoker(this.TimerStart));
+        return;
+      }
       if (this._timer != null)
         return;
       this._timer = new System.Windows.Forms.Timer();
@@ -595,6 +618,11 @@ namespace Lordelix.Weltanix.Updater.UI
 
     private void TimerStop()
     {
+      if (this.InvokeRequired)
+      {
+        this.Invoke((Delegate) new MethodInvoker(this.TimerStop));
+        return;
+      }
       if (this._timer == null)
         return;
       this._timer.Enabled = false;
