@@ -127,15 +127,17 @@ namespace LORDELIX.Md5Creator
                     var lArgs = new List<string>();
                     while (args[0].Contains("="))
                     {
-                        // The key is assumed to be exactly one character before the first '=', so
-                        // the piece starts one position left of it.
-                        var lStart = args[0].IndexOf('=') - 1;
-                        // The piece ends two characters before the next '=', leaving room for the
-                        // one-character key of the next option. For "f=*.cs o=C:\x", the next '='
-                        // is at 8, so the length is 8-2=6 and the piece is "f=*.cs".
-                        var lLenght = args[0].IndexOf('=', lStart + 2) - (lStart + 2);
-                        // With no further '=', IndexOf returns -1 and the length goes negative, so
-                        // the rest of the string is taken instead.
+                        // The key starts right after the last space before the first '=', so
+                        // keys of one or more characters are kept whole.
+                        var lEq = args[0].IndexOf('=');
+                        var lStart = args[0].LastIndexOf(' ', lEq) + 1;
+                        // The piece ends at the last space before the next '=', leaving the key
+                        // of the next option whole. For "f=*.cs o=C:\x", the next '=' is at 8 and
+                        // the space before it at 6, so the length is 6 and the piece is "f=*.cs".
+                        var lNext = args[0].IndexOf('=', lEq + 1);
+                        var lLenght = lNext < 0 ? -1 : args[0].LastIndexOf(' ', lNext) - lStart;
+                        // With no further '=', the length is negative, so the rest of the string
+                        // is taken instead.
                         if (lLenght < 1)
                             lLenght = args[0].Length - lStart;
                         var lTemp = args[0].Substring(lStart, lLenght);
