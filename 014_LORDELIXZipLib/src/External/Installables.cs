@@ -78,7 +78,7 @@ namespace LORDELIX.ZipLib.External {
                     _usedManufacturers.Add(manufacturer);
                     returnKvp = val[0];
                     val.RemoveAt(0);
-                    _componentQueue.Remove(returnKvp);
+                    _componentQueue.Remove(_componentQueue.Find(c => c.Component == returnKvp.Component && c.ManufacturerDisplayName == returnKvp.ManufacturerDisplayName && c.IsDistributionComponent == returnKvp.IsDistributionComponent && (c.Manufacturer == returnKvp.Manufacturer || "\\\\?\\" + c.Manufacturer == returnKvp.Manufacturer)));
                 }else{
                     _manufacturerQueue.Remove(manufacturer);
                 }
