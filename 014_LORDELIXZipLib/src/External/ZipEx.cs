@@ -18,7 +18,7 @@ namespace LORDELIX.ZipLib.External {
     [Serializable]
     public class ZipEx {
         /// <summary>
-        /// Counters are volatile for cross-thread reads, but ++ on them is not atomic.
+        /// Counters are volatile for cross-thread reads; they are raised with Interlocked.Increment.
         /// </summary>
         private static volatile int _numComponents;
         private static volatile Dictionary<string, KeyValuePair<string, int>> _progresses;
@@ -29,6 +29,7 @@ namespace LORDELIX.ZipLib.External {
         private static Semaphore _semaphore;
         private Installables _installables;
         private Queue<InnoKeyValuePair<string, string, string>> _componentQueue;
+        private readonly object _queueLock = new object();
         private static StringBuilder _setupInformation;
         private static volatile int _finishedComponents;
         private static errorCodes _setupError = errorCodes.ZipOK;
@@ -194,7 +195,7 @@ namespace LORDELIX.ZipLib.External {
                     progress /= _numComponents;
                 }
 
-                if (_finishedComponents >= _numComponents && _numComponents > 0)
+                if (_finishedComponents >= _numComponents && (_numComponents > 0 || _setupError != errorCodes.ZipOK))
                 {
                     WriteLog(String.Format("progress should be 100) found progress is:{0}", progress));
 
@@ -210,8 +211,8 @@ namespace LORDELIX.ZipLib.External {
             }
             catch (Exception e) {
                 WriteLog(e.ToString());
-                // This return skips Monitor.Exit, so the lock on _progresses stays held by this
-                // thread.
+                // The lock on _progresses is released before returning the error code.
+                Monitor.Exit(_progresses);
                 return Convert.ToInt32(errorCodes.InternalError);
             }
             Monitor.Exit(_progresses);
@@ -316,9 +317,15 @@ namespace LORDELIX.ZipLib.External {
         private void CreateThreads(object xml) {
             WriteLog("Create threads");
 
-            var toDeserialize = xml.ToString();
-            WriteLog(toDeserialize);
-            _installables = XmlDeserializeFromString(toDeserialize);
+            try {
+                var toDeserialize = xml.ToString();
+                WriteLog(toDeserialize);
+                _installables = XmlDeserializeFromString(toDeserialize);
+            } catch (Exception e) {
+                WriteLog(e.ToString());
+                _setupError = errorCodes.FormatError;
+                _installables = null;
+            }
             if (_installables == null) {
                 WriteLog("Installables is null");
                 _numComponents = 0;
@@ -339,6 +346,7 @@ namespace LORDELIX.ZipLib.External {
                 try {
                     _semaphore.WaitOne();
                     InnoKeyValuePair<string, string, string> tempDecodeKvp;
+                    lock (_queueLock) {
                     
                     // Follow-up components of a supplier queued by a finished worker take priority
                     // over starting new suppliers.
@@ -355,6 +363,7 @@ namespace LORDELIX.ZipLib.External {
                         if(tempDecodeKvp!=null){
                             WriteLog(String.Format("component:{0} was dequeued from installables", tempDecodeKvp.Component));
                         }
+                    }
                     }
                     if (tempDecodeKvp != null) {
                         WriteLog(String.Format("Start unzip", tempDecodeKvp.Component));
@@ -420,7 +429,7 @@ namespace LORDELIX.ZipLib.External {
                     WriteLog("Warning: manufacturer without id and manufacturerName was unpacked");
                 }
                 // Counted even without an id, so GetProgress can still reach completion.
-                _finishedComponents++;
+                Interlocked.Increment(ref _finishedComponents);
                 _semaphore.Release();
             }catch (Exception e){
                 WriteLog("Error on ThreadComplete: " + e.Message);
@@ -446,11 +455,13 @@ namespace LORDELIX.ZipLib.External {
                 
                 // Queues this supplier's next archive, so one supplier's archives never unpack in
                 // parallel.
-                var kvp = _installables.Dequeue(manufacturer);
-                if(kvp!=null){
-                    _componentQueue.Enqueue(kvp);
+                lock (_queueLock) {
+                    var kvp = _installables.Dequeue(manufacturer);
+                    if(kvp!=null){
+                        _componentQueue.Enqueue(kvp);
+                    }
                 }
-                _finishedComponents++;
+                Interlocked.Increment(ref _finishedComponents);
                 _semaphore.Release();
             }
             catch (Exception e) {
