@@ -74,6 +74,7 @@ namespace LORDELIX.ZipLib.LZMA
 		{
 			m_FileInformations = new List<ArchiveFileInfo>();
 
+			CultureInfo previousCulture = Thread.CurrentThread.CurrentCulture;
 			Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
 			SevenZipExtractor extr = null;
 			try
@@ -98,6 +99,7 @@ namespace LORDELIX.ZipLib.LZMA
 			}
 			finally
 			{
+				Thread.CurrentThread.CurrentCulture = previousCulture;
 				if (extr != null)
 				{
 					extr.Dispose();
