@@ -764,7 +764,7 @@ namespace LORDELIX.Weltanix.Base
         }
 
         /// <summary>
-        /// Starts at 1 so the members line up with the Win32_Printer PrinterStatus values.
+        /// Starts at 1 so the members line up with the Win32_Printer ExtendedPrinterStatus values.
         /// </summary>
         private enum PrinterState { Other = 1, Unknown, Idle, Printing, WarmingUp, StoppedPrinting, Offline, Paused, Error, Busy, NotAvailable, Waiting, Processing, Initialization, PowerSave, PendingDeletion, IOActive, ManualFeed };
         
@@ -794,7 +794,7 @@ namespace LORDELIX.Weltanix.Base
                     {
                         // A missing or non-numeric status gives Unknown, which IsPrinterOnline
                         // counts as available.
-                        prints = (PrinterState)Convert.ToInt32(queryObj["PrinterStatus"]);
+                        prints = (PrinterState)Convert.ToInt32(queryObj["ExtendedPrinterStatus"]);
                     }
                     catch
                     {
