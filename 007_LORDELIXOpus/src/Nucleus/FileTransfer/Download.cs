@@ -43,10 +43,10 @@ namespace LORDELIX.Opus.Nucleus.FileTransfer
                _transferInfo = new FileTransferInfo();
                }
             // Start and end timestamps bracket only the service call; Log currently discards them.
-            Log(string.Format("\t\t S: {0}",DateTime.Now.ToString("ddMMyyyyhhmmss.ffff")));
+            Log(string.Format("\t\t S: {0}",DateTime.Now.ToString("ddMMyyyyHHmmss.ffff")));
             object[] returnArray = (object[])_webService.CallService( ServiceMethods.ComponentDownload, new object[] { request } );
 
-            Log(string.Format("\t\t E: {0}", DateTime.Now.ToString("ddMMyyyyhhmmss.ffff")));
+            Log(string.Format("\t\t E: {0}", DateTime.Now.ToString("ddMMyyyyHHmmss.ffff")));
             if ( returnArray == null )
                {
                _transferInfo = null;

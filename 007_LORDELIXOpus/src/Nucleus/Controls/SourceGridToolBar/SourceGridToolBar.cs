@@ -561,7 +561,7 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
 			{
 				// Without an export name a timestamp is used. The format "hh" is the 12-hour
 				// clock, so names from morning and afternoon can be the same.
-				exportName = DateTime.Now.ToString("yyyyMMddhhmmss");
+				exportName = DateTime.Now.ToString("yyyyMMddHHmmss");
 			}
 			ExportData.ExportHTML(dgvData, exportName);
 		}
@@ -571,7 +571,7 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
 			string exportName = this._exportFileName;
 			if (this._exportFileName == null || this._exportFileName.Length == 0)
 			{
-				exportName = DateTime.Now.ToString("yyyyMMddhhmmss");
+				exportName = DateTime.Now.ToString("yyyyMMddHHmmss");
 			}
 			ExportData.ExportCSV(dgvData, exportName);
 		}
@@ -581,7 +581,7 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
 			string exportName = this._exportFileName;
 			if (this._exportFileName == null || this._exportFileName.Length == 0)
 			{
-				exportName = DateTime.Now.ToString("yyyyMMddhhmmss");
+				exportName = DateTime.Now.ToString("yyyyMMddHHmmss");
 			}
 			ExportData.ExportIMAGE(dgvData, exportName);
 		}
