@@ -486,7 +486,7 @@ namespace LORDELIX.Opus.Nucleus.WebService
             BackgroundWorker backgroundWorker = sender as BackgroundWorker;
             if (this.responseHandler != null)
             {
-                if (e.Result == null)
+                if (e.Error != null || e.Result == null)
                 {
                     this.responseHandler(null);
                 }
