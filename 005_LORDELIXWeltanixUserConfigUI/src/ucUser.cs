@@ -717,10 +717,9 @@ namespace LORDELIX.Weltanix.UserConfig.UI
                             Section sec = cUserConfig.Sections.Get(section.Section);
                             if (sec == null) continue;
                             if (!sec.Stores.Contains(section.Store)) continue;
-                            // Used-target check key is "sectionGuid store", separated by a space,
-                            // while the stored value below is "sectionGuid - store"; ShowShares
-                            // splits the stored target at the first space.
-                            string guidAdd = sec.Guid + " " + section.Store;
+                            // Used-target check key is "sectionGuid - store", as the stored value
+                            // below; ShowShares splits the stored target at the first space.
+                            string guidAdd = sec.Guid + " - " + section.Store;
                             if (allreadyToUsers.Contains(guidAdd)) continue;
                             string name = sec.Name + " - " + section.Store;
                             DevExpress.XtraEditors.Controls.ComboBoxItem ci = new DevExpress.XtraEditors.Controls.ComboBoxItem(name);
