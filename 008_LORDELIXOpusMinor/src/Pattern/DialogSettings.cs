@@ -128,6 +128,8 @@ namespace LORDELIX.Opus.Minor.Pattern
 
             bool[] b = { false };
             sr = com.Response_Get(sr, false, b);
+            if (sr == null)
+                return false;
             foreach (ServerCom.Server_Requests.RequestObject ro2 in sr.RequestObjects)
             {
                 if (ro2.HasError == true)
@@ -450,6 +452,8 @@ namespace LORDELIX.Opus.Minor.Pattern
 
             bool[] b = { false };
             sr = com.Response_Get(sr, false, b);
+            if (sr == null)
+                return false;
             foreach (ServerCom.Server_Requests.RequestObject ro2 in sr.RequestObjects)
             {
                 if (ro2.HasError == true)
@@ -488,6 +492,8 @@ namespace LORDELIX.Opus.Minor.Pattern
             }
             bool[] b = { false };
             sr = c.Response_Get(sr, false, b);
+            if (sr == null)
+                return false;
             foreach (ServerCom.Server_Requests.RequestObject ro in sr.RequestObjects)
             {
                 if (ro.HasError == true)

@@ -366,6 +366,11 @@ namespace LORDELIX.Opus.Minor.Pattern
             requestObject.CreateSpecificRequest(mainRequest, subRequest);
             request.AddRequestObject(requestObject);
             request = com.Response_Get(request);
+            if (request == null)
+            {
+                Core.ShowToolTip(3, "Fehler", "Laden fehlgeschlagen, bitte versuchen sie es erneut");
+                return;
+            }
 
             // On a server error a tooltip is shown and the grid keeps its current data.
             if ( request.RequestObjects[0].HasError )
@@ -386,6 +391,11 @@ namespace LORDELIX.Opus.Minor.Pattern
             requestObject.CreateSpecificRequest(mainRequest, subRequest, new List<object>(p));
             request.AddRequestObject(requestObject);
             request = com.Response_Get(request);
+            if (request == null)
+            {
+                Core.ShowToolTip(3, "Fehler", "Laden fehlgeschlagen, bitte versuchen sie es erneut");
+                return;
+            }
 
             if ( request.RequestObjects[0].HasError )
             {
@@ -408,6 +418,11 @@ namespace LORDELIX.Opus.Minor.Pattern
             requestObject.CreateSpecificRequest(mainRequest, subRequest, new List<object>(p));
             request.AddRequestObject(requestObject);
             request = com.Response_Get(request);
+            if (request == null)
+            {
+                Core.ShowToolTip(3, "Fehler", "Speichern fehlgeschlagen, bitte versuchen sie es erneut");
+                return;
+            }
 
             if ( request.RequestObjects[0].HasError )
             {
@@ -431,6 +446,11 @@ namespace LORDELIX.Opus.Minor.Pattern
             requestObject.CreateSpecificRequest(mainRequest, subRequest, new List<object>(p));
             request.AddRequestObject(requestObject);
             request = com.Response_Get(request);
+            if (request == null)
+            {
+                Core.ShowToolTip(3, "Fehler", "Speichern fehlgeschlagen, bitte versuchen sie es erneut");
+                return false;
+            }
 
             if ( request.RequestObjects[0].HasError )
             {
