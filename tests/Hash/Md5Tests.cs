@@ -29,6 +29,10 @@ namespace LORDELIX.Tests.Hash
             Assert.Single(manifest.Files);
             Assert.Equal("a.txt", manifest.Files[0].Name);
             Assert.Equal("sub", Path.GetFileName(manifest.Directories[0].Name));
+            Assert.Equal(0, LORDELIX.Md5Creator.Program.Main("d=" + dir + " o=" + output + " fd=sub"));
+            manifest = (Md5Result)Md5Result._Deserialze(File.ReadAllText(output));
+            Assert.Equal(dir, manifest.Name);
+            Assert.Equal(new[] { "sub" }, manifest.FilteredDirectories);
             Assert.Equal(1, LORDELIX.Md5Creator.Program.Main());
         }
 

@@ -19,6 +19,8 @@ namespace LORDELIX.Tests.Opus007
             user.SetUserInformations(Coding.Compress.DeCompressData(Coding.Response.Make("uid-9", "spwd", "42", "c-login", "c-admin")));
             Assert.Equal("uid-9", user.UserIdentity);
             Assert.Equal(42, user._GUID);
+            Assert.False(user._Rights.CanDownload());
+            Assert.False(user._Rights.IsWeltanixDataCreator(7));
 
             DataSet rights = new DataSet();
             DataTable t = rights.Tables.Add("rights");

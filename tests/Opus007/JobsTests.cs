@@ -74,6 +74,11 @@ namespace LORDELIX.Tests.Opus007
                 {
                     watcher.Stop();
                 }
+
+                // Blank lines between the sections, never ten in a row.
+                string gap = "\n\n\n\n\n\n";
+                StatusWatcher spaced = StatusWatcher.Get(dir.File("Spaced.txt", "[Publisher1]\nName=Robot A\n" + gap + "[JOB_42]\nStatus=2\n" + gap + "[ACTIVE_JOB]\nJOB1=JOB_42\n"));
+                Assert.Equal(Job.JobCompleteStatus.Active, spaced.Jobs.Single().CompleteStatus);
             }
         }
 

@@ -129,6 +129,7 @@ namespace LORDELIX.Tests.Updater011
         [InlineData(true)]
         public void Create_update_builds_the_update_folder_or_the_single_zip_from_two_versions(bool oneZip)
         {
+            Assert.Equal(1, CreateFPUpdate.FindBytes(new byte[] { 1, 1, 2 }, new byte[] { 1, 2 }));
             string[] dirs = Download(101, 102);
             // One install page listens for created updates, as in the updater; the pages of earlier tests' windows leave.
             typeof(CreateFPUpdate).GetField("_updateHandler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);

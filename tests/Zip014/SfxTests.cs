@@ -52,6 +52,21 @@ namespace LORDELIX.Tests.Zip014
                 Assert.Contains("RunProgram=\"Start.exe /S\"", File.ReadAllText(s["dist", "Setup.exe"]));
                 new Decompress("7z.dll", CompressionType.SevenZip).UnzipAbsolut(s["dist", "Setup.exe"], s["out"]);
                 Assert.Equal(Sample.Tree(s.Src()), Sample.Tree(s["out"]));
+
+                // The same ToExe builds the setup again.
+                finished.Reset();
+                if (oneStream)
+                {
+                    toExe.StartCompressionEx();
+                }
+                else
+                {
+                    toExe.StartCompression();
+                }
+
+                Assert.True(finished.WaitOne(60000));
+                new Decompress("7z.dll", CompressionType.SevenZip).UnzipAbsolut(s["dist", "Setup.exe"], s["again"]);
+                Assert.Equal(Sample.Tree(s.Src()), Sample.Tree(s["again"]));
             }
         }
     }

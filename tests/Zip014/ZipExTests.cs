@@ -28,6 +28,10 @@ namespace LORDELIX.Tests.Zip014
                 string xml = "<ArrayOfInnoKeyValuePairOfStringStringString>"
                     + Component(s["a1.zip"], s["outA"], "Hersteller A") + Component(s["a2.zip"], s["outA"], "Hersteller A")
                     + Component(s["b.zip"], s["outB"], "Hersteller B") + "</ArrayOfInnoKeyValuePairOfStringStringString>";
+                Installables installables = ZipEx.XmlDeserializeFromString(xml);
+                Assert.Equal(3, installables.Length());
+                Assert.Equal(s["a1.zip"], installables.Dequeue().Component);
+                Assert.Equal(2, installables.Length());
 
                 Assert.True(ZipEx.UnpackComponents(xml, "8"));
                 var watch = Stopwatch.StartNew();
