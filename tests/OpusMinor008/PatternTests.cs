@@ -30,6 +30,18 @@ namespace LORDELIX.Tests.OpusMinor008
             Assert.Equal(1, again.GetVisibleIndex("firma"));
             Assert.False(again.GetAsBoolean("showpreview", true));
             Assert.Equal(DialogSettings.ColumnDataTypes.Boolean, again.Get_DataType("showpreview"));
+            Assert.True(again.GetAsBoolean("nosuchkey", true));
+
+            again.Column_Add("Firma", "Firma");
+            again.Column_MakeInvisible("Firma", true, true);
+            var hidden = new DialogSettings("frmLetterCustomer");
+            Assert.True(hidden.Read());
+            hidden.Column_Add("Firma", "Firma");
+            Assert.False(hidden.Column_IsVisible("Firma"));
+            hidden.Column_MakeInvisible("Firma", false, true);
+            var shown = new DialogSettings("frmLetterCustomer");
+            Assert.True(shown.Read());
+            Assert.True(shown.Column_IsVisible("Firma"));
         }
 
         [Fact]

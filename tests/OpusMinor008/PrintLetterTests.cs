@@ -47,6 +47,7 @@ namespace LORDELIX.Tests.OpusMinor008
         [Fact]
         public void LetterPayment_SendsAContractJobWithTheContractTemplate()
         {
+            Host.Sql("insert into tbPaymentDue values (10001, @p0); select customer from tbPaymentDue", "8b56f78d-e2b0-4ebc-86a4-0cc18cb1054d"); // the contract dealer is due for a bill too
             Host.Ui(() =>
             {
                 var form = new frmLetterPayment();
@@ -64,6 +65,8 @@ namespace LORDELIX.Tests.OpusMinor008
             Assert.Equal("Vertrag.docx", jobs.Rows.Cast<DataRow>().Select(r => r["template"].ToString()).Distinct().Single());
             Assert.Equal("CONTRACT", jobs.Rows.Cast<DataRow>().Select(r => r["printType"].ToString()).Distinct().Single());
             Assert.Contains(Host.ToolTips, t => t.StartsWith("1 Drucken des Vertrages Vertrag.docx"));
+            Assert.Equal(new[] { 10001 }, jobs.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["customer"])));
+            Assert.Contains(Host.ToolTips, t => t.Contains("Der Job wurde für 1 Händler erzeugt."));
         }
 
         [Fact]

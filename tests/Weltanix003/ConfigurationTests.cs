@@ -53,6 +53,11 @@ namespace LORDELIX.Tests.Weltanix003
         public void Quadladug_helpers_hash_encode_connect_and_move()
         {
             Assert.Equal("cbf43926", Quadladug.CRC32.CRC32OfString("123456789"));
+            var crc = new Quadladug.CRC32();
+            var digits = System.Text.Encoding.ASCII.GetBytes("123456789");
+            crc.TransformBlock(digits, 0, 4, null, 0);
+            crc.TransformFinalBlock(digits, 4, 5);
+            Assert.Equal("cbf43926", BitConverter.ToString(crc.Hash).Replace("-", "").ToLowerInvariant());
             Assert.Equal("YQ==", Quadladug.GetBase64String("a"));
             Assert.Equal("Küche", Quadladug.GetStringFromBase64(Quadladug.GetBase64String("Küche")));
             Assert.Equal("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=/data/UserConfig.mdb", Quadladug.MakeConnectionString("/data/UserConfig.mdb", false));

@@ -39,6 +39,10 @@ namespace LORDELIX.Tests.Weltanix003
             Assert.Equal("90", read.GetPropertyValue("p-width"));
             Assert.True(read.Find_InNameOrValue("whit"));
             Assert.False(read.Find_InNameOrValue("oak"));
+            Assert.False(read.Find_InNameOrValue("oak  oak"));
+            Assert.Null(read.Copy().GetProperty("p-colour"));
+            var colour = read.GetProperty("p-colour");
+            Assert.False(new Property(colour) { Value = "oak" }.Equals(colour));
 
             var other = new Planning();
             var extra = new Category("cat-delivery", "Delivery", "delivery data");

@@ -59,6 +59,9 @@ namespace LORDELIX.Tests.Weltanix003
             var share = new Share(alice.Guid, bob.Guid, DateTime.Today, false);
             share.SetStateNew();
             config.Shares.Add(share);
+            var groupShare = new Share(alice.Guid, group.Guid) { ShareType = Share.ShareTypes.Group };
+            groupShare.SetStateNew();
+            config.Shares.Add(groupShare);
             config.Active = true;
             Assert.True(config.Write());
 
@@ -82,6 +85,7 @@ namespace LORDELIX.Tests.Weltanix003
             Assert.Equal(new[] { "bob" }, read.GetViewableUsers(readAlice).Select(u => u.Username).ToArray());
             Assert.Contains(read.GetAllShares(5, readAlice), s => s.UserTo == readBob.Guid);
             Assert.Empty(read.GetAllShares(6, readAlice));
+            Assert.DoesNotContain(read.GetAllShares(5, readBob), s => s.UserTo == group.Guid);
         }
     }
 }
