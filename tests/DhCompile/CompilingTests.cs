@@ -54,7 +54,7 @@ namespace LORDELIX.Tests.DhCompile
             using (var src = new Sources(false))
             using (var compiling = new Compiling { WatchLog = true })
             {
-                src.Write("compile.txt", "Lib\nApp>rebuild\n");
+                src.Write("compile.txt", "Lib\n\nApp>rebuild\n");
                 src.Write("sln.txt", "App.sln:Release|Win32\n");
                 var started = new List<string>();
                 var watched = new List<string>();

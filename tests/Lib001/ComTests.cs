@@ -43,6 +43,12 @@ namespace LORDELIX.Tests.Lib001
                 Assert.True(success);
                 Assert.Equal("Antwort auf zwei", client.Send_WithAnswer("zwei", out success));
                 client.Disconnect();
+                server.Stop();
+                Assert.True(server.Start());
+                client = new TcpClientDH("127.0.0.1", port, comType);
+                Assert.Equal("Antwort auf drei", client.Send_WithAnswer("drei", out success));
+                Assert.True(success);
+                client.Disconnect();
             }
             finally
             {

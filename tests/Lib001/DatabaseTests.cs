@@ -70,6 +70,7 @@ namespace LORDELIX.Tests.Lib001
             using (var dir = new TestDir())
             {
                 var statements = new sdSQLStatements();
+                Assert.DoesNotContain('\0', statements.Serialize());
                 Assert.True(statements.Add("GetDealer", "SELECT * FROM Dealer WHERE Id = @id",
                     new Parameter { Name = "@id", DbType = DbType.Int32, DefaultValue = "0" }));
                 Assert.False(statements.Add("getdealer", "SELECT 1"));

@@ -10,6 +10,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using LORDELIX.BarCode;
+using LORDELIX.Extensions;
 using LORDELIX.JobPool;
 using LORDELIX.LoadAssembly;
 using LORDELIX.Network.REST;
@@ -67,6 +68,14 @@ namespace LORDELIX.Tests.Lib001
             Assert.Equal("Gr&#252;&#223;e § 5 &#8364;", ncr);
             Assert.Equal("Grüße § 5 €", CNCRConverter.NCR2String(ncr));
             Assert.Equal("ohne", CNCRConverter.NCR2String("ohne"));
+            Assert.Equal("\U0001F600", CNCRConverter.NCR2String("&#128512;"));
+        }
+
+        [Fact]
+        public void RenameFolderNameAdaptOfStringReplacesTheMatchInTheLastFolder()
+        {
+            Assert.Equal(Path.Combine("AlarmResources", "Test_Cold_First"),
+                Path.Combine("AlarmResources", "Test_Cold_Alerts").RenameFolderNameAdaptOfString("Alerts", "First"));
         }
 
         [Fact]

@@ -38,13 +38,15 @@ namespace LORDELIX.Tests.Lib001
                 {
                     transfer.Add_CopyData(dir["src"], dir["dst"]);
                     transfer.Add_CopyData(dir["c.txt"], dir["new/deep/c.txt"]);
+                    transfer.Add_CopyData(dir["src"] + Path.DirectorySeparatorChar, dir["dst2"]);
                     var (messages, progress, wasError) = Run(transfer);
 
                     Assert.False(wasError);
                     Assert.Equal("b", File.ReadAllText(dir["dst/sub/b.txt"]));
                     Assert.Equal("a", File.ReadAllText(dir["dst/a.txt"]));
                     Assert.Equal("c", File.ReadAllText(dir["new/deep/c.txt"]));
-                    Assert.Equal(3, messages.FindAll(m => m == TransferMessage.CopyFile).Count);
+                    Assert.Equal("b", File.ReadAllText(dir["dst2/sub/b.txt"]));
+                    Assert.Equal(5, messages.FindAll(m => m == TransferMessage.CopyFile).Count);
                     Assert.Equal(TransferMessage.Finished, messages[messages.Count - 1]);
                     // Progress reports come through the thread pool: in any order, and possibly after the end.
                     Assert.True(SpinWait.SpinUntil(() => { lock (progress) return progress.Contains(0) && progress.Contains(100); }, 5000));
@@ -52,6 +54,8 @@ namespace LORDELIX.Tests.Lib001
                     var copy = transfer._TransferObject;
                     Assert.True(copy.GetFile(dir["c.txt"], dir["d.txt"], true));
                     Assert.True(copy.FileOrDirectoryExists(dir["d.txt"], true));
+                    Assert.True(copy.GetFile(dir["src"] + Path.DirectorySeparatorChar, dir["e"], true));
+                    Assert.Equal("b", File.ReadAllText(dir["e/sub/b.txt"]));
                     Assert.True(copy.DeleteFiles(new[] { dir["dst"], dir["d.txt"], dir["missing"] }, true));
                     Assert.False(copy.FileOrDirectoryExists(dir["dst"], true));
                     Assert.False(File.Exists(dir["d.txt"]));
