@@ -307,7 +307,7 @@ namespace Lordelix.Weltanix.Updater.UI
           if (iWaitSeconds < 10)
             ++iWaitSeconds;
         }
-        if (this._cancelDownload)
+        if (this._cancelDownload || string.IsNullOrEmpty(xml))
         {
           this.BeginInvoke((Delegate) new MethodInvoker(() =>
           {
@@ -317,16 +317,7 @@ namespace Lordelix.Weltanix.Updater.UI
           return;
         }
       }
-      while (!string.IsNullOrEmpty(xml) && sResponseParameter.Equals("working"));
-      if (string.IsNullOrEmpty(xml))
-      {
-        this.BeginInvoke((Delegate) new MethodInvoker(() =>
-        {
-          this.m_pbProgress.Style = ProgressBarStyle.Blocks;
-          this.m_lblProcessBarAction.Text = "";
-        }));
-        return;
-      }
+      while (sResponseParameter.Equals("working"));
       if (sResponseParameter.Equals("DependingManufacturer"))
       {
         string text = Configuration.LanguageTexts.GetText((object) "UpDo_ErrorUpdateNotAvailable", "For this version is currently no update available.\nPlease download the full version.");
