@@ -151,13 +151,12 @@ namespace LORDELIX.Database
 
         internal DataSet GetData(DbCommand DBCmd)
         {
-            // Logging runs before the null check, so it reads DBCmd even when DBCmd is null.
-            LogEntry(this.GetSQLQueryForDebug(DBCmd));
             if (DBCmd == null)
             {
                 CDHTraceEx.Assert(false);
                 return null;
             }
+            LogEntry(this.GetSQLQueryForDebug(DBCmd));
 
             if (_Factory == null)
             {
@@ -202,14 +201,14 @@ namespace LORDELIX.Database
 
         internal bool SetData(DbCommand DBCmd, SQLCommand SQLCmd)
         {
-            LogEntry(this.GetSQLQueryForDebug(DBCmd));
             if (DBCmd == null || SQLCmd == null)
             {
                 CDHTraceEx.Assert(false);
-                // This line runs even when SQLCmd is null, so it dereferences SQLCmd in that case.
-                SQLCmd.LastException = new Exception("Invalid Param");
+                if (SQLCmd != null)
+                    SQLCmd.LastException = new Exception("Invalid Param");
                 return false;
             }
+            LogEntry(this.GetSQLQueryForDebug(DBCmd));
 
             if ( _Factory == null)
             {
