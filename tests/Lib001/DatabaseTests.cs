@@ -96,16 +96,16 @@ namespace LORDELIX.Tests.Lib001
         {
             using (var dir = new TestDir())
             {
-                // dBase III: NAME C10, QTY N5, PRICE N(7,2), DAT D8, OK L1; the second record is deleted.
-                var fields = new[] { ("NAME", 'C', 10, 0), ("QTY", 'N', 5, 0), ("PRICE", 'N', 7, 2), ("DAT", 'D', 8, 0), ("OK", 'L', 1, 0) };
-                var records = new[] { $" {"Stuhl",-10}{3,5}{"12.50",7}20200517Y", $"*{"Alt",-10}{1,5}{"1.00",7}19991231N", $" {"Tür",-10}{12,5}{"9.90",7}20210102N" };
+                // dBase III: ID I4 (a type read as no column), NAME C10, QTY N5, PRICE N(7,2), DAT D8, OK L1; the second record is deleted.
+                var fields = new[] { ("ID", 'I', 4, 0), ("NAME", 'C', 10, 0), ("QTY", 'N', 5, 0), ("PRICE", 'N', 7, 2), ("DAT", 'D', 8, 0), ("OK", 'L', 1, 0) };
+                var records = new[] { $" 0001{"Stuhl",-10}{3,5}{"12.50",7}20200517Y", $"*0002{"Alt",-10}{1,5}{"1.00",7}19991231N", $" 0003{"Tür",-10}{12,5}{"9.90",7}20210102N" };
                 var ansi = Encoding.GetEncoding(1252);
                 using (var w = new BinaryWriter(File.Create(dir["t.dbf"])))
                 {
                     w.Write(new byte[] { 3, 120, 5, 17 });
                     w.Write(records.Length);
                     w.Write((short)(32 + 32 * fields.Length + 1));
-                    w.Write((short)32);
+                    w.Write((short)36);
                     w.Write(new byte[20]);
                     foreach (var (name, type, len, decimals) in fields)
                     {

@@ -129,8 +129,7 @@ namespace LORDELIX.Dbf
                             dc = new DataColumn(field.fieldName);
                             break;
                         // Fields of type 'E' and unknown types get no column; the row loop below
-                        // reads no bytes for them, so the fields after them are read at shifted
-                        // offsets.
+                        // skips their bytes.
                         case 'E':
                             continue;
                         default:
@@ -260,6 +259,8 @@ namespace LORDELIX.Dbf
                                     break;
 
                                 case 'E':
+                                default:
+                                    sr.ReadBytes(field.fieldLen);
                                     continue;
                             }
                         }
