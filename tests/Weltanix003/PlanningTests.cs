@@ -43,6 +43,9 @@ namespace LORDELIX.Tests.Weltanix003
             Assert.Null(read.Copy().GetProperty("p-colour"));
             var colour = read.GetProperty("p-colour");
             Assert.False(new Property(colour) { Value = "oak" }.Equals(colour));
+            // the text index is compared as it is hashed
+            Assert.True(new Property(colour).Equals(colour));
+            Assert.False(new Property(colour) { TextIndex = 7 }.Equals(colour));
 
             var other = new Planning();
             var extra = new Category("cat-delivery", "Delivery", "delivery data");

@@ -32,6 +32,16 @@ namespace LORDELIX.Tests.Weltanix003
             Assert.Same(position, manufacturer.GetPositions()[0]);
             Assert.Equal("US60", manufacturer.GetProgramPositions("Lindau")[0].RAWInfo_Get(Position.PositionRAWInformation.TABLE_COL_ERPDONALD_DEALER_COLLECT_ART_NR));
             Assert.Null(position.RAWInfo_Get(Position.MAX_VALUES + 1));
+
+            // a stored table narrower than the index read gives null
+            var narrow = new DataTable();
+            narrow.Columns.Add("c0");
+            narrow.Rows.Add("US60");
+            position.RAWInfo_Set(narrow);
+            program.RAWInfo_Set(narrow);
+            Assert.Equal("US60", position.RAWInfo_Get(0));
+            Assert.Null(position.RAWInfo_Get(Position.MAX_VALUES));
+            Assert.Null(program.RAWInfo_Get(Program.MAX_VALUES));
         }
     }
 }

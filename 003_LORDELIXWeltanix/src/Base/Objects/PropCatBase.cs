@@ -186,7 +186,7 @@ namespace LORDELIX.Weltanix.Base.Objects
 
         /// <summary>
         /// Only objects of the exact same runtime type compare equal, so a derived instance never
-        /// equals a base one. TextIndex is not compared, while GetHashCode does include it.
+        /// equals a base one.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -204,11 +204,13 @@ namespace LORDELIX.Weltanix.Base.Objects
             bool equalsLanguageTexts = LanguageTexts != null && LanguageTexts.Equals(pcb.LanguageTexts) || LanguageTexts == null && pcb.LanguageTexts == null;
             bool equalsName = Name != null && Name.Equals(pcb.Name) || Name == null && pcb.Name == null;
             bool equalsShortName = Name_Short != null && Name_Short.Equals(pcb.Name_Short) || Name_Short == null && pcb.Name_Short == null;
+            bool equalsTextIndex = TextIndex.Equals(pcb.TextIndex);
 
             return equalsLinkData && equalsDest
                 && equalsFromUser && equalsVisible
                 && equalsKey && equalsLanguageTexts
-                && equalsName && equalsShortName;
+                && equalsName && equalsShortName
+                && equalsTextIndex;
         }
 
         /// <summary>

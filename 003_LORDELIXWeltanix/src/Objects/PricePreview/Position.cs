@@ -131,7 +131,7 @@ namespace LORDELIX.Weltanix.Objects.PricePreview
             if(column < 0 || column > MAX_VALUES)
                 return null;
 
-            if(_dtRawInfo == null || _dtRawInfo.Rows.Count == 0)
+            if(_dtRawInfo == null || _dtRawInfo.Rows.Count == 0 || column >= _dtRawInfo.Columns.Count)
                 return null;
 
             string result = null;

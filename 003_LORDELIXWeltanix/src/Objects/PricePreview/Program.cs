@@ -92,7 +92,7 @@ namespace LORDELIX.Weltanix.Objects.PricePreview
             if (column < 0 || column > MAX_VALUES)
                 return result;
 
-            if (_dtRAWInfo == null || _dtRAWInfo.Rows.Count == 0)
+            if (_dtRAWInfo == null || _dtRAWInfo.Rows.Count == 0 || column >= _dtRAWInfo.Columns.Count)
                 return result;
             
             if (_dtRAWInfo.Rows[0][column] == DBNull.Value)
