@@ -748,19 +748,23 @@ namespace LORDELIX.Hash
                             CheckSum = file.CheckSum,
                             Changed = file.Changed
                         });
+                    }
 
-                        // A file that is both changed and deleted appears twice, once with its
-                        // Changed flag and once with its Deleted flag.
-                        if (includeDeleted && file.Deleted)
+                    // A file that is both changed and deleted appears twice, once with its
+                    // Changed flag and once with its Deleted flag.
+                    if (includeDeleted && file.Deleted)
+                    {
+                        if (result.Files == null)
                         {
-                            result.Files.Add(new Md5ResultFile()
-                            {
-                                Name = file.Name,
-                                CheckSum = file.CheckSum,
-                                Deleted = file.Deleted
-                            });
-
+                            result.Files = new List<Md5ResultFile>();
                         }
+
+                        result.Files.Add(new Md5ResultFile()
+                        {
+                            Name = file.Name,
+                            CheckSum = file.CheckSum,
+                            Deleted = file.Deleted
+                        });
                     }
                 }
             }
@@ -800,16 +804,21 @@ namespace LORDELIX.Hash
                                         CheckSum = file.CheckSum,
                                         Changed = file.Changed
                                     });
+                                }
 
-                                    if (includeDeleted && file.Deleted)
+                                if (includeDeleted && file.Deleted)
+                                {
+                                    if (reDirectory.Files == null)
                                     {
-                                        reDirectory.Files.Add(new Md5ResultFile()
-                                        {
-                                            Name = file.Name,
-                                            CheckSum = file.CheckSum,
-                                            Deleted = file.Deleted
-                                        });
+                                        reDirectory.Files = new List<Md5ResultFile>();
                                     }
+
+                                    reDirectory.Files.Add(new Md5ResultFile()
+                                    {
+                                        Name = file.Name,
+                                        CheckSum = file.CheckSum,
+                                        Deleted = file.Deleted
+                                    });
                                 }
                             }
                         }

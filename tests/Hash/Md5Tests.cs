@@ -58,13 +58,18 @@ namespace LORDELIX.Tests.Hash
             var dir = NewFolder();
             Directory.CreateDirectory(Path.Combine(dir, "sub2"));
             File.WriteAllText(Path.Combine(dir, "sub2", "d.txt"), "delta");
+            File.WriteAllText(Path.Combine(dir, "sub2", "e.txt"), "epsilon");
             var local = (Md5Result)Md5Result._Deserialze(new Md5 { Directory = dir }.Generate());
             File.WriteAllText(Path.Combine(dir, "sub2", "d.txt"), "changed");
+            File.Delete(Path.Combine(dir, "sub2", "e.txt"));
             var server = (Md5Result)Md5Result._Deserialze(new Md5 { Directory = dir }.Generate());
-            Assert.Equal(1, server.CheckWith(local));
+            Assert.Equal(2, server.CheckWith(local));
             Md5Result changed = server.GetChanged().Directories.Single();
             Assert.EndsWith("sub2", changed.Name);
-            Assert.Equal("d.txt", changed.Files.Single().Name);
+            // the file only the other manifest lists comes as deleted, unless left out
+            Assert.Equal(new[] { "d.txt", "e.txt" }, changed.Files.Select(f => f.Name).ToArray());
+            Assert.True(changed.Files[1].Deleted);
+            Assert.Equal("d.txt", server.GetChanged(false).Directories.Single().Files.Single().Name);
         }
     }
 }
