@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.InteropServices;
 using System.IO;
@@ -48,14 +49,22 @@ namespace LORDELIX.Opus.ComLib.SharedMemory
 					// Create a memorystream on the buffer
 					MemoryStream ms = new MemoryStream(buffer);
 					
-					// Create the BinaryFormatter
-					BinaryFormatter f = new BinaryFormatter();
+					// Create the BinaryFormatter; its binder reads only the types a message holds
+					BinaryFormatter f = new BinaryFormatter { Binder = new MessageBinder() };
 					
-					// Deserialize the Stream data
-					CopyDataObjectData data = (CopyDataObjectData)f.Deserialize(ms);
+					// Deserialize the Stream data; a message of other types is not taken
+					CopyDataObjectData data;
+					try
+					{
+						data = f.Deserialize(ms) as CopyDataObjectData;
+					}
+					catch (SerializationException)
+					{
+						data = null;
+					}
 
 
-					if(channels.Contains(data.Channel))
+					if(data != null && channels.Contains(data.Channel))
 					{
 
 						// Create a DataReceivedArgs object
@@ -150,6 +159,22 @@ namespace LORDELIX.Opus.ComLib.SharedMemory
 			Dispose();
 		}
 		#endregion
+
+		/// <summary>
+		/// Binds the message wrapper, ComObject, strings, dates and primitive types; any other type
+		/// in the received bytes stops the deserialization.
+		/// </summary>
+		private sealed class MessageBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName);
+				if (type != null && (type == typeof(CopyDataObjectData) || type == typeof(ComObject)
+					|| type == typeof(string) || type == typeof(DateTime) || type.IsPrimitive))
+					return type;
+				throw new SerializationException("The type " + typeName + " is not read from a message.");
+			}
+		}
 
 		/// <summary>
 		/// The COPYDATASTRUCT is the key to the WM_COPYDATA messages.
