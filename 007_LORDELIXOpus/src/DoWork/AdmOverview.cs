@@ -110,7 +110,7 @@ namespace LORDELIX.Opus.DoWork
                     using (System.IO.MemoryStream stream = new MemoryStream())
                     {
                         set.WriteXml(stream, XmlWriteMode.WriteSchema);
-                        Data = Compression.CompressString(Convert.ToBase64String(stream.GetBuffer()));
+                        Data = Compression.CompressString(Convert.ToBase64String(stream.ToArray()));
                         stream.Close();
                         stream.Dispose();
                     }
