@@ -191,6 +191,12 @@ namespace LORDELIX.Tests.SourceGrid007
                 Assert.Equal(new[] { 9 }, w.VisibleRows);
                 Assert.Equal(new[] { "12", "11", "1" }, w.CountTexts);
 
+                // the filter and its columns are written as XML and read back
+                var set = (ExtendedFilter)w.Bar.GetType().GetProperty("ExtendedFilter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(w.Bar);
+                ExtendedFilter read = ExtendedFilter._Deserialze(set.Serialize());
+                Assert.Equal(new object[] { "Hamburg", true }, read.Columns.Select(c => c.Value).ToArray());
+                Assert.Equal("Ort", ExtendedFilter.Column._Deserialze(set.Columns[0].Serialize()).Name);
+
                 w.Click(w.Bar.Button_ExtendedFilter, "tsExpandedFilter_Reset");
                 Assert.Equal(Enumerable.Range(1, 12), w.VisibleRows);
             });

@@ -7,7 +7,7 @@ using System.Text;
 namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
 {
     [Serializable]
-    internal class ExtendedFilter
+    public class ExtendedFilter
     {
         private string _filtername;
         private bool _allValuesMustExists;
@@ -160,7 +160,7 @@ namespace LORDELIX.Opus.Nucleus.Controls.SourceGridToolBar
         }
 
         [Serializable]
-        internal class Column
+        public class Column
         {
             private string _columnName;
             private object _columnValue;
