@@ -32,6 +32,12 @@ namespace LORDELIX.Tests.OpusServer
             Assert.Equal("2", Coding.Response.Get_Parameter(logon, 3));
             Assert.Equal("Download", Coding.Response.Get_Parameter(logon, 4));
 
+            // one attempt without retries packs the request and decodes the reply the same way
+            string once = service.CallServiceWithoutRetries(ServiceMethods.Request, null, ServiceMethods.Request, MainType.User, SubType.UserLogon, out error,
+                "dealer", Cypher.Hash.GetHashFromString("secret-dealer", Cypher.Hash.HashAlgorithm.SHA512), Guid.NewGuid().ToString(), "10001", "FunplanUpdater");
+            Assert.Null(error);
+            Assert.Equal("2", Coding.Response.Get_Parameter(once, 3));
+
             string settings = service.CallService(Coding.Response.Get_Parameter(logon, 1), ServiceMethods.Request, MainType.User, SubType.UserSettings, out error, "2");
             DataRow user = Coding.Response.Get_DataSet(settings).Tables[0].Rows[0];
             Assert.Equal("Berger", user["nachname"]);

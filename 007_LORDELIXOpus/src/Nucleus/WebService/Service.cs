@@ -348,9 +348,9 @@ namespace LORDELIX.Opus.Nucleus.WebService
             return result;
         }
         /// <summary>
-        /// Only method and parameter reach the service: the strings are passed as they are, without
-        /// Coding.Request packing. UserID, serviceMethod and the types are not used, and error is
-        /// always null.
+        /// One attempt at method. As in CallService, the parameters are packed into one request
+        /// string, a null result is reported as UnknownError, and ConvertResponse decodes the reply
+        /// and sets error. serviceMethod is not used.
         /// </summary>
         [SecurityPermission(SecurityAction.Demand, Unrestricted = true)]
         public string CallServiceWithoutRetries(string method, string UserID, string serviceMethod, Core.Request.MainType mainType, Core.Request.Type type, out Exception error, params string[] parameter)
@@ -359,23 +359,21 @@ namespace LORDELIX.Opus.Nucleus.WebService
             string result;
             try
             {
-                object[] array = new object[parameter.Length];
-                for (int i = 0; i < parameter.Length; i++)
-                {
-                    array[i] = parameter[i];
-                }
-                object obj = this.CallServiceMethod(method, array);
+                string text = Coding.Request.Make(UserID, mainType.ToString(), type.ToString(), parameter);
+                object obj = this.CallServiceMethod(method, new object[] { text });
                 if (obj != null)
                 {
-                    result = obj.ToString();
+                    result = Coding.Response.ConvertResponse(obj.ToString(), out error);
                 }
                 else
                 {
+                    error = new Exception(Core.Error.Codes.UnknownError.ToString());
                     result = null;
                 }
             }
             catch
             {
+                error = new Exception(Core.Error.Codes.UnknownError.ToString());
                 result = null;
             }
             return result;
