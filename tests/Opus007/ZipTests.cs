@@ -62,6 +62,9 @@ namespace LORDELIX.Tests.Opus007
                     new LORDELIX.ZipLib.LZMA.Decompress("7z.dll", LORDELIX.ZipLib.General.CompressionType.SevenZip).UnzipAbsolut(Path.Combine(dir.Path, zip.OutputFileName), target);
                     string[] packed = Directory.GetFiles(target, "*", SearchOption.AllDirectories).Select(f => f.Substring(target.Length + 1)).OrderBy(n => n).ToArray();
                     Assert.Equal(new[] { "setup.ini", Path.Combine("tables", "a.dht") }, packed);
+
+                    // a pack that the packer cannot write is reported as failed
+                    Assert.Throws<InvalidOperationException>(() => new SvenZip(dir.Path, "Meyer", filter).Zip(Path.Combine(dir.Path, "Meyer", "setup.ini")));
                 }
             }
             finally

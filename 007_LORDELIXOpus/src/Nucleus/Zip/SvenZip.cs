@@ -94,9 +94,10 @@ namespace LORDELIX.Opus.Nucleus.Zip
                 }
             };
             PackProcess.Start();
-            // Blocks until the packer ends; its exit code is not checked, so a failed pack is not
-            // reported.
+            // Blocks until the packer ends; a failed pack throws.
             PackProcess.WaitForExit();
+            if (PackProcess.ExitCode != 0)
+                throw new Exception("7za.exe ended with exit code " + PackProcess.ExitCode);
         }
 
         private bool ZipNew(string filter, string outputpath)
