@@ -98,9 +98,13 @@ namespace LORDELIX.Tests.UI010
             Ui.Run(() =>
             {
                 using (Editor e = new Editor())
+                using (Editor other = new Editor())
                 {
+                    int otherTabs = other.Tabs.TabPages.Count;
                     e.Click("New");
                     Assert.Equal("New", e.Tabs.SelectedTabPage.Text);
+                    // a click in one editor's bar leaves the other editor alone
+                    Assert.Equal(otherTabs, other.Tabs.TabPages.Count);
                     e.Click("Add Row");
                     e.Click("Add Row");
                     e.Click("Add Row");

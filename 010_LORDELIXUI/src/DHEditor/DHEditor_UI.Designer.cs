@@ -20,7 +20,7 @@ namespace LORDELIX.UI.DHEditor
             try
             {
                 base.Controls.Clear();
-                EditorControlBar.OnButtonClick -= new EditorControlBar.ButtonHandler(OneButtonClick);
+                editorControlBar1.OnButtonClick -= new EditorControlBar.ButtonHandler(OneButtonClick);
             }
             catch
             {

@@ -71,7 +71,7 @@ namespace LORDELIX.UI.DHEditor
 
             this._controller = new DHEditor_Controller();
             this._model = new DHEditor_Model();
-            EditorControlBar.OnButtonClick += new EditorControlBar.ButtonHandler(OneButtonClick);
+            editorControlBar1.OnButtonClick += new EditorControlBar.ButtonHandler(OneButtonClick);
 
             editorControlBar1.ButtonsEnabled = false;
         }
@@ -85,7 +85,7 @@ namespace LORDELIX.UI.DHEditor
             this.editorControlBar1.Initialize(languageKey);
             this._controller = new DHEditor_Controller();
             this._model = new DHEditor_Model();
-            EditorControlBar.OnButtonClick += new EditorControlBar.ButtonHandler(OneButtonClick);
+            editorControlBar1.OnButtonClick += new EditorControlBar.ButtonHandler(OneButtonClick);
 
             editorControlBar1.ButtonsEnabled = false;
         }

@@ -364,12 +364,12 @@ namespace LORDELIX.UI.DHEditor
         //===========================================================================
         //=== private events
         //===========================================================================
-        private static event ButtonHandler _ButtonClick;
+        private event ButtonHandler _ButtonClick;
 
         //===========================================================================
         //=== public events
         //===========================================================================
-        public static event ButtonHandler OnButtonClick 
+        public event ButtonHandler OnButtonClick 
         {
             add
             {
