@@ -89,6 +89,54 @@ namespace LORDELIX.Tests.Updater011
             }
         }
 
+        [Fact]
+        public void Http_download_without_a_length_goes_on_while_bytes_come_within_the_timeout()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/";
+            try
+            {
+                // 15 bytes, one each 100 ms, with no length: the percentage stays 0 for 1.5 s
+                var server = new System.Threading.Thread(() =>
+                {
+                    using (var socket = listener.AcceptSocket())
+                    {
+                        byte[] request = new byte[4096];
+                        socket.Receive(request);
+                        socket.Send(System.Text.Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nConnection: close\r\n\r\n"));
+                        for (int i = 0; i < 15; i++)
+                        {
+                            socket.Send(new byte[] { 65 });
+                            System.Threading.Thread.Sleep(100);
+                        }
+                        socket.Shutdown(System.Net.Sockets.SocketShutdown.Both);
+                    }
+                });
+                server.Start();
+                string file = Path.Combine(Path.GetTempPath(), "slow_" + Guid.NewGuid().ToString("N"));
+                AsyncCompletedEventArgs done = null;
+                long received = 0;
+                using (var client = new ExtendedWebClient { Timeout = 500 })
+                {
+                    client.DownloadFileCompleted += (s, e) => done = e;
+                    client.DownloadProgressChanged += (s, e) => received = e.BytesReceived;
+                    // started on a worker thread, as Download_Http is
+                    System.Threading.Tasks.Task.Run(() => client.DownloadFileAsync(new Uri(url), file)).Wait();
+                    Assert.True(PumpUntil(() => done != null, 20));
+                }
+                server.Join();
+                Assert.False(done.Cancelled);
+                Assert.Equal(15, received);
+                Assert.Equal(15, new FileInfo(file).Length);
+                File.Delete(file);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]

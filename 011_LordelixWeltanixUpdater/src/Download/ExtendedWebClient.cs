@@ -13,7 +13,7 @@ namespace Lordelix.Weltanix.Updater.Download
 		System.Timers.Timer m_Timer;
 		int timeout;
 		private DateTime m_lastProgressChanged;
-		private int m_lastProgress;
+		private long m_lastProgress;
 
         /// <summary>
         /// Gets or sets the read write timeout.
@@ -73,12 +73,11 @@ namespace Lordelix.Weltanix.Updater.Download
 		protected override void OnDownloadProgressChanged(System.Net.DownloadProgressChangedEventArgs e)
 		{
 			base.OnDownloadProgressChanged(e);
-			// Only a change in percentage counts as progress, so bytes arriving inside one percent
-			// do not reset the stall clock.
-			if (m_lastProgress != e.ProgressPercentage)
+			// Every change in the bytes received counts as progress and resets the stall clock.
+			if (m_lastProgress != e.BytesReceived)
 			{
 				m_lastProgressChanged = DateTime.Now;
-				m_lastProgress = e.ProgressPercentage;
+				m_lastProgress = e.BytesReceived;
 			}
 		}
 
