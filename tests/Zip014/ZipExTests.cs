@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -60,6 +62,9 @@ namespace LORDELIX.Tests.Zip014
 
                 // 3,000,000 bytes + 10 % = 3.15 MB
                 Assert.Equal(3, ZipEx.GetInstallationStorageSizeInMB(s.Root, "1 alpha|2 beta"));
+                // a missing archive first in every worker's share leaves the others counted
+                string missing = string.Concat(Enumerable.Repeat("0 missing|", Math.Max(1, Environment.ProcessorCount / 2)));
+                Assert.Equal(3, ZipEx.GetInstallationStorageSizeInMB(s.Root, missing + "1 alpha|2 beta"));
             }
         }
     }

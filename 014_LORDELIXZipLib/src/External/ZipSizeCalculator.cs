@@ -45,10 +45,11 @@ namespace LORDELIX.ZipLib.External
             string packageName;
             // Worker i handles entries i, i+m_Threads, i+2*m_Threads, so no two workers write the
             // same slot.
+            // An archive that cannot be read counts as zero; the worker goes on with its next one.
             int i = (int)e.Argument;
-            try
+            for (; i < m_ZipContentSize.Length; i += m_Threads)
             {
-                for (; i < m_ZipContentSize.Length; i += m_Threads)
+                try
                 {
                     packageName = m_ZipContentSize[i].Key;
                     absPath = m_SourcePath + "\\data\\manufacturer\\" + packageName + ".zip";
@@ -60,9 +61,9 @@ namespace LORDELIX.ZipLib.External
                         }
                     }
                 }
-            }
-            catch (Exception)
-            {
+                catch (Exception)
+                {
+                }
             }
         }
 
