@@ -96,16 +96,30 @@ namespace LORDELIX.Tests.Lib001
         {
             using (var dir = new TestDir())
             {
-                // dBase III: ID I4 (a type read as no column), NAME C10, QTY N5, PRICE N(7,2), DAT D8, OK L1; the second record is deleted.
-                var fields = new[] { ("ID", 'I', 4, 0), ("NAME", 'C', 10, 0), ("QTY", 'N', 5, 0), ("PRICE", 'N', 7, 2), ("DAT", 'D', 8, 0), ("OK", 'L', 1, 0) };
-                var records = new[] { $" 0001{"Stuhl",-10}{3,5}{"12.50",7}20200517Y", $"*0002{"Alt",-10}{1,5}{"1.00",7}19991231N", $" 0003{"Tür",-10}{12,5}{"9.90",7}20210102N" };
+                // dBase III: ID I4 (a type read as no column), NAME C10, QTY N5, PRICE N(7,2), DAT D8, OK L1, BIG N12,
+                // NOTE M10 (a block number in the .fpt); the second record is deleted.
+                var fields = new[] { ("ID", 'I', 4, 0), ("NAME", 'C', 10, 0), ("QTY", 'N', 5, 0), ("PRICE", 'N', 7, 2), ("DAT", 'D', 8, 0), ("OK", 'L', 1, 0), ("BIG", 'N', 12, 0), ("NOTE", 'M', 10, 0) };
+                var records = new[] { $" 0001{"Stuhl",-10}{3,5}{"12.50",7}20200517T{12345678901,12}{8,10}", $"*0002{"Alt",-10}{1,5}{"1.00",7}19991231N{1,12}{"",10}", $" 0003{"Tür",-10}{12,5}{"9.90",7}20210102N{7,12}{10,10}" };
                 var ansi = Encoding.GetEncoding(1252);
+                // The memo file: a 512-byte header with the block size 64, then a memo of two blocks (8 and 9) and one in block 10.
+                string longMemo = new string('m', 100);
+                using (var w = new BinaryWriter(File.Create(dir["t.fpt"])))
+                {
+                    w.Write(new byte[] { 0, 0, 0, 11, 0, 0, 0, 64 });
+                    w.Write(new byte[504]);
+                    foreach (string memo in new[] { longMemo, "kurz" })
+                    {
+                        w.Write(new byte[] { 0, 0, 0, 1, 0, 0, 0, (byte)memo.Length });
+                        w.Write(ansi.GetBytes(memo));
+                        w.Write(new byte[(64 - (memo.Length + 8) % 64) % 64]);
+                    }
+                }
                 using (var w = new BinaryWriter(File.Create(dir["t.dbf"])))
                 {
                     w.Write(new byte[] { 3, 120, 5, 17 });
                     w.Write(records.Length);
                     w.Write((short)(32 + 32 * fields.Length + 1));
-                    w.Write((short)36);
+                    w.Write((short)58);
                     w.Write(new byte[20]);
                     foreach (var (name, type, len, decimals) in fields)
                     {
@@ -121,13 +135,26 @@ namespace LORDELIX.Tests.Lib001
                         w.Write(ansi.GetBytes(r));
                 }
 
-                DataTable dt = LORDELIX.Dbf.Dbf.Read(dir["t.dbf"]);
+                // A culture whose decimal separator is a comma reads the same numbers.
+                var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                DataTable dt;
+                try
+                {
+                    dt = LORDELIX.Dbf.Dbf.Read(dir["t.dbf"]);
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
                 Assert.Equal(2, dt.Rows.Count);
                 Assert.Equal("Tür       ", dt.Rows[1]["NAME"]);
                 Assert.Equal(12, dt.Rows[1]["QTY"]);
                 Assert.Equal(12.50m, dt.Rows[0]["PRICE"]);
                 Assert.Equal(new DateTime(2020, 5, 17), dt.Rows[0]["DAT"]);
                 Assert.Equal(new object[] { true, false }, new[] { dt.Rows[0]["OK"], dt.Rows[1]["OK"] });
+                Assert.Equal(new object[] { 12345678901m, 7m }, new[] { dt.Rows[0]["BIG"], dt.Rows[1]["BIG"] });
+                Assert.Equal(new object[] { longMemo, "kurz" }, new[] { dt.Rows[0]["NOTE"], dt.Rows[1]["NOTE"] });
                 Assert.Empty(LORDELIX.Dbf.Dbf.Read(dir["missing.dbf"]).Columns);
             }
         }

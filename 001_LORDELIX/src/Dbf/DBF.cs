@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using System.Data;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Security.Permissions;
@@ -96,10 +97,11 @@ namespace LORDELIX.Dbf
                     switch (field.fieldType)
                     {
                         case 'N':
-                            // A numeric column becomes decimal only if the first record's text has
-                            // a decimal point; otherwise it is an int column even though row
+                            // A numeric column becomes decimal if the first record's text has a
+                            // decimal point or the field is wider than 9 digits, which an int
+                            // cannot always hold; otherwise it is an int column even though row
                             // values are stored as decimal.
-                            if (value.IndexOf(".") > -1)
+                            if (value.IndexOf(".") > -1 || field.fieldLen > 9)
                             {
                                 dc = new DataColumn(field.fieldName, typeof(decimal));
                             }
@@ -159,15 +161,16 @@ namespace LORDELIX.Dbf
                                 case 'N':
                                     value = Dbf.Ansi.GetString(sr.ReadBytes(field.fieldLen));
                                     decimal dummy = 0;
-                                    if (decimal.TryParse(value, out dummy))
+                                    // The file always writes a point, whatever the culture.
+                                    if (decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out dummy))
                                     {
                                         if (value.IndexOf(".") > -1)
                                         {
-                                            row[field.fieldName] = decimal.Parse(value);
+                                            row[field.fieldName] = decimal.Parse(value, CultureInfo.InvariantCulture);
                                         }
                                         else
                                         {
-                                            row[field.fieldName] = (decimal)(int.Parse(value));
+                                            row[field.fieldName] = (decimal)(long.Parse(value, CultureInfo.InvariantCulture));
                                         }
                                     }
                                     else
@@ -208,16 +211,16 @@ namespace LORDELIX.Dbf
                                     break;
 
                                 case 'L':
-                                    // 89 is ASCII 'Y'; every other byte, including 'T', gives
-                                    // false.
-                                    row[field.fieldName] = (89 == sr.ReadByte());
+                                    // 'T' and 'Y', in either case, are true; every other byte
+                                    // gives false.
+                                    row[field.fieldName] = ("TtYy".IndexOf((char)sr.ReadByte()) > -1);
                                     break;
 
                                 case 'F':
                                     value = Dbf.Ansi.GetString(sr.ReadBytes(field.fieldLen));
-                                    if (decimal.TryParse(value, out dummy))
+                                    if (decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out dummy))
                                     {
-                                        row[field.fieldName] = double.Parse(value);
+                                        row[field.fieldName] = double.Parse(value, CultureInfo.InvariantCulture);
                                     }
                                     // A float that does not parse leaves the cell at the column
                                     // default instead of 0.
@@ -238,9 +241,9 @@ namespace LORDELIX.Dbf
                                     {
                                         memoValuePointer = 0;
                                     }
-                                    // Memo pointers are matched against the 1-based block order
-                                    // counted in ReadMemoData; unmatched pointers leave the cell
-                                    // DBNull.
+                                    // Memo pointers are block numbers, matched against the
+                                    // blocks found in ReadMemoData; unmatched pointers leave the
+                                    // cell DBNull.
                                     if (MemoValues.ContainsKey(memoValuePointer))
                                     {
                                         MemoValue mVal = MemoValues[memoValuePointer] as MemoValue;
@@ -279,8 +282,8 @@ namespace LORDELIX.Dbf
         }
 
         /// <summary>
-        /// Returns memo blocks keyed by their 1-based order in the file; any exception ends reading
-        /// and returns what has been collected so far.
+        /// Returns memo blocks keyed by the number of the block they start in (offset / block size);
+        /// any exception ends reading and returns what has been collected so far.
         /// </summary>
         private static Dictionary<int, MemoValue> ReadMemoData(string path_fpt)
         {
@@ -316,7 +319,7 @@ namespace LORDELIX.Dbf
 
                 while (readpos < fsize)
                 {
-                    memoValueCount++;
+                    memoValueCount = (int)(readpos / blocksize);
                     b = sr.ReadBytes(4);   // MemoType;
                     type = ByteToInt(b);
                     readpos += 4;
@@ -334,10 +337,10 @@ namespace LORDELIX.Dbf
                     string s = Dbf.Ansi.GetString(b);
                     MemoValues.Add(memoValueCount, new MemoValue(memoValueCount, type, b));
 
-                    // Skips the rest of the block. Every entry is assumed to fit in one block of
-                    // blocksize bytes, including its 8-byte type and length header.
-                    b = sr.ReadBytes(blocksize - iLen - 8);
-                    readpos += (blocksize - iLen - 8);
+                    // Skips the rest of the entry's last block. An entry, with its 8-byte type and
+                    // length header, takes as many whole blocks of blocksize bytes as it needs.
+                    b = sr.ReadBytes((blocksize - (iLen + 8) % blocksize) % blocksize);
+                    readpos += (blocksize - (iLen + 8) % blocksize) % blocksize;
                 }
                 sr.Close();
                 sr = null;
