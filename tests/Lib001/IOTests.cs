@@ -76,6 +76,11 @@ namespace LORDELIX.Tests.Lib001
                 Assert.Throws<System.IO.IOException>(() => File.WriteAllBytes(file, new byte[1]));
                 using (var read = File.Open(file, Native.FileMode.Open, Native.FileAccess.Read))
                     Assert.False(read.CanWrite);
+                // CreateText overwrites a longer file.
+                File.AppendAllText(file, "a longer text");
+                using (var writer = File.CreateText(file))
+                    writer.Write("short");
+                Assert.Equal("short", File.ReadAllText(file));
                 Assert.False(File.Delete(dir["missing.txt"]));
                 Assert.False(File.Move(dir["missing.txt"], dir["other.txt"]));
 

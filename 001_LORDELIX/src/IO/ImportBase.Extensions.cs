@@ -132,13 +132,13 @@ namespace LORDELIX.IO
 
 
         /// <summary>
-        /// Creates or opens a file for writing UTF-8 encoded text.
+        /// Creates or opens a file for writing UTF-8 encoded text. An existing file is overwritten.
         /// </summary>
         /// <param name="path">The file to be opened for writing.</param>
         /// <returns>A StreamWriter that writes to the specified file using UTF-8 encoding.</returns>
         public static StreamWriter CreateText(string path)
         {
-            return new StreamWriter(new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.Read, Native.FileMode.OpenOrCreate), System.IO.FileAccess.Write), Encoding.UTF8);
+            return new StreamWriter(new HandleFileStream(Helpers.CreateFile(path, Native.FileAccess.Write, Native.FileShare.Read, Native.FileMode.Create), System.IO.FileAccess.Write), Encoding.UTF8);
         }
         #endregion
         #region File.Decrypt
