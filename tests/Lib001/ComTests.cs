@@ -49,6 +49,16 @@ namespace LORDELIX.Tests.Lib001
                 Assert.Equal("Antwort auf drei", client.Send_WithAnswer("drei", out success));
                 Assert.True(success);
                 client.Disconnect();
+
+                // Stop closes every client's connection, not only the newest one's
+                using (var first = new TcpClient("127.0.0.1", port))
+                using (var second = new TcpClient("127.0.0.1", port))
+                {
+                    System.Threading.Thread.Sleep(300);
+                    server.Stop();
+                    first.ReceiveTimeout = 5000;
+                    Assert.Equal(0, first.GetStream().Read(new byte[1], 0, 1));
+                }
             }
             finally
             {

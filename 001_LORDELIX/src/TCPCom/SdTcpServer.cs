@@ -67,6 +67,11 @@ namespace LORDELIX.TCPCom
 
         private BackgroundWorker _bwGetRequest;
 
+        /// <summary>
+        /// Closes every accepted client, not only the newest one. Stop raises it.
+        /// </summary>
+        private event Action _closeClients;
+
         #endregion //"Member Variables"
 
 
@@ -235,6 +240,8 @@ namespace LORDELIX.TCPCom
 
             this.Client_Socket_Disconnect();
             this.Client_Tcp_Disconnect();
+            if (this._closeClients != null) this._closeClients();
+            this._closeClients = null;
 
             //-->Worker dispose
             if (this._bwGetRequest != null)
@@ -342,6 +349,8 @@ namespace LORDELIX.TCPCom
             object[] objValues = (object[])e.Argument;
             BackgroundWorker bwWorker = objValues[0] as BackgroundWorker;
             Socket _client_Socket_New = objValues[1] as Socket;
+            // Stop closes this client as well, so a worker blocked in Receive ends with it.
+            this._closeClients += delegate { try { _client_Socket_New.Close(); } catch { } };
 
             if((_client_Socket_New != null) && (_client_Socket_New.Connected))
             {
@@ -569,6 +578,7 @@ namespace LORDELIX.TCPCom
             object[] objValues = (object[])e.Argument;
             BackgroundWorker bwWorker = objValues[0] as BackgroundWorker;
             TcpClient _client_Tcp_new = objValues[1] as TcpClient;
+            this._closeClients += delegate { try { _client_Tcp_new.Close(); } catch { } };
 
             if ((_client_Tcp_new != null) && (_client_Tcp_new.Connected))
             {
