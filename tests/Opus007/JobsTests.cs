@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Data;
 using System.IO;
 using System.Linq;
 using LORDELIX.Opus.DoWork;
@@ -34,6 +35,16 @@ namespace LORDELIX.Tests.Opus007
                 ServerRequest request = new ServerRequest { Request = "req" };
                 Assert.True(request.Save(dir.Path));
                 Assert.Equal("req", Assert.IsType<ServerRequest>(Base.Deserialize(request.FileName)).Request);
+
+                // a text table that already belongs to a DataSet is taken, also a second time
+                DataTable texts = new DataTable("Texts");
+                texts.Columns.Add("Key");
+                texts.Rows.Add("e_file");
+                new DataSet().Tables.Add(texts);
+                AdmOverview overview = new AdmOverview();
+                overview.LanguageTextsAsTable = texts;
+                overview.LanguageTextsAsTable = texts;
+                Assert.Equal("e_file", overview.LanguageTextsAsTable.Rows[0]["Key"]);
             }
         }
 

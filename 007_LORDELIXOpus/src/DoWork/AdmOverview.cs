@@ -162,7 +162,7 @@ namespace LORDELIX.Opus.DoWork
 
                 using (DataSet set = new DataSet())
                 {
-                    set.Tables.Add(value);
+                    set.Tables.Add(value.Copy());
 
                     String xml = set.GetXml();
 
