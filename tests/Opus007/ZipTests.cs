@@ -43,7 +43,7 @@ namespace LORDELIX.Tests.Opus007
             // outputPath.txt at the drive root.
             string filter = "FW_" + Guid.NewGuid().ToString("N");
             string conf = Path.Combine(Path.GetDirectoryName(typeof(SvenZip).Assembly.Location), filter + ".conf");
-            File.WriteAllText(conf, "IN .*\\.dht$\r\nIN .*\\.ini$\r\nEX .*old.*\r\n");
+            File.WriteAllText(conf, "IN .*\\.dht$\r\nIN .*\\.ini$\r\nEX .*old.*\r\nEX .*MAINT.*\r\n");
             string note = Path.Combine(Path.GetPathRoot(Path.GetTempPath()), "outputPath.txt");
             bool noted = File.Exists(note);
             try

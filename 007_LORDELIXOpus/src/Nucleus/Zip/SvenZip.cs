@@ -311,9 +311,8 @@ namespace LORDELIX.Opus.Nucleus.Zip
 
             ReadFilterlist(filtername);
 
-            // Every line containing "IN" matches, not just those starting with it, from that point
-            // to the end of the line.
-            Regex r = new Regex("IN.*");
+            // Each line starting with "IN" matches, to the end of the line.
+            Regex r = new Regex("^IN.*", RegexOptions.Multiline);
             MatchCollection matches = r.Matches(filterlist);
 
             foreach (Match match in matches)
@@ -335,7 +334,7 @@ namespace LORDELIX.Opus.Nucleus.Zip
                 }
             }
 
-            Regex r2 = new Regex("EX.*");
+            Regex r2 = new Regex("^EX.*", RegexOptions.Multiline);
             MatchCollection matches2 = r2.Matches(filterlist);
 
             foreach (Match match in matches2)
