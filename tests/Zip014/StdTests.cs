@@ -51,6 +51,10 @@ namespace LORDELIX.Tests.Zip014
                 File.WriteAllText(s["broken.zip"], "PK no archive");
                 Assert.False(new DecompressComponent().DecompressSingleThread(s["broken.zip"], s["out2"], info));
                 Assert.Equal("error", File.ReadAllText(s["info.txt"]));
+
+                // a file that is missing is reported to the writer
+                Assert.False(ZipCompress.CreateZip(s["missing.txt"], s["missing.zip"], false, info));
+                Assert.NotEqual("error", File.ReadAllText(s["info.txt"]));
             }
         }
     }

@@ -192,11 +192,11 @@ namespace LORDELIX.ZipLib
 
         public static bool CreateZip(string file, string archivePath, bool addToExistingArchive2, LORDELIX.ZipLib.General.IInfoWriter workItem)
         {
-            LORDELIX.IO.FileInfo fi = new LORDELIX.IO.FileInfo(file);
-            long origsize = fi.Length;
-
             try
             {
+                LORDELIX.IO.FileInfo fi = new LORDELIX.IO.FileInfo(file);
+                long origsize = fi.Length;
+
                 ICompression compress = new LZMA.Compress(LORDELIX.ZipLib.General.CompressionType.Zip, true);
 
                 string[] filesToCompress = { file };
