@@ -281,7 +281,8 @@ namespace DevExpress.XtraTab
             if (page == _selectedPage) return;
             XtraTabPage prev = _selectedPage;
             _selectedPage = page;
-            if (page != null && SelectedPageChanged != null) SelectedPageChanged(this, new TabPageChangedEventArgs(prev, page));
+            // with the last page gone the event comes with no page
+            if (SelectedPageChanged != null) SelectedPageChanged(this, new TabPageChangedEventArgs(prev, page));
         }
 
         Rectangle CloseBounds(int index)

@@ -86,6 +86,8 @@ namespace LORDELIX.Tests.UI010
 
                     DataObject files = new DataObject(DataFormats.FileDrop, new[] { second, Path.Combine(Dir, "notes.txt") });
                     Ui.Call(e.Tabs, "OnDragDrop", new DragEventArgs(files, 0, 0, 0, DragDropEffects.All, DragDropEffects.All));
+                    // dropped text opens nothing
+                    Ui.Call(e.Tabs, "OnDragDrop", new DragEventArgs(new DataObject(DataFormats.UnicodeText, "x"), 0, 0, 0, DragDropEffects.All, DragDropEffects.All));
                     Assert.Equal(2, e.Tabs.TabPages.Count);
                     Assert.Equal("x", e.Cell(0, 0));
                 }
@@ -159,14 +161,14 @@ namespace LORDELIX.Tests.UI010
                     e.View.SelectCell(0, e.View.Columns[0]);
                     e.View.SelectCell(0, e.View.Columns[1]);
                     e.Click("Copy");
-                    Assert.Equal("a\tb\t", Clipboard.GetText());
+                    Assert.Equal("a\tb", Clipboard.GetText());
 
                     e.View.ClearSelection();
                     e.View.SelectCell(1, e.View.Columns[0]);
                     e.View.SelectCell(1, e.View.Columns[1]);
                     e.Click("Cut");
                     Assert.Equal(new[] { "", "" }, new[] { e.Cell(1, 0), e.Cell(1, 1) });
-                    Assert.Equal("c\td\t", Clipboard.GetText());
+                    Assert.Equal("c\td", Clipboard.GetText());
 
                     // a click on another row's header focuses that row, so the paste lands there
                     Clipboard.SetText("x\ty");
@@ -174,6 +176,34 @@ namespace LORDELIX.Tests.UI010
                     e.ClickCell(-1, 2);
                     e.Click("Paste");
                     Assert.Equal(new[] { "x", "y" }, new[] { e.Cell(2, 0), e.Cell(2, 1) });
+
+                    // a copied cell pasted before another changes only its own cell
+                    e.View.ClearSelection();
+                    e.View.SelectCell(2, e.View.Columns[1]);
+                    e.Click("Copy");
+                    e.ClickCell(0, 1);
+                    e.ClickCell(-1, 0);
+                    e.Click("Paste");
+                    Assert.Equal(new[] { "y", "b" }, new[] { e.Cell(0, 0), e.Cell(0, 1) });
+
+                    // lines pasted on the last row start there and grow the table
+                    Clipboard.SetText("p\r\nq");
+                    e.ClickCell(0, 0);
+                    e.ClickCell(-1, 2);
+                    e.Click("Paste");
+                    Assert.Equal(new[] { "p", "q" }, new[] { e.Cell(2, 0), e.Cell(3, 0) });
+                    Assert.Equal(4, e.Table.Rows.Count);
+
+                    // a new table without rows takes a pasted value in a new row
+                    e.Click("New");
+                    Clipboard.SetText("z");
+                    e.Click("Paste");
+                    Assert.Equal("z", e.Cell(0, 0));
+
+                    // a copy of no cell leaves no text
+                    e.View.ClearSelection();
+                    e.Click("Copy");
+                    Assert.Equal("", Clipboard.GetText());
                 }
             });
         }
@@ -342,6 +372,7 @@ namespace LORDELIX.Tests.UI010
                         Ui.Pump(200);
                         Assert.Equal(left, e.Tabs.TabPages.Count);
                     }
+                    Assert.False(Ui.Find<EditorControlBar>(e.UI).ButtonsEnabled);
                 }
             });
         }

@@ -429,7 +429,7 @@ namespace LORDELIX.UI.DHEditor
                                     rowHandle = cell.RowHandle;
                                     // When the row changes, the trailing tab of the previous row
                                     // is replaced by CRLF, so "a\tb\t" followed by a new row gives
-                                    // "a\tb\r\n". The last row keeps its trailing tab.
+                                    // "a\tb\r\n".
                                     erg = erg.Remove(erg.Length - 1);
                                     erg = string.Format("{0}\r\n", erg);
                                 }
@@ -437,7 +437,15 @@ namespace LORDELIX.UI.DHEditor
                                 // values are the translated ones.
                                 erg = string.Format("{0}{1}\t", erg, grdView.GetRowCellDisplayText(cell.RowHandle, cell.Column));
                             }
-                            Clipboard.SetText(erg, TextDataFormat.UnicodeText);
+                            // The last row's trailing tab goes too, so a paste of the block ends
+                            // with its last value.
+                            if (erg.EndsWith("\t"))
+                                erg = erg.Remove(erg.Length - 1);
+                            // No cell, or one empty cell, copies no text.
+                            if (erg.Length > 0)
+                                Clipboard.SetText(erg, TextDataFormat.UnicodeText);
+                            else
+                                Clipboard.Clear();
                         }
                         break;
                     case "cut":
@@ -464,6 +472,8 @@ namespace LORDELIX.UI.DHEditor
                                 // as empty strings, not DBNull.
                                 grdView.SetRowCellValue(cell.RowHandle, cell.Column, "");
                             }
+                            if (erg.EndsWith("\t"))
+                                erg = erg.Remove(erg.Length - 1);
                             // Unlike copy, this hands the plain string to SetDataObject instead of
                             // setting Unicode text explicitly.
                             Clipboard.SetDataObject(erg);
@@ -818,6 +828,8 @@ namespace LORDELIX.UI.DHEditor
                 // line ends work; empty pieces, such as the one after a final line end, are
                 // skipped.
                 string[] rows = str.Split('\r');
+                // Set when MoveNext found no next row, or when the table has no rows at all.
+                bool atEnd = grdView.RowCount == 0;
 
                 foreach (string row in rows)
                 {
@@ -835,9 +847,9 @@ namespace LORDELIX.UI.DHEditor
                     }
                     if (mRow.Length > 0)
                     {
-                        // On the last row a new row is added first, so a paste that runs past the
+                        // Past the last row a new row is added first, so a paste that runs past the
                         // end of the table grows it.
-                        if (grdView.FocusedRowHandle + 1 == grdView.RowCount)
+                        if (atEnd)
                         {
                             grdView.AddNewRow();
                             grdView.MoveLast();
@@ -854,7 +866,9 @@ namespace LORDELIX.UI.DHEditor
                             mIndex++;
 
                         }
+                        int writtenRow = grdView.FocusedRowHandle;
                         grdView.MoveNext();
+                        atEnd = grdView.FocusedRowHandle == writtenRow;
                         grdView.PopulateColumns();
 
                     }
@@ -865,7 +879,13 @@ namespace LORDELIX.UI.DHEditor
             {
                 string[] columns = str.Split('\t');
 
-                // The single-line branch writes into the focused row only and does not add rows.
+                // The single-line branch writes into the focused row only, and adds a row only to an
+                // empty table, such as a new one.
+                if (grdView.RowCount == 0)
+                {
+                    grdView.AddNewRow();
+                    grdView.MoveLast();
+                }
                 DataRow tblRow = tbl.Rows[grdView.FocusedRowHandle];
 
                 foreach (string str2 in columns)
@@ -1316,9 +1336,9 @@ namespace LORDELIX.UI.DHEditor
                 this.editorControlBar1.GridControl = null;
                 this.editorControlBar1.ButtonsEnabled = false;
             }
-            // Casts the page unconditionally, so every page added to this tab control has to be a
-            // DHEditor_XtraTabPage.
-            editorControlBar1.NCREncoding = ((DHEditor_XtraTabPage)e.Page)._bNCREncodingIsActive;
+            // Every page added to this tab control has to be a DHEditor_XtraTabPage. With no page
+            // left, NCR encoding is off.
+            editorControlBar1.NCREncoding = e.Page != null && ((DHEditor_XtraTabPage)e.Page)._bNCREncodingIsActive;
         }
 
         private void DHEditor_UI_Resize(object sender, EventArgs e)
@@ -1331,13 +1351,17 @@ namespace LORDELIX.UI.DHEditor
 
         private void All_DragOver(object sender, DragEventArgs e)
         {
-            // Every drag is accepted here; the drop handler filters by extension.
+            // Every drag is accepted here; the drop handler ignores data that is no file list and
+            // filters files by extension.
             e.Effect = DragDropEffects.All;
         }
 
         private void All_DragDrop(object sender, DragEventArgs e)
         {
             string[] fileList = (string[])e.Data.GetData(DataFormats.FileDrop, false);
+            // Text and other data that is no file list opens nothing.
+            if (fileList == null)
+                return;
 
             foreach (string file in fileList)
             {
