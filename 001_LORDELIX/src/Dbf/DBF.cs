@@ -339,8 +339,9 @@ namespace LORDELIX.Dbf
 
                     // Skips the rest of the entry's last block. An entry, with its 8-byte type and
                     // length header, takes as many whole blocks of blocksize bytes as it needs.
-                    b = sr.ReadBytes((blocksize - (iLen + 8) % blocksize) % blocksize);
-                    readpos += (blocksize - (iLen + 8) % blocksize) % blocksize;
+                    int blockRest = (blocksize - (iLen + 8) % blocksize) % blocksize;
+                    b = sr.ReadBytes(blockRest);
+                    readpos += blockRest;
                 }
                 sr.Close();
                 sr = null;
